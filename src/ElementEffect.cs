@@ -1,0 +1,57 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ElementEffect : MonoBehaviour {
+	
+	public MovementController movementController;
+	public ElementMarker elementMarker;
+	public float lifeSpan=5;
+	public float victoryRate=2;
+	public float drawRate=1;
+	public float loseRate=0.5f;
+	public bool effectReward;
+	public ElementTypes currentElementType;
+	
+	public GameObject root;
+
+	/// <summary>
+	/// Starts the timed effect for a hit outcome and enables the component, so it should begin
+	/// disabled until activated.
+	/// </summary>
+	public virtual void Activate(ElementResult elementResult, GameObject attacker){
+		
+		if (effectReward) {
+			switch (elementResult) {
+			case ElementResult.Defeat:
+				lifeSpan *= 0.5f;
+				break;
+			case ElementResult.Draw:
+				break;
+			case ElementResult.Victory:
+				lifeSpan *= 2;
+				break;
+			}
+		}
+		
+		root = transform.root.gameObject;
+		
+		Controller controller = PocoGame.GetController(currentElementType, attacker);
+		
+		// This assignment replaces the lifespan scaled by the reward switch above, so the final
+		// duration always comes from the attacker's effect modifier.
+		lifeSpan = controller.GetCurrentSkillUpgradeStat().GetEffectModifier();
+		
+		enabled = true;
+
+	}
+	
+	public virtual void DestroyGameObject(){
+		// Goes to all peers, so each one removes its copy of the effect from the marked player.
+		elementMarker.gameObject.networkView.RPC("DeleteAllEffect",RPCMode.All, gameObject.name);
+	}
+	
+	public virtual void OnTeleporting(){
+		Destroy(gameObject);
+	}
+	public void Main(){}
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class EvasionQuest : Quest {
+    public override void Initialize(UnityEngine.GameObject medalComponent, System.Collections.ArrayList questData) => base.Initialize(medalComponent, questData);
+    public virtual void Update() {
+    }
+}

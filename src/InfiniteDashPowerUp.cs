@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[Serializable]
+public class InfiniteDashPowerUp : PowerUp {
+
+	/// <summary>
+	/// Type is set before base.Start so its Idle check passes.
+	/// </summary>
+	protected override void Start () {
+		currentPowerUpType	=	PowerUpType.InfiniteDash;
+		base.Start ();
+	}
+
+	public override void Main () {}
+}

@@ -1,0 +1,220 @@
+using Boo.Lang.Runtime;
+using UnityScript.Lang;
+using UnityEngine;
+
+[System.Serializable]
+[ExecuteInEditMode()]
+public class MiniMap : MonoBehaviour
+{
+	public UnityEngine.Texture blip;
+
+	public UnityEngine.Texture blipChasing;
+
+	public UnityEngine.Texture radarBG;
+
+	public UnityEngine.Texture selfBlip;
+
+	public UnityEngine.Texture orbPackBlip;
+
+	public UnityEngine.Transform centerObject;
+
+	public UnityEngine.Transform thisTransform;
+
+	public System.String ownerName;
+
+	public System.Single mapScale;
+
+	public System.Int32 mapSizePercent;
+
+	public System.Boolean checkAIscript;
+
+	public System.String enemyTag;
+
+	public System.String orbPackTag;
+
+	public radarLocationValues radarLocation;
+
+	private System.Single mapWidth;
+
+	private System.Single mapHeight;
+
+	private UnityEngine.Vector2 mapCenter;
+
+	public UnityEngine.Vector2 mapCenterCustom;
+
+	public System.Single offSetY;
+
+	public System.Single offSetX;
+
+	public MiniMap()
+	{
+		mapScale = ((System.Single)0.3f);
+		mapSizePercent = 15;
+		checkAIscript = true;
+		enemyTag = "Enemy";
+		orbPackTag = "OrbPowerUp";
+		radarLocation = radarLocationValues.bottomLeft;
+	}
+
+	public virtual void Awake() => thisTransform = transform;
+
+	public virtual void Start() => setMapLocation();
+
+	public virtual void SetCenterObject(UnityEngine.Transform centerObject) => this.centerObject = centerObject;
+
+	public virtual void SetOwnerName(System.String ownerName) => this.ownerName = ownerName;
+
+	/// <summary>
+	/// Nothing is drawn until SetCenterObject has supplied a transform to centre the radar on.
+	/// </summary>
+	public virtual void OnGUI()
+	{
+		if (centerObject == null) return;
+
+		var xpos = centerObject.position.x * mapScale;
+
+		var ypos = centerObject.position.z * mapScale;
+
+		// The background is centred on mapCenter; offSetX and offSetY shift only the background,
+		// not the blips.
+		UnityEngine.GUI.DrawTexture(new Rect(0 + mapCenter.x - mapWidth / 2 + offSetX, 0 + mapCenter.y - mapHeight / 2 + offSetY, mapWidth, mapHeight), radarBG);
+
+		// Enemies are drawn before orb packs, so orb icons sit on top where they overlap.
+		DrawBlipsForEnemies();
+		DrawBlipsForOrbPack();
+	}
+
+	/// <summary>
+	/// Every object tagged orbPackTag gets the orb icon, with no owner filtering.
+	/// </summary>
+	public virtual void DrawBlipsForOrbPack()
+	{
+		GameObject[] g;
+
+		g = UnityEngine.GameObject.FindGameObjectsWithTag(orbPackTag);
+
+		var dist = float.PositiveInfinity;
+
+		var position = thisTransform.position;
+
+		Texture usedIcon;
+
+		foreach (GameObject go in g)
+		{
+				usedIcon = this.blip;
+
+				drawBlip(go, orbPackBlip);
+		}
+	}
+
+	/// <summary>
+	/// Places one blip relative to centerObject, rotated by its heading, and skips it when it falls
+	/// outside the radar radius.
+	/// </summary>
+	public virtual void drawBlip(object go, object aTexture)
+	{
+		var enemyPostion = centerObject.position;
+
+		// go is untyped, so transform and position are read through runtime property lookups.
+		var position = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(go, "transform"), "position");
+
+		var dist = UnityEngine.Vector3.Distance(enemyPostion, ((UnityEngine.Vector3)position));
+
+		var dx = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", enemyPostion.x, UnityRuntimeServices.GetProperty(position, "x"));
+
+		var dz = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", enemyPostion.z, UnityRuntimeServices.GetProperty(position, "z"));
+
+		var anglerad = UnityEngine.Mathf.Atan2(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(dx), Boo.Lang.Runtime.RuntimeServices.UnboxSingle(dz));
+
+		// Converts to degrees and subtracts the centre object's yaw so the radar turns with the
+		// player.
+		var angleDegree = anglerad * 180 / UnityEngine.Mathf.PI - 270 - centerObject.eulerAngles.y;
+
+		var mapX = dist * UnityEngine.Mathf.Cos(angleDegree * UnityEngine.Mathf.PI / 180);
+
+		var mapZ = dist * UnityEngine.Mathf.Sin(angleDegree * UnityEngine.Mathf.PI / 180);
+
+		mapX *= mapScale;
+		mapZ *= mapScale;
+
+		// The world-space cutoff is half the map width divided by mapScale. For example, a 150 px
+		// map at scale 0.3 shows objects within 250 units.
+		if (dist > ((mapWidth * 0.5f) / mapScale)) return;
+
+		// The blip's top-left corner is placed at the offset point, so each 16x16 icon sits
+		// slightly down and right of its true spot.
+		UnityEngine.GUI.DrawTexture(new Rect(0 + mapCenter.x + mapX, 0 + mapCenter.y + mapZ, 16, 16), (UnityEngine.Texture)(Boo.Lang.Runtime.RuntimeServices.Coerce(aTexture, typeof(UnityEngine.Texture))));
+	}
+
+	/// <summary>
+	/// The object whose name equals ownerName is drawn with selfBlip, and all others with the
+	/// normal blip.
+	/// </summary>
+	public virtual void DrawBlipsForEnemies()
+	{
+		GameObject[] g = null;
+
+		g = UnityEngine.GameObject.FindGameObjectsWithTag(enemyTag);
+
+		var dist = float.PositiveInfinity;
+
+		var position = thisTransform.position;
+
+		Texture usedIcon;
+
+		foreach (GameObject aGameObject in g)
+		{
+			usedIcon = this.blip;
+
+			if (!aGameObject.name.Equals(ownerName)) drawBlip(aGameObject, usedIcon);
+			else drawBlip(aGameObject, this.selfBlip);
+		}
+	}
+
+	/// <summary>
+	/// Besides filtering, this draws the owner's blip as a side effect while leaving it out of the
+	/// result.
+	/// </summary>
+	public virtual UnityScript.Lang.Array FilterOwner(GameObject[] gos)
+	{
+		var result = new UnityScript.Lang.Array();
+
+		foreach (GameObject go in gos) if (!go.name.Equals(this.ownerName)) result.Add(go); else drawBlip(go, this.selfBlip);
+
+		return result;
+	}
+
+	/// <summary>
+	/// Runs once from Start, so a later change in screen size or radarLocation is not picked up
+	/// until it is called again.
+	/// </summary>
+	public virtual void setMapLocation()
+	{
+		checked
+		{
+			// The radar is square and sized from screen width only. With the default 15% on a 1000
+			// px wide screen, the map is 150x150.
+			mapWidth = Screen.width * mapSizePercent / 100f;
+
+			mapHeight = mapWidth;
+
+			// For every value except custom, the centre is set so the square touches the chosen
+			// screen edges.
+			if (this.radarLocation == radarLocationValues.topLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, mapWidth / 2);
+			else if (this.radarLocation == radarLocationValues.topCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, 0 + mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.topRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.middleLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.middleCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.middleRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.bottomLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, Screen.height - mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.bottomCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, Screen.height - mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.bottomRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, Screen.height - mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.custom) mapCenter = mapCenterCustom;
+		}
+	}
+	
+	// Autogenerated
+	public new virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class NetworkGameManagerSync : UnityEngine.MonoBehaviour {
+    public void Start() {
+        enabled = !UnityEngine.Network.isServer;
+    }
+}

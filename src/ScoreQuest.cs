@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class ScoreQuest : Quest {
+	/// <summary>
+	/// Quest type with no progress tracking; Update does nothing.
+	/// </summary>
+	public ScoreQuest() : base() {}
+	public override void Initialize(GameObject medalComponent, ArrayList questData){
+		base.Initialize(medalComponent, questData);
+	}
+	
+	public override void Update(){}
+	
+	public override void Main (){
+
+	}
+}
