@@ -15,7 +15,7 @@ public class JetPackQuest : Quest {
 		base.Initialize(medalComponent, questData);
 	}
 	
-	public override void Update(){
+	public virtual void Update(){
 		// activated all medal require Dash
 		
 		if (isStarted){
@@ -83,7 +83,7 @@ public class JetPackQuest : Quest {
 	}
 
 	[RPC]		
-	public override bool isQuestAchieved(Dash dash, Medal medal){
+	public virtual bool isQuestAchieved(Dash dash, Medal medal){
 		int amount = medal.GetAmount();
 		float time = medal.GetTimeInSeconds();
 		// In-a-row progress must equal the amount exactly, so a count that passes the amount never
@@ -92,7 +92,7 @@ public class JetPackQuest : Quest {
 	}
 	
 	[RPC]
-	public override IEnumerator AchieveQuest(string ownerName){
+	public virtual IEnumerator AchieveQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		Dash dash = (Dash) playerObj.GetComponentInChildren(typeof(Dash));
 		Medal currentMedal = (Medal) ((JetPackQuest)playerObj.GetComponentInChildren(typeof(JetPackQuest))).GetCurrentMedal();
@@ -113,7 +113,7 @@ public class JetPackQuest : Quest {
 	}
 	
 	[RPC]
-	public override void UpgradeQuest(string ownerName){
+	public virtual void UpgradeQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		JetPackQuest currentQuest = (JetPackQuest) playerObj.GetComponentInChildren(typeof(JetPackQuest));
 		currentQuest.UpgradeMedal();
@@ -122,7 +122,7 @@ public class JetPackQuest : Quest {
 	}
 	
 	[RPC]
-	public override void SynchronizeValues(string ownerName, float activeTime, int activeTimeCount){
+	public virtual void SynchronizeValues(string ownerName, float activeTime, int activeTimeCount){
 		// The server already holds these values, so only clients overwrite their Dash state.
 		if (!Network.isServer){
 			GameObject playerObj = GameObject.Find(ownerName);

@@ -17,6 +17,11 @@ public class MedalSystem : MonoBehaviour {
 	
 	private MedalSystemState currentState = MedalSystemState.Idle;
 	
+	public virtual void Start() {
+		// The file holds the quest string, broken into lines after each ";".
+		InitializeQuests(String.Concat(FileSystem.ReadFile(filePath).ToArray()));
+	}
+	
 	public virtual void InitializeQuests(String questString) {
 		
 		questList = questString.Split(";"[0]);

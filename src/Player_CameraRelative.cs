@@ -89,6 +89,7 @@ public class Player_CameraRelative : MonoBehaviour
 			pivotTransform.gameObject.GetComponentInChildren<CameraPivot_CameraRelative>().enabled= true;
 			
 			GameObject.Find("PlayerStatusGUI").GetComponent<PlayerStatus>().ownerObject=  gameObject;
+			GameObject.Find("MedalSystemGUI").GetComponent<MedalSystemGUI>().ownerObject=  gameObject;
 			GameManager.instance.ownerObject= gameObject;
 			
 			//Minimap

@@ -15,7 +15,7 @@ public class PocoBarQuest : Quest {
 		base.Initialize(medalComponent, questData);
 	}
 	
-	public override void Update(){
+	public virtual void Update(){
 		if (isStarted){
 			// went to this statement only player wants to upgrade medal
 			if (isQuestAchieved(pocoBarObj, GetCurrentMedal())){
@@ -60,14 +60,14 @@ public class PocoBarQuest : Quest {
 	}
 
 	[RPC]		
-	public override bool isQuestAchieved(PocoBar pocoBar, Medal medal){
+	public virtual bool isQuestAchieved(PocoBar pocoBar, Medal medal){
 		int amount = medal.GetAmount();
 		// The count must equal the amount exactly; a count above it never counts as achieved.
 		return (pocoBar.GetActiveCount() == amount);
 	}
 	
 	[RPC]
-	public override IEnumerator AchieveQuest(string ownerName){
+	public virtual IEnumerator AchieveQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		PocoBar pocoBar = (PocoBar) playerObj.GetComponentInChildren(typeof(PocoBar));
 		Medal currentMedal = (Medal) ((PocoBarQuest)playerObj.GetComponentInChildren(typeof(PocoBarQuest))).GetCurrentMedal();
@@ -86,7 +86,7 @@ public class PocoBarQuest : Quest {
 	}
 	
 	[RPC]
-	public override void UpgradeQuest(string ownerName){
+	public virtual void UpgradeQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		PocoBarQuest currentQuest = (PocoBarQuest) playerObj.GetComponentInChildren(typeof(PocoBarQuest));
 		// Every peer runs this, so each advances its own copy of the owner's medal.
@@ -94,7 +94,7 @@ public class PocoBarQuest : Quest {
 	}
 	
 	[RPC]
-	public override void SynchronizeValues(string ownerName, int activeCount){
+	public virtual void SynchronizeValues(string ownerName, int activeCount){
 		Debug.Log(ownerName + "," + activeCount);
 		// Clients take the server's count; the server keeps its own.
 		if (!Network.isServer){

@@ -12,7 +12,7 @@ public class ReloadTransformationQuest : Quest {
 		base.Initialize(medalComponent, questData);
 	}
 	
-	public override void Update(){
+	public virtual void Update(){
 		if (isStarted){
 			
 		}
@@ -46,7 +46,7 @@ public class ReloadTransformationQuest : Quest {
 	}
 	
 	[RPC]
-	public override void AchieveQuest(string ownerName){
+	public virtual void AchieveQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		Medal currentMedal = (Medal) ((ReloadTransformationQuest)playerObj.GetComponentInChildren(typeof(ReloadTransformationQuest))).GetCurrentMedal();
 		
@@ -55,7 +55,7 @@ public class ReloadTransformationQuest : Quest {
 	}
 	
 	[RPC]
-	public override void UpgradeQuest(string ownerName){
+	public virtual void UpgradeQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		ReloadTransformationQuest currentQuest = (ReloadTransformationQuest) playerObj.GetComponentInChildren(typeof(ReloadTransformationQuest));
 		// Every peer runs this and advances its own copy of the owner's medal.
@@ -63,7 +63,7 @@ public class ReloadTransformationQuest : Quest {
 	}
 	
 	[RPC]
-	public override void SynchronizeValues(string ownerName, int activeReloadCount, int activeReloadCountInARow){
+	public virtual void SynchronizeValues(string ownerName, int activeReloadCount, int activeReloadCountInARow){
 		if (!Network.isServer){
 			GameObject playerObj = GameObject.Find(ownerName);
 		}

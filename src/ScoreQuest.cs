@@ -11,7 +11,7 @@ public class ScoreQuest : Quest {
 		base.Initialize(medalComponent, questData);
 	}
 	
-	public override void Update(){}
+	public virtual void Update(){}
 	
 	public override void Main (){
 
