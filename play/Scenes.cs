@@ -90,9 +90,11 @@ namespace Play
 			sound.victorySoundTrack = new AudioClip("jingle_victory", 6);
 			sound.defeatSoundTrack = new AudioClip("jingle_defeat", 6);
 			sound.suddenDeathSoundTrack = new AudioClip("jingle_sudden_death", 3);
+			// The two music sources it crossfades between, children so they survive with it.
 			sound.source1 = new GameObject("MusicSource1", typeof(AudioSource));
 			sound.source2 = new GameObject("MusicSource2", typeof(AudioSource));
-			sound.source1.transform.parent = sound.source2.transform.parent = sound.transform;
+			sound.source1.transform.parent = sound.transform;
+			sound.source2.transform.parent = sound.transform;
 		}
 
 		// ---------------------------------------------------------------- Menu and Lobby

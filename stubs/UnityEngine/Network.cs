@@ -31,6 +31,7 @@ namespace UnityEngine
         internal int id; internal bool scene; // id 0 = unassigned
         internal NetworkViewID(int id, bool scene) { this.id = id; this.scene = scene; }
         internal int key => scene ? -id : id; // one int on the wire: scene ids negative
+        internal static NetworkViewID FromKey(int key) => new NetworkViewID(Math.Abs(key), key < 0);
         public override string ToString() => (scene ? "SceneID: " : "AllocatedID: ") + id;
     }
 
@@ -279,7 +280,7 @@ namespace UnityEngine
             "Vector3" => new Vector3((float)a[1], (float)a[2], (float)a[3]),
             "Quaternion" => new Quaternion((float)a[1], (float)a[2], (float)a[3], (float)a[4]),
             "NetworkPlayer" => new NetworkPlayer((int)a[1]),
-            "NetworkViewID" => new NetworkViewID(Math.Abs((int)a[1]), (int)a[1] < 0),
+            "NetworkViewID" => NetworkViewID.FromKey((int)a[1]),
             _ => v
         } : v;
         internal static object Conv(object v, Type t)
@@ -438,7 +439,7 @@ namespace UnityEngine
                 case "rpc":
                     {
                         NetworkView v = Find((int)m[2]);
-                        if (v == null) Host.Log("network: RPC " + m[3] + " for an unknown view " + m[2]);
+                        if (v == null) Host.Log("network: RPC " + m[3] + " for an unknown view (" + NetworkViewID.FromKey((int)m[2]) + ")");
                         else if (!v.id.scene || (int)m[5] == prefix) Call(v, (string)m[3], (object[])m[4], new NetworkMessageInfo((int)m[1], v, (float)m[6]));
                         break;
                     }
