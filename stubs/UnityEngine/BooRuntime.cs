@@ -62,9 +62,8 @@ namespace Boo.Lang.Runtime
 			if (lhs != null && rhs != null && IsNumber(lhs.GetType()) && IsNumber(rhs.GetType()))
 			{
 				var code = (TypeCode)Math.Max((int)TypeCode.Int32, Math.Max((int)Type.GetTypeCode(lhs.GetType()), (int)Type.GetTypeCode(rhs.GetType())));
-				if (code >= TypeCode.Single) return Convert.ChangeType(Arithmetic(operatorName, Convert.ToDouble(lhs), Convert.ToDouble(rhs)), code);
-				long r = Arithmetic(operatorName, Convert.ToInt64(lhs), Convert.ToInt64(rhs));
-				return code == TypeCode.Int32 ? (object)(int)r : r;
+				double r = Arithmetic(operatorName, Convert.ToDouble(lhs), Convert.ToDouble(rhs));
+				return Convert.ChangeType(code >= TypeCode.Single ? r : Math.Truncate(r), code);
 			}
 			foreach (object operand in new[] { lhs, rhs })
 			{
@@ -95,18 +94,6 @@ namespace Boo.Lang.Runtime
 			throw new InvalidOperationException(op + " is not defined for numbers.");
 		}
 
-		static long Arithmetic(string op, long x, long y)
-		{
-			switch (op)
-			{
-				case "op_Addition": return x + y;
-				case "op_Subtraction": return x - y;
-				case "op_Multiply": return x * y;
-				case "op_Division": return x / y;
-				case "op_Modulus": return x % y;
-			}
-			throw new InvalidOperationException(op + " is not defined for numbers.");
-		}
 
 		// Numeric primitives (TypeCode SByte .. Decimal); enums excluded.
 		static bool IsNumber(Type t)
