@@ -19,6 +19,9 @@ namespace Play
 			Host.RegisterScene("Menu", Menu);
 			Host.RegisterScene("Lobby", Lobby);
 			// The arena maps (MapScenes) and the prefabs (Pet0..Pet2, spells, orbs ...) are registered here.
+			Spells.Build();
+			Players.Build();
+			Arena.Register();
 		}
 
 		/// A blank texture: a name, no pixels.

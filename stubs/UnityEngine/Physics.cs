@@ -132,6 +132,7 @@ namespace UnityEngine
 		public Vector3 center;
 		[NonSerialized] CollisionFlags flags;
 		[NonSerialized] Vector3 lastVelocity;
+		[NonSerialized] internal bool moved;
 
 		public CollisionFlags collisionFlags => flags;
 		public bool isGrounded => (flags & CollisionFlags.Below) != 0;
@@ -151,6 +152,7 @@ namespace UnityEngine
 			List<Collider> touched = new List<Collider>();
 			List<Vector3> normals = new List<Vector3>();
 			Vector3 moved = Physics.Sweep(this, motion, touched, normals, out flags);
+			this.moved = true;
 			lastVelocity = moved / Time.deltaTime;
 			for (int i = 0; i < touched.Count; i++)
 			{
@@ -254,8 +256,8 @@ namespace UnityEngine
 		static Dictionary<Collider, Vector3> lastPosition = new Dictionary<Collider, Vector3>();
 
 		/// Rigidbodies move by their velocity; then a trigger pair that starts overlapping sends
-		/// OnTriggerEnter(other) to both objects. Pairs of two still colliders (no Rigidbody, no
-		/// controller, not moved since last frame) are skipped.
+		/// OnTriggerEnter(other) to both objects. Pairs of two still colliders (no Rigidbody, not moved
+		/// since last frame; a controller moves only by Move) are skipped.
 		static partial void StepPhysics()
 		{
 			foreach (Rigidbody b in All<Rigidbody>())
@@ -269,7 +271,8 @@ namespace UnityEngine
 				foreach (Vector3 n in normals) b.velocity -= n * Vector3.Dot(b.velocity, n);
 			}
 			List<Collider> all = All<Collider>().FindAll(c => c.Live);
-			List<bool> moving = all.ConvertAll(c => c is CharacterController || c.attachedRigidbody != null || lastPosition.TryGetValue(c, out Vector3 p) && p != c.transform.position);
+			List<bool> moving = all.ConvertAll(c => c is CharacterController cc ? cc.moved : c.attachedRigidbody != null || lastPosition.TryGetValue(c, out Vector3 p) && p != c.transform.position);
+			foreach (Collider c in all) if (c is CharacterController cc) cc.moved = false;
 			List<Shape> shapes = all.ConvertAll(c => c.World());
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
