@@ -51,7 +51,7 @@ namespace Play
 				case "up": Press(rest, false); return "";
 				case "tap": Tap(down => Press(rest, down)); return "";
 				case "key": Tap(down => Host.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), rest), down)); return "";
-				case "axis": Host.SetAxis(w[1], Number(w[2])); return "";
+				case "axis": Host.SetAxis(rest.Substring(0, rest.LastIndexOf(' ')), Number(w[w.Length - 1])); return "";
 				case "type": Host.TypeText(rest); return "";
 				case "kongregate-login": Host.KongregateLogin(rest); return "";
 				case "quit": Host.Quit(); return "";

@@ -627,19 +627,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     }
     
     /// <summary>
-    /// Starts showing a message and restarts its timers. hasLobbyErrorMessage toggles on every
-    /// call, and a call made while it is set only clears it. So of two calls in a row, the second
-    /// shows nothing: "Connecting..." followed by a failure callback leaves the connecting text on
-    /// screen.
+    /// Starts showing a message and restarts its timers; a newer message replaces the one shown,
+    /// so "Connecting..." followed by a failure callback shows the failure.
     /// </summary>
     public virtual void SetLobbyErrorMessage(string errorMessage)
     {
-        if (hasLobbyErrorMessage)
-        {
-            hasLobbyErrorMessage = false;
-            return;
-        }
-        else
         {
             hasLobbyErrorMessage = true;
             lobbyErrorMessageTextAlpha = (float)1;
