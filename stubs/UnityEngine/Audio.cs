@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's audio (AudioClip, AudioSource, AudioListener): records what plays in the host's log; no sound.
-using System;
-
 namespace UnityEngine
 {
 	/// A blank placeholder clip: a name and a length in seconds, no data.
@@ -14,30 +12,15 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		[NonSerialized] float playingUntil = float.NegativeInfinity;
 
-		/// True until the clip's length has passed (a looping clip plays until stopped).
-		public bool isPlaying => Time.time < playingUntil;
+		public void Play() { Played(clip); }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Played(clip); }
+		public void Stop() { }
 
-		public void Play()
+		void Played(AudioClip c)
 		{
-			if (Played(clip)) playingUntil = loop ? float.PositiveInfinity : Time.time + clip.length;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-		{
-			if (Played(clip)) playingUntil = Math.Max(playingUntil, Time.time + clip.length);
-		}
-
-		public void Stop() { playingUntil = float.NegativeInfinity; }
-
-		bool Played(AudioClip c)
-		{
-			if (c == null || !enabled || !gameObject.activeInHierarchy) return false;
-			Host.Log("sound " + c.name + " on " + gameObject.name);
-			return true;
+			if (c != null && enabled && gameObject.activeInHierarchy) Host.Log("sound " + c.name + " on " + gameObject.name);
 		}
 	}
 

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float depth;
 
 		/// The first enabled camera on an active object tagged MainCamera.
 		public static Camera main

@@ -16,10 +16,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		/// The clip last started by Play or CrossFade (kept for the host's view).
-		public string playing;
-
-		public bool Play(string animation) { playing = animation; return true; }
-		public void CrossFade(string animation, float fadeLength = 0.3f) { playing = animation; }
+		public bool Play(string animation) { return true; }
+		public void CrossFade(string animation, float fadeLength = 0.3f) { }
 	}
 }

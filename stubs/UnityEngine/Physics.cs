@@ -131,12 +131,9 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public Vector3 center;
 		[NonSerialized] CollisionFlags flags;
-		[NonSerialized] Vector3 lastVelocity;
 		[NonSerialized] internal bool moved;
 
 		public CollisionFlags collisionFlags => flags;
-		public bool isGrounded => (flags & CollisionFlags.Below) != 0;
-		public Vector3 velocity => lastVelocity;
 
 		internal override Shape World()
 		{
@@ -151,9 +148,8 @@ namespace UnityEngine
 		{
 			List<Collider> touched = new List<Collider>();
 			List<Vector3> normals = new List<Vector3>();
-			Vector3 moved = Physics.Sweep(this, motion, touched, normals, out flags);
+			Physics.Sweep(this, motion, touched, normals, out flags);
 			this.moved = true;
-			lastVelocity = moved / Time.deltaTime;
 			for (int i = 0; i < touched.Count; i++)
 			{
 				ControllerColliderHit hit = new ControllerColliderHit { controller = this, collider = touched[i], normal = normals[i], moveDirection = motion.normalized, point = touched[i].World().Closest(World().c) };
