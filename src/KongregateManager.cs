@@ -55,6 +55,7 @@ public class KongregateManager : MonoBehaviour {
 		string tempName = api.getKongregateUserName();
 		string tempToken = api.getKongregateAuthToken();
 
+        PlayerManager.instance.SetId(tempUserid);
         PlayerManager.instance.SetName(tempName);
 
         // Only the first Player-tagged object owned by this peer gets its name display refreshed.

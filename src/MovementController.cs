@@ -140,7 +140,7 @@ public class MovementController : MonoBehaviour
 	
 	public void OnGameReset(Notification notification)
 	{
-		isDizzy= false;
+		SetIsDizzy(false);
 	}
 	
 	public void ResetDragForward()

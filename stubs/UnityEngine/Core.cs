@@ -229,7 +229,7 @@ namespace UnityEngine
 
 		internal static void Report(Exception e, Object where, string what)
 		{
-			Host.Log("exception: " + e.GetType().Name + ": " + e.Message + " in " + where.GetType().Name + "." + what + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
+			Host.Log("exception: " + e.GetType().Name + ": " + e.Message + " in " + (where == null ? "" : where.GetType().Name + ".") + what + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
 		}
 
 		/// Runs the coroutine up to its next yield.

@@ -89,6 +89,17 @@ namespace UnityEngine
 		static partial void EndInputFrame();
 		static partial void StepPage();
 
+		/// Start for enabled behaviours that have not started yet (also those that Start itself creates).
+		static void StartNew()
+		{
+			for (int round = 0; round < 10; round++)
+			{
+				List<MonoBehaviour> starting = All<MonoBehaviour>().Where(b => !b.started && b.enabled && b.owner.activeInHierarchy).ToList();
+				if (starting.Count == 0) break;
+				foreach (MonoBehaviour b in starting) { b.started = true; if (!b.destroyed) Engine.Call(b, "Start", null); }
+			}
+		}
+
 		/// One frame of the player loop.
 		public static void Frame()
 		{
@@ -97,12 +108,7 @@ namespace UnityEngine
 			Time.realtimeSinceStartup += Engine.deltaTime;
 			if (pendingLevel != null) LoadPending();
 			StepPage();
-			for (int round = 0; round < 10; round++)
-			{
-				List<MonoBehaviour> starting = All<MonoBehaviour>().Where(b => !b.started && b.enabled && b.owner.activeInHierarchy).ToList();
-				if (starting.Count == 0) break;
-				foreach (MonoBehaviour b in starting) { b.started = true; if (!b.destroyed) Engine.Call(b, "Start", null); }
-			}
+			StartNew();
 			BeginInputFrame();
 			Each("Update", b => b.enabled && b.started);
 			foreach (MonoBehaviour b in All<MonoBehaviour>())
@@ -112,6 +118,7 @@ namespace UnityEngine
 					if (c.done) b.coroutines.Remove(c);
 				}
 			Each("LateUpdate", b => b.enabled && b.started);
+			StartNew();
 			StepPhysics();
 			StepNetwork();
 			StepMouseOver();

@@ -131,7 +131,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public Vector3 center;
 		[NonSerialized] CollisionFlags flags;
-		[NonSerialized] internal bool moved;
 
 		public CollisionFlags collisionFlags => flags;
 
@@ -149,7 +148,6 @@ namespace UnityEngine
 			List<Collider> touched = new List<Collider>();
 			List<Vector3> normals = new List<Vector3>();
 			Physics.Sweep(this, motion, touched, normals, out flags);
-			this.moved = true;
 			for (int i = 0; i < touched.Count; i++)
 			{
 				ControllerColliderHit hit = new ControllerColliderHit { controller = this, collider = touched[i], normal = normals[i], moveDirection = motion.normalized, point = touched[i].World().Closest(World().c) };
@@ -249,11 +247,11 @@ namespace UnityEngine
 	public static partial class Host
 	{
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-		static Dictionary<Collider, Vector3> lastPosition = new Dictionary<Collider, Vector3>();
+		static Dictionary<Collider, (Vector3, Vector3)> lastPlace = new Dictionary<Collider, (Vector3, Vector3)>();
 
 		/// Rigidbodies move by their velocity; then a trigger pair that starts overlapping sends
-		/// OnTriggerEnter(other) to both objects. Pairs of two still colliders (no Rigidbody, not moved
-		/// since last frame; a controller moves only by Move) are skipped.
+		/// OnTriggerEnter(other) to both objects. Pairs of two still colliders (no Rigidbody, not new,
+		/// not moved or scaled since last frame) are skipped.
 		static partial void StepPhysics()
 		{
 			foreach (Rigidbody b in All<Rigidbody>())
@@ -267,8 +265,7 @@ namespace UnityEngine
 				foreach (Vector3 n in normals) b.velocity -= n * Vector3.Dot(b.velocity, n);
 			}
 			List<Collider> all = All<Collider>().FindAll(c => c.Live);
-			List<bool> moving = all.ConvertAll(c => c is CharacterController cc ? cc.moved : c.attachedRigidbody != null || lastPosition.TryGetValue(c, out Vector3 p) && p != c.transform.position);
-			foreach (Collider c in all) if (c is CharacterController cc) cc.moved = false;
+			List<bool> moving = all.ConvertAll(c => c.attachedRigidbody != null || !lastPlace.TryGetValue(c, out (Vector3, Vector3) p) || p != (c.transform.position, c.transform.lossyScale));
 			List<Shape> shapes = all.ConvertAll(c => c.World());
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
@@ -283,8 +280,8 @@ namespace UnityEngine
 					if (!was) entered.Add((a, b));
 				}
 			touching = now;
-			lastPosition.Clear();
-			foreach (Collider c in all) lastPosition[c] = c.transform.position;
+			lastPlace.Clear();
+			foreach (Collider c in all) lastPlace[c] = (c.transform.position, c.transform.lossyScale);
 			foreach ((Collider a, Collider b) in entered)
 			{
 				if (a.Live && b.Live) a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
