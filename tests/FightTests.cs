@@ -273,13 +273,14 @@ namespace Game.Tests
 
 			float[] item = Duel.Item(s, "PowerUp");
 			string kind = s.Do("@1 world PowerUp").Split("PowerUp(Clone)")[0];
-			Duel.WalkTo(s, 1, item[0], item[1], 0.3f);
+			// The client picks it up: his buff and message, and the host removes it from both worlds.
+			Duel.WalkTo(s, 2, item[0], item[1], 0.3f);
 			s.Do("wait 1");
-			Assert.Contains("You gained \"", s.Do("@1 screen"));
-			Assert.Equal("", s.Do("@2 world PowerUp"));
+			Assert.Contains("You gained \"", s.Do("@2 screen"));
+			Assert.Equal("", s.Do("@1 world PowerUp") + s.Do("@2 world PowerUp"));
 			Assert.Contains(kind + "Buff(Clone)", s.Do("@1 world Untagged"));
 			Assert.Contains(kind + "Buff(Clone)", s.Do("@2 world Untagged"));
-			s.Do("@1 mouse 512 300", "@1 down mouse0", "wait 0.5", "@1 up mouse0", "wait 7.5"); // off the spot before the next one comes
+			s.Do("@2 mouse 512 300", "@2 down mouse0", "wait 0.5", "@2 up mouse0", "wait 7.5"); // off the spot before the next one comes
 			Assert.Contains(kind + "Buff(Clone)", s.Do("@2 world Untagged"));
 			s.Do("wait 2");
 			Assert.DoesNotContain(kind + "Buff(Clone)", s.Do("@1 world Untagged"));

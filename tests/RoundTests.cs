@@ -70,7 +70,9 @@ namespace Game.Tests
 			Assert.DoesNotContain("music_meadow", s.Do("wait 80", "@2 log"));
 			Assert.Contains("sound music_meadow on MusicSource2", s.Do("wait 6", "@2 log"));
 			s.Do("@2 key Escape", "frames 2", "@2 click \"Quit Game\"", "frames 2", "@2 click \"Yes\"", "wait 1");
-			Assert.Contains("sound music_main_menu", s.Do("@2 log"));
+			string log = s.Do("@2 log");
+			Assert.Contains("sound stopped music_meadow on MusicSource2", log);
+			Assert.Contains("sound music_main_menu", log);
 		}
 	}
 }

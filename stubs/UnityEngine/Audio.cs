@@ -13,14 +13,25 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
+		[System.NonSerialized] float playingUntil;
+		[System.NonSerialized] string playing;
 
-		public void Play() { Played(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Played(clip); }
-		public void Stop() { }
+		public void Play() { Played(clip, loop); }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { Played(clip, false); }
 
-		void Played(AudioClip c)
+		/// Stopping a clip that still plays is recorded too.
+		public void Stop()
 		{
-			if (c != null && enabled && gameObject.activeInHierarchy) Host.Log("sound " + c.name + " on " + gameObject.name);
+			if (Time.time < playingUntil) Host.Log("sound stopped " + playing + " on " + gameObject.name);
+			playingUntil = 0;
+		}
+
+		void Played(AudioClip c, bool looping)
+		{
+			if (c == null || !enabled || !gameObject.activeInHierarchy) return;
+			Host.Log("sound " + c.name + " on " + gameObject.name);
+			playing = c.name;
+			playingUntil = looping ? float.PositiveInfinity : Time.time + c.length;
 		}
 	}
 
