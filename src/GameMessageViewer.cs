@@ -105,8 +105,8 @@ public class GameMessageViewer : MonoBehaviour
         // Only the alpha is changed, so each entry fades without its tint being altered.
         GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, data.textAlpha);
         // While the oldest notice fades, every later notice is told to move up one slot, taking
-        // the index of the one above it.
-        if (firstData.GetIsFading() && (i + 1) < notificationMessageList.Count)
+        // the index of the one above it; once the oldest is removed they stay where they are.
+        if (firstData.GetIsFading() && notificationMessageList[0] == firstData && (i + 1) < notificationMessageList.Count)
         {
           NotificationMessageModel nextData = (NotificationMessageModel)notificationMessageList[i + 1];
           nextData.messageIndex = i;

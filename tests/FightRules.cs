@@ -170,6 +170,8 @@ namespace Game.Tests
 			Seconds(1);
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }.Select(i => "label [10," + System.Math.Max(150, 100 + 25 * i) + ",300," + System.Math.Min(618, 668 - 25 * i) + "] note " + i), Notes());
 			Assert.Matches("note 1 a=0.[0-3]", Host.Screen());
+			Seconds(0.5f);
+			Assert.Equal(new[] { 2, 3, 4, 5, 6 }.Select(i => "label [10," + (100 + 25 * i) + ",300," + (668 - 25 * i) + "] note " + i), Notes());
 			Seconds(6);
 			Assert.Empty(Notes());
 		}
