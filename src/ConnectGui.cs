@@ -632,13 +632,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void SetLobbyErrorMessage(string errorMessage)
     {
-        {
-            hasLobbyErrorMessage = true;
-            lobbyErrorMessageTextAlpha = (float)1;
-            lobbyErrorMessage = errorMessage;
-            isLobbyErrorMessageFading = false;
-            lobbyErrorMessageLastTime = UnityEngine.Time.time;
-        }
+        hasLobbyErrorMessage = true;
+        lobbyErrorMessageTextAlpha = (float)1;
+        lobbyErrorMessage = errorMessage;
+        isLobbyErrorMessageFading = false;
+        lobbyErrorMessageLastTime = UnityEngine.Time.time;
     }
     
     public virtual void DrawPetSelectionWindow()

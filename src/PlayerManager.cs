@@ -241,7 +241,7 @@ public class PlayerManager : MonoBehaviour
 	// MAIN
 	public virtual void Main()
 	{
-		// Main is not a Unity message; the engine stand-in calls it right after Awake, so instance is set at load.
+		// Main is the script's top-level code, run at load after Awake, so instance is set at load.
 		instance = (PlayerManager)FindObjectOfType(typeof(PlayerManager));
 
 		if (instance == null) Debug.Log("Could not locate an PlayerManager object. You have to have exactly one PlayerManager in the scene.");

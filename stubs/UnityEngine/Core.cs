@@ -158,13 +158,11 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName)) c.done = true;
 		}
-		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Host.Log("warning: " + message); }
 		public static void LogError(object message) { Host.Log("error: " + message); }
 	}
 

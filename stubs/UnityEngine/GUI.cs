@@ -61,7 +61,6 @@ namespace UnityEngine
 		public GUIStyle label { get { return GetStyle("label"); } }
 		public GUIStyle button { get { return GetStyle("button"); } }
 		public GUIStyle box { get { return GetStyle("box"); } }
-		public GUIStyle textField { get { return GetStyle("textfield"); } }
 		public GUIStyle window { get { return GetStyle("window"); } }
 	}
 

@@ -98,7 +98,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
 		public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }

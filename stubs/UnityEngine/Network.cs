@@ -49,7 +49,6 @@ namespace UnityEngine
         int next;
         internal BitStream(List<object> values, bool writing) { this.values = values; isWriting = writing; }
         public bool isWriting { get; }
-        public bool isReading => !isWriting;
         public void Serialize(ref int value) => Field(ref value);
         public void Serialize(ref float value) => Field(ref value);
         public void Serialize(ref Vector3 value) => Field(ref value);
@@ -92,7 +91,6 @@ namespace UnityEngine
 
         public static string incomingPassword = "";
         public static bool isMessageQueueRunning = true;
-        public static NetworkPeerType peerType => state;
         public static bool isServer => state == NetworkPeerType.Server;
         public static bool isClient => state == NetworkPeerType.Client;
         internal static bool connected => isServer || isClient;

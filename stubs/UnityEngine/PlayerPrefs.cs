@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static void SetString(string key, string value) { Set(key, (value ?? "").Replace('\n', ' ').Replace('\t', ' ')); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		static void Set(string key, string value) { Values[key] = value; }
 
