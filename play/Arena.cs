@@ -26,17 +26,10 @@ namespace Play
 			}
 		}
 
-		static GameObject Make(string name, Vector3 position, params Type[] components)
-		{
-			GameObject go = new GameObject(name, components);
-			go.transform.position = position;
-			return go;
-		}
-
 		/// A box collider sized by the transform's scale.
 		static GameObject Box(string name, Vector3 center, Vector3 size, bool trigger, params Type[] scripts)
 		{
-			GameObject go = Make(name, center, scripts);
+			GameObject go = Scenes.Make(null, name, center, scripts);
 			go.transform.localScale = size;
 			go.AddComponent<BoxCollider>().isTrigger = trigger;
 			return go;
@@ -70,46 +63,46 @@ namespace Play
 			Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(2 * half, 1, 2 * half), false).tag = "Terrain";
 			Box("Water", new Vector3(half + 10, -20.5f, 0), new Vector3(20, 40, 2 * half + 40), true, typeof(WaterSensor))
 				.GetComponent<WaterSensor>().waterSplashReference = Host.Prefab("WaterSplash");
-			Box("DeathPlatform", new Vector3(half / 2 - 50, -6, 0), new Vector3(100 + half, 2, 200), true, typeof(DeathPlatform));
+			// Beside the island, not under it: a copy that moves back from under the water to a spawn point never crosses one.
+			Box("DeathPlatform", new Vector3(-half - 40, -6, 0), new Vector3(80, 2, 200), true, typeof(DeathPlatform));
+			foreach (float side in new[] { -1f, 1f })
+				Box("DeathPlatform", new Vector3(0, -6, side * (half + 40)), new Vector3(2 * half, 2, 80), true, typeof(DeathPlatform));
 
 			for (int i = 0; i < 6; i++)
 			{
 				float a = i * Mathf.PI / 3;
-				GameObject spawn = Make("SpawnPoint" + (i + 1), new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a)) * half * 0.6f + Vector3.up * 0.25f, typeof(SpawnPoint), typeof(NetworkView));
+				GameObject spawn = Scenes.Make(null, "SpawnPoint" + (i + 1), new Vector3(Mathf.Cos(a), 0, Mathf.Sin(a)) * half * 0.6f + Vector3.up * 0.25f, typeof(SpawnPoint), typeof(NetworkView));
 				spawn.tag = "SpawnPoint";
 			}
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject point = Make("PowerUpSpawnPoint" + (i + 1), new Vector3((i - 1) * half * 0.4f, 0.5f, (i % 2) * half * 0.3f), typeof(SpawnPoint));
+				GameObject point = Scenes.Make(null, "PowerUpSpawnPoint" + (i + 1), new Vector3((i - 1) * half * 0.4f, 0.5f, (i % 2) * half * 0.3f), typeof(SpawnPoint));
 				point.tag = "PowerUpSpawnPoint";
 				point.GetComponent<SpawnPoint>().isPowerUp = true;
 			}
 
-			GameObject coil = Make("SpringCoil", new Vector3(-half / 2, 0.25f, -half / 2), typeof(SpringCoil), typeof(Animation));
+			GameObject coil = Scenes.Make(null, "SpringCoil", new Vector3(-half / 2, 0.25f, -half / 2), typeof(SpringCoil), typeof(Animation));
 			coil.GetComponent<SphereCollider>().isTrigger = true;
 			coil.GetComponent<SphereCollider>().radius = 0.75f;
 			coil.audio.clip = new AudioClip("spring_coil", 0.5f);
 
 			// ---- managers
-			GameManager game = Make("GameManager", Vector3.zero, typeof(GameManager), typeof(NetworkGameManagerSync)).GetComponent<GameManager>();
-			game.orbNumRequiredToWin = 20;
-			game.resetDelay = 10;
-			game.roundDuration = 300;
-			Make("GameMessageManager", Vector3.zero, typeof(GameMessageManager));
-			PowerUpManager powerUps = Make("PowerUpManager", Vector3.zero, typeof(PowerUpManager)).GetComponent<PowerUpManager>();
+			Scenes.Make(null, "GameManager", Vector3.zero, typeof(GameManager), typeof(NetworkGameManagerSync));
+			Scenes.Make(null, "GameMessageManager", Vector3.zero, typeof(GameMessageManager));
+			PowerUpManager powerUps = Scenes.Make(null, "PowerUpManager", Vector3.zero, typeof(PowerUpManager)).GetComponent<PowerUpManager>();
 			powerUps.spawnInterval = 15;
 			powerUps.powerUpPrefabs = Spells.PowerUps();
-			if (map == 0) Make("Disconnect", Vector3.zero, typeof(Disconnect));
+			if (map == 0) Scenes.Make(null, "Disconnect", Vector3.zero, typeof(Disconnect));
 
 			// ---- HUD
-			GameMessageViewer messages = Make("GameMessageViewer", Vector3.zero, typeof(GameMessageViewer)).GetComponent<GameMessageViewer>();
+			GameMessageViewer messages = Scenes.Make(null, "GameMessageViewer", Vector3.zero, typeof(GameMessageViewer)).GetComponent<GameMessageViewer>();
 			messages.normalGuiSkin = Scenes.Skin("NormalMessageSkin");
 			messages.notificationGuiSkin = Scenes.Skin("NotificationMessageSkin");
 			messages.warningGuiSkin = Scenes.Skin("WarningMessageSkin");
 			messages.notificationClip = new AudioClip("message_notification", 0.5f);
 			messages.warningClip = new AudioClip("message_warning", 0.5f);
 
-			GameObject statusObject = Make("PlayerStatusGUI", Vector3.zero, typeof(PlayerStatus), typeof(InGameHUD), typeof(NetworkView));
+			GameObject statusObject = Scenes.Make(null, "PlayerStatusGUI", Vector3.zero, typeof(PlayerStatus), typeof(InGameHUD), typeof(NetworkView));
 			PlayerStatus status = statusObject.GetComponent<PlayerStatus>();
 			InGameHUD hud = statusObject.GetComponent<InGameHUD>();
 			hud.enabled = false;
@@ -132,7 +125,7 @@ namespace Play
 			// The menu button at the top left opens the Escape menu of the HUD at the root.
 			Pixels("MenuButton", statusObject.transform, "menu_button", new Rect(10, 680, 40, 40), typeof(ExecutionButton));
 
-			MiniMap miniMap = Make("MiniMap", Vector3.zero, typeof(MiniMap)).GetComponent<MiniMap>();
+			MiniMap miniMap = Scenes.Make(null, "MiniMap", Vector3.zero, typeof(MiniMap)).GetComponent<MiniMap>();
 			miniMap.radarBG = Scenes.Blank("radar_background");
 			miniMap.blip = Scenes.Blank("blip_player");
 			miniMap.blipChasing = Scenes.Blank("blip_chasing");
@@ -141,7 +134,7 @@ namespace Play
 			miniMap.enemyTag = "Player";
 			miniMap.mapScale = 3;
 
-			Chat chat = Make("Chat", Vector3.zero, typeof(Chat), typeof(AudioSource), typeof(NetworkView)).GetComponent<Chat>();
+			Chat chat = Scenes.Make(null, "Chat", Vector3.zero, typeof(Chat), typeof(AudioSource), typeof(NetworkView)).GetComponent<Chat>();
 			chat.enabled = false;
 			chat.chatGuiSkin = Scenes.Skin("ChatSkin");
 			chat.chatGuiSkin.label.fontSize = 18;
@@ -153,7 +146,7 @@ namespace Play
 			ring.GetComponent<ElementSelectionRingGui>().defaultStartX = 664;
 			ring.GetComponent<ElementSelectionRingGui>().distanceBetweenElement = 110;
 
-			ElementHub hub = Make("ElementHub", Vector3.zero, typeof(ElementHub)).GetComponent<ElementHub>();
+			ElementHub hub = Scenes.Make(null, "ElementHub", Vector3.zero, typeof(ElementHub)).GetComponent<ElementHub>();
 			hub.inputEnabled = true;
 			hub.playerStatus = status;
 			hub.selectClip = new AudioClip("element_select", 0.3f);
@@ -203,7 +196,7 @@ namespace Play
 			Bar<PocoBarGui>("poco_bar", 56, 14, status);
 			Bar<DashBarGui>("dash_bar", 38, 14, status);
 			Bar<ExperienceBarGui>("experience_bar", 20, 10, status);
-			ExpBarGui boxes = Make("ExpBarGui", Vector3.zero, typeof(ExpBarGui)).GetComponent<ExpBarGui>();
+			ExpBarGui boxes = Scenes.Make(null, "ExpBarGui", Vector3.zero, typeof(ExpBarGui)).GetComponent<ExpBarGui>();
 			boxes.playerStatus = status;
 			boxes.expBars = new GameObject[boxes.maxBarCount];
 			for (int i = 0; i < boxes.expBars.Length; i++)
@@ -212,19 +205,19 @@ namespace Play
 				box.enabled = false;
 				boxes.expBars[i] = box.gameObject;
 			}
-			GameObject level = Make("PlayerLevelText", new Vector3(0.33f, 0.107f, 0), typeof(GUIText));
+			GameObject level = Scenes.Make(null, "PlayerLevelText", new Vector3(0.33f, 0.107f, 0), typeof(GUIText));
 			level.transform.parent = boxes.transform;
 			level.guiText.anchor = TextAnchor.MiddleRight;
 			boxes.playerLevelText = level.guiText;
 
-			Make("ComboOrbGUI", Vector3.zero, typeof(ComboOrbGUI)).GetComponent<ComboOrbGUI>().comboOrbGuiSkin = Scenes.Skin("ComboOrbSkin");
-			Make("MedalSystemGUI", Vector3.zero, typeof(MedalSystemGUI));
-			Make("TooltipsManager", Vector3.zero, typeof(TooltipsManager)).GetComponent<TooltipsManager>().tooltipsImage = Scenes.Blank("tooltips");
-			CustomMouseCursor cursor = Make("CustomMouseCursor", Vector3.zero, typeof(CustomMouseCursor)).GetComponent<CustomMouseCursor>();
+			Scenes.Make(null, "ComboOrbGUI", Vector3.zero, typeof(ComboOrbGUI)).GetComponent<ComboOrbGUI>().comboOrbGuiSkin = Scenes.Skin("ComboOrbSkin");
+			Scenes.Make(null, "MedalSystemGUI", Vector3.zero, typeof(MedalSystemGUI));
+			Scenes.Make(null, "TooltipsManager", Vector3.zero, typeof(TooltipsManager)).GetComponent<TooltipsManager>().tooltipsImage = Scenes.Blank("tooltips");
+			CustomMouseCursor cursor = Scenes.Make(null, "CustomMouseCursor", Vector3.zero, typeof(CustomMouseCursor)).GetComponent<CustomMouseCursor>();
 			cursor.CursorNormal = new GUIStyle { normal = { background = Scenes.Blank("cursor_normal") } };
 			cursor.CursorPressed = new GUIStyle { normal = { background = Scenes.Blank("cursor_pressed") } };
 			cursor.GroundStyle = new GUIStyle();
-			GameObject fps = Make("FPS", new Vector3(0.5f, 0.995f, 0), typeof(GUIText), typeof(ShowFramePerSecond));
+			GameObject fps = Scenes.Make(null, "FPS", new Vector3(0.5f, 0.995f, 0), typeof(GUIText), typeof(ShowFramePerSecond));
 			fps.guiText.anchor = TextAnchor.UpperCenter;
 		}
 	}

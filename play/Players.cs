@@ -40,15 +40,6 @@ namespace Play
 			return effect;
 		}
 
-		/// A child object at a local position, with the components given.
-		static GameObject Child(GameObject parent, string name, Vector3 at, params Type[] components)
-		{
-			GameObject child = new GameObject(name, components);
-			child.transform.parent = parent.transform;
-			child.transform.localPosition = at;
-			return child;
-		}
-
 		/// Its own NetworkView for the RPCs of the object's components, syncing the observed one (if any).
 		static void View(GameObject go, Component observed)
 		{
@@ -94,16 +85,18 @@ namespace Play
 			move.inputEnabledOnGui = move.inputEnabled = true;
 			move.enabled = false;
 
-			Child(root, "PlayerComponent", Vector3.zero, typeof(Player), typeof(NetworkPlayerSync)).GetComponent<Player>().enabled = false;
+			GameObject playerObject = Scenes.Make(root, "PlayerComponent", Vector3.zero, typeof(Player));
+			playerObject.GetComponent<Player>().enabled = false;
+			Sync<NetworkPlayerSync>(playerObject);
 
-			GameObject walletObject = Child(root, "WalletComponent", Vector3.zero);
+			GameObject walletObject = Scenes.Make(root, "WalletComponent", Vector3.zero);
 			Sound(walletObject, "orb_collect", 0.2f);
 			Wallet wallet = walletObject.AddComponent<Wallet>();
 			wallet.ownerObject = root;
 			wallet.enabled = false;
 			Sync<NetworkWalletSync>(walletObject);
 
-			GameObject buffObject = Child(root, "Buff", Vector3.zero); // no children of its own: they are the buff's effects
+			GameObject buffObject = Scenes.Make(root, "Buff", Vector3.zero); // no children of its own: they are the buff's effects
 			Buff buff = buffObject.AddComponent<Buff>();
 			buff.ownerObject = root;
 			buff.effects = Spells.BuffEffects();
@@ -113,18 +106,18 @@ namespace Play
 			// player (its target) but turns only with the mouse: its parent drops the player's turns. The
 			// rig is the last child, so it does so after every script that turns the player.
 			GameObject rig = new GameObject("CameraRig", typeof(ObjectWithFixRotation));
-			GameObject pivot = Child(rig, "CameraPivot", new Vector3(0, 0.5f, 0), typeof(CameraPivot_CameraRelative));
+			GameObject pivot = Scenes.Make(rig, "CameraPivot", new Vector3(0, 0.5f, 0), typeof(CameraPivot_CameraRelative));
 			CameraPivot_CameraRelative pivotScript = pivot.GetComponent<CameraPivot_CameraRelative>();
 			pivotScript.target = root.transform;
 			pivotScript.offset = new Vector3(0, 0.5f, 0);
 			pivotScript.horizontalRotationSpeed = 90;
 			pivotScript.verticalRotationSpeed = 45;
-			pivotScript.rotationLimit = new Vector2(60, 10);
+			pivotScript.rotationLimit = new Vector2(40, -20); // pitch from 20 degrees up to 40 down: the camera looks down 15 to 75 degrees
 			pivotScript.inputEnabled = true;
 			pivotScript.specialGameLevels = new[] { "level_1_3" };
 			pivotScript.enabled = false;
 			// Looking down 35 degrees at the pivot from (0, 0.7 d, -d).
-			GameObject cameraObject = Child(pivot, "Main Camera", new Vector3(0, 0.7f * cameraDistance, -cameraDistance),
+			GameObject cameraObject = Scenes.Make(pivot, "Main Camera", new Vector3(0, 0.7f * cameraDistance, -cameraDistance),
 				typeof(Camera), typeof(Camera_CameraRelative), typeof(CameraShake), typeof(DepthOfField));
 			cameraObject.tag = "MainCamera";
 			cameraObject.transform.localRotation = Quaternion.Euler(35, 0, 0);
@@ -138,7 +131,7 @@ namespace Play
 			cameraScript.ownerObject = root;
 			cameraScript.enabled = false;
 
-			GameObject dashObject = Child(root, "DashComponent", Vector3.zero);
+			GameObject dashObject = Scenes.Make(root, "DashComponent", Vector3.zero);
 			Sound(dashObject, "dash_loop", 1).loop = true;
 			Dash dash = dashObject.AddComponent<Dash>();
 			dash.ownerObject = root;
@@ -147,23 +140,23 @@ namespace Play
 			dash.enabled = false;
 			Sync<NetworkDashSync>(dashObject);
 
-			GameObject bumpObject = Child(root, "BumpComponent", Vector3.zero);
+			GameObject bumpObject = Scenes.Make(root, "BumpComponent", Vector3.zero);
 			Bump bump = bumpObject.AddComponent<Bump>();
 			bump.ownerObject = root;
 			bump.bumpSound = Sound(bumpObject, "bump", 0.3f);
 			View(bumpObject, null);
 
-			GameObject pocoObject = Child(root, "PocoBarComponent", Vector3.zero, typeof(PocoBar));
+			GameObject pocoObject = Scenes.Make(root, "PocoBarComponent", Vector3.zero, typeof(PocoBar));
 			pocoObject.GetComponent<PocoBar>().ownerObject = root;
 			Sync<NetworkPocoBarSync>(pocoObject);
 
-			GameObject experienceObject = Child(root, "ExperienceComponent", Vector3.zero, typeof(PocoExperience));
+			GameObject experienceObject = Scenes.Make(root, "ExperienceComponent", Vector3.zero, typeof(PocoExperience));
 			PocoExperience experience = experienceObject.GetComponent<PocoExperience>();
 			experience.levelUpEffect = Spells.T("LevelUpEffect");
 			experience.enabled = false;
 			View(experienceObject, null);
 
-			GameObject orbObject = Child(root, "OrbFactory", Vector3.zero, typeof(OrbFactory));
+			GameObject orbObject = Scenes.Make(root, "OrbFactory", Vector3.zero, typeof(OrbFactory));
 			OrbFactory orbs = orbObject.GetComponent<OrbFactory>();
 			orbs.ownerObject = root;
 			orbs.orbPrefab = Host.Prefab("Orb").GetComponent<Orb>();
@@ -172,7 +165,7 @@ namespace Play
 			// One object each: an RPC runs on every component of its view's object that has the method.
 			foreach (Type type in new[] { typeof(ControllerFire), typeof(ControllerWater), typeof(ControllerWood) })
 			{
-				GameObject controllerObject = Child(root, type.Name, new Vector3(0, 0.5f, 0.5f), type);
+				GameObject controllerObject = Scenes.Make(root, type.Name, new Vector3(0, 0.5f, 0.5f), type);
 				Controller controller = (Controller)controllerObject.GetComponent(type);
 				controller.ownerObject = root;
 				Spells.Equip(controller);
@@ -180,14 +173,14 @@ namespace Play
 				View(controllerObject, null);
 			}
 
-			GameObject medals = Child(root, "MedalSystemComponent", Vector3.zero, typeof(MedalSystem));
+			GameObject medals = Scenes.Make(root, "MedalSystemComponent", Vector3.zero, typeof(MedalSystem));
 			MedalSystem medalSystem = medals.GetComponent<MedalSystem>();
 			medalSystem.ownerObject = root;
 			medalSystem.medalComponent = Host.Prefab("Medal");
 			medalSystem.filePath = Path.Combine(AppContext.BaseDirectory, "Data", "SideQuests.txt");
-			for (int j = 1; j <= medalSystem.numberOfQuests; j++) Sync<NetworkQuestSync>(Child(medals, "QuestComponent" + j, Vector3.zero));
+			for (int j = 1; j <= medalSystem.numberOfQuests; j++) Sync<NetworkQuestSync>(Scenes.Make(medals, "QuestComponent" + j, Vector3.zero));
 
-			GameObject emoticonObject = Child(root, "Emoticon", Vector3.zero, typeof(EmoticonGUI));
+			GameObject emoticonObject = Scenes.Make(root, "Emoticon", Vector3.zero, typeof(EmoticonGUI));
 			EmoticonGUI emoticon = emoticonObject.GetComponent<EmoticonGUI>();
 			emoticon.ownerObject = root;
 			emoticon.emoticonTextures = Spells.EmoticonTextures();
@@ -197,23 +190,23 @@ namespace Play
 			emoticon.offsetY = -112;
 			View(emoticonObject, null);
 
-			GameObject dustObject = Child(root, "Dust", Vector3.zero, typeof(NetworkView), typeof(Dust));
+			GameObject dustObject = Scenes.Make(root, "Dust", Vector3.zero, typeof(NetworkView), typeof(Dust));
 			dustObject.networkView.stateSynchronization = NetworkStateSynchronization.Off;
 			Dust dust = dustObject.GetComponent<Dust>();
 			dust.ownerObject = root;
-			dust.walkingDustPrefab = Child(dustObject, "WalkingDust", Vector3.zero, typeof(ParticleEmitter));
-			dust.boostingDustPrefab = Child(dustObject, "BoostingDust", Vector3.zero, typeof(ParticleEmitter));
+			dust.walkingDustPrefab = Scenes.Make(dustObject, "WalkingDust", Vector3.zero, typeof(ParticleEmitter));
+			dust.boostingDustPrefab = Scenes.Make(dustObject, "BoostingDust", Vector3.zero, typeof(ParticleEmitter));
 			dust.walkingDustPrefab.particleEmitter.emit = dust.boostingDustPrefab.particleEmitter.emit = false;
 			dust.collideDustPrefab = Host.Prefab("CollideDust");
 
 			// The body: animation, flashing renderers and the rocket.
-			GameObject model = Child(root, "Model", Vector3.zero, typeof(Animation), typeof(MeshRenderer), typeof(CharacterAnimation), typeof(InvulrableEffect));
-			Child(model, "Body", new Vector3(0, 0.5f, 0), typeof(MeshRenderer));
-			GameObject rocket = Child(model, "Rocket", new Vector3(0, 0.5f, -0.3f), typeof(RocketEnabler));
-			Child(rocket, "Particle System", Vector3.zero, typeof(ParticleEmitter)).particleEmitter.emit = false;
+			GameObject model = Scenes.Make(root, "Model", Vector3.zero, typeof(Animation), typeof(MeshRenderer), typeof(CharacterAnimation), typeof(InvulrableEffect));
+			Scenes.Make(model, "Body", new Vector3(0, 0.5f, 0), typeof(MeshRenderer));
+			GameObject rocket = Scenes.Make(model, "Rocket", new Vector3(0, 0.5f, -0.3f), typeof(RocketEnabler));
+			Scenes.Make(rocket, "Particle System", Vector3.zero, typeof(ParticleEmitter)).particleEmitter.emit = false;
 
 			// After every other view: the mark it makes in Awake goes after the views that Network.Instantiate numbers.
-			GameObject markerObject = Child(root, "ElementMarker", new Vector3(0, 1.2f, 0), typeof(AudioSource), typeof(ElementMarker));
+			GameObject markerObject = Scenes.Make(root, "ElementMarker", new Vector3(0, 1.2f, 0), typeof(AudioSource), typeof(ElementMarker));
 			ElementMarker marker = markerObject.GetComponent<ElementMarker>();
 			Spells.Equip(marker);
 			marker.ownerObject = root.transform;
@@ -228,7 +221,8 @@ namespace Play
 			player.ownerObject = root;
 			player.objectLabelPrefab = label;
 			player.thisTransform = root.transform;
-			player.radarReference = player.pivotTransform = pivot.transform;
+			player.pivotTransform = pivot.transform;
+			player.radarReference = rig.transform; // stands at the player on every map, north up
 			player.mainCamera = cameraObject.camera;
 			player.enabled = false;
 			return root;

@@ -46,6 +46,15 @@ namespace Play
 			return table;
 		}
 
+		/// A new object with the components given, at a position local to its parent (none: a root object).
+		public static GameObject Make(GameObject parent, string name, Vector3 at, params Type[] components)
+		{
+			GameObject go = new GameObject(name, components);
+			go.transform.parent = parent == null ? null : parent.transform;
+			go.transform.localPosition = at;
+			return go;
+		}
+
 		static T Add<T>(string name, params Type[] more) where T : Component
 		{
 			GameObject go = new GameObject(name, more);
@@ -68,7 +77,7 @@ namespace Play
 		static void Boot()
 		{
 			Screenful("SplashScreen", typeof(SplashScreen), Blank("splash"), Color.white).GetComponent<SplashScreen>().displayDuration = 4;
-			Screenful("FadingTransitionEffect", typeof(FadingTransitionEffect), Blank("black"), Color.clear);
+			Screenful("FadingTransitionEffect", typeof(FadingTransitionEffect), Blank("black"), Color.clear).gameObject.AddComponent<DoNotDestroy>();
 
 			NetworkLevelLoad levelLoad = Add<NetworkLevelLoad>("NetworkLevelLoad");
 			levelLoad.supportedNetworkLevels = (string[])MapScenes.Clone();

@@ -31,7 +31,7 @@ namespace Play
 				// Wood: a spinning tornado on the caster (the spell's parent is hung on the owner);
 				// it bursts water balls. The holder goes when the spell is over.
 				GameObject holder = Prefab("WoodTornado" + level, typeof(ObjectWithLifeSpan));
-				ElementWood wood = Spell<ElementWood>(Child(holder, "Tornado"), 1, 0.9f + 0.1f * level);
+				ElementWood wood = Spell<ElementWood>(Scenes.Make(holder, "Tornado", Vector3.zero), 1, 0.9f + 0.1f * level);
 				holder.GetComponent<ObjectWithLifeSpan>().lifeSpan = wood.lifeSpan + 0.1f;
 				wood.gameObject.AddComponent<WaterBallShield>().rotationSpeed = 720;
 				BoxCollider box = wood.gameObject.AddComponent<BoxCollider>();
@@ -108,13 +108,6 @@ namespace Play
 			return go;
 		}
 
-		static GameObject Child(GameObject parent, string name, params Type[] components)
-		{
-			GameObject go = new GameObject(name, components);
-			go.transform.parent = parent.transform;
-			return go;
-		}
-
 		/// A spell: tagged as an attack, disabled until SetupObject, gone after its life span.
 		static T Spell<T>(GameObject go, float scale, float lifeSpan) where T : ElementBaseSpell
 		{
@@ -138,7 +131,7 @@ namespace Play
 		{
 			GameObject holder = Prefab(name, typeof(ObjectWithLifeSpan));
 			holder.GetComponent<ObjectWithLifeSpan>().lifeSpan = 3;
-			ElementWater ball = Spell<ElementWater>(Child(holder, "ElementWaterScript"), 1, 0);
+			ElementWater ball = Spell<ElementWater>(Scenes.Make(holder, "ElementWaterScript", Vector3.zero), 1, 0);
 			ball.elementPrefab = bomb.transform;
 			CharacterController body = ball.gameObject.AddComponent<CharacterController>();
 			body.radius = 0.15f;

@@ -66,6 +66,7 @@ public class CameraPivot_CameraRelative : MonoBehaviour
         // space.
         t.Rotate(0 , axisMouseX * horizontalRotationSpeed * Time.deltaTime , 0,Space.World );
         t.Rotate((!invertY ? 1 : -1 ) * axisMouseY * verticalRotationSpeed * Time.deltaTime , 0, 0);
+        LimitRotation();
 
     }
     

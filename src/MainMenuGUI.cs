@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The main menu of the Menu scene, on the object named "MainMenuGUI": Play opens the lobby
 /// (ConnectGui), and the quality, master volume and music volume settings are shown and changed
-/// with < and > buttons. Each change is saved through PlayerManager and the volumes are applied at
-/// once, as InGameHUD's Escape menu does.
+/// with < and > buttons. Each change is saved through PlayerManager and applied at once: the
+/// quality level through QualitySettings, the volumes as InGameHUD's Escape menu does.
 /// </summary>
 [Serializable]
 public class MainMenuGUI : MonoBehaviour
@@ -14,7 +14,6 @@ public class MainMenuGUI : MonoBehaviour
 	// The same table as InGameHUD.musicVolumeDataList, so a saved index means the same level in
 	// both menus.
 	public MusicVolumeData[] musicVolumeDataList;
-	// The engine offers no quality levels to switch, so the quality choice is only shown and saved.
 	public string[] qualityNames = new string[] {"Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic"};
 	public string title = "Main Menu";
 	public int titleSize = 60;
@@ -59,6 +58,7 @@ public class MainMenuGUI : MonoBehaviour
 	public virtual void SetQualityIndex(int index)
 	{
 		qualityIndex = index;
+		QualitySettings.SetQualityLevel(qualityIndex);
 	}
 	
 	public virtual void SetMasterSoundIndex(int index)
@@ -99,7 +99,7 @@ public class MainMenuGUI : MonoBehaviour
 		
 		int index = StepIndex(qualityIndex, DrawOption(0, "Quality", qualityNames[qualityIndex]), qualityNames.Length);
 		if (index != qualityIndex) {
-			qualityIndex = index;
+			SetQualityIndex(index);
 			PlayerManager.instance.SetQualitySelectionIndex(qualityIndex);
 		}
 		index = StepIndex(masterSoundIndex, DrawOption(1, "Master Volume", musicVolumeDataList[masterSoundIndex].displayText), musicVolumeDataList.Length);

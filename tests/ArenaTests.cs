@@ -239,7 +239,7 @@ namespace Game.Tests
 			p = Positions(s.Do("@1 frames 10", "@1 world Player"));
 			string screen = s.Do("@1 screen");
 			float[] self = Rect(screen, "blip_self"), other = Rect(screen, "blip_player");
-			Assert.Equal(new float[] { 77, 693 }, self.Take(2));
+			Assert.Equal(new float[] { 77, 691 }, self.Take(2)); // the radar's centre
 			// 3 px a unit (mapScale), east to the right, north up
 			Assert.InRange(other[0] - self[0] - 3 * (p[1][0] - p[0][0]), -3, 3);
 			Assert.InRange(other[1] - self[1] + 3 * (p[1][2] - p[0][2]), -3, 3);

@@ -146,4 +146,10 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Host.LoadLevel(name); }
 		public static void ExternalEval(string script) { BrowserPage.Eval(script); }
 	}
+
+	/// No rendering: a quality level set is recorded in the host's log.
+	public static class QualitySettings
+	{
+		public static void SetQualityLevel(int index) { Host.Log("quality level " + index); }
+	}
 }
