@@ -273,6 +273,24 @@ namespace Game.Tests
 			sensor.OnTriggerEnter(playerCollider);
 			Assert.Equal(2, sensor.sent);
 
+			// Bumper: a controller that runs into a Player body pushes it by (x, 1, z) x pushPower, then not again
+			// for a second; a Terrain hit starts no wait, and a hit from steeply above pushes nothing.
+			CharacterController pusher = new GameObject("Pusher", typeof(CharacterController), typeof(Bumper)).GetComponent<CharacterController>();
+			pusher.transform.position = new Vector3(0, 10, 0);
+			new GameObject("Ground", typeof(BoxCollider)) { tag = "Terrain" }.transform.position = new Vector3(-1.2f, 10, 0);
+			Rigidbody body = new GameObject("Body", typeof(BoxCollider), typeof(Rigidbody)) { tag = "Player" }.GetComponent<Rigidbody>();
+			body.transform.position = new Vector3(1, 10, 0);
+			body.useGravity = false;
+			Vector3 Push(Vector3 motion) { pusher.Move(motion); Vector3 v = body.velocity; body.velocity = Vector3.zero; return v; }
+			Assert.Equal(new Vector3(5, 5, 0), Push(Vector3.right));
+			Assert.Equal(Vector3.zero, Push(Vector3.right));
+			Seconds(1.1f);
+			Assert.Equal(Vector3.zero, Push(Vector3.left));
+			Assert.Equal(new Vector3(5, 5, 0), Push(Vector3.right));
+			Seconds(1.1f);
+			pusher.transform.position = new Vector3(1, 11.6f, 0);
+			Assert.Equal(Vector3.zero, Push(new Vector3(0.2f, -1, 0)));
+
 			// MovementManager.StartRotating: the bumped object spins by force x spinPower degrees a frame, slowing to a stop.
 			GameObject attacker = new GameObject("Attacker");
 			attacker.transform.eulerAngles = new Vector3(0, 90, 0);
