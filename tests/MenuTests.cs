@@ -11,7 +11,12 @@ namespace Game.Tests
 			using Session s = new Session();
 			Assert.Contains("guitexture", s.Do("wait 1", "screen"));
 			Assert.DoesNotContain("Play", s.Do("screen"));
-			Assert.Contains("] Play", s.Do("wait 6", "screen"));
+			// The fade to black goes on over the menu, then back out.
+			string menu = s.Do("wait 5.2", "screen");
+			Assert.Contains("] Play", menu);
+			Assert.Contains("black a=0.9", menu);
+			Assert.Contains("black a=0.4", s.Do("wait 1", "screen"));
+			Assert.Contains("black a=0.00", s.Do("wait 1.2", "screen"));
 			string log = s.Do("log");
 			Assert.Contains("OnKongregateAPILoaded(0|Guest|)", log);
 			Assert.Contains("sound music_main_menu", log);
@@ -25,12 +30,15 @@ namespace Game.Tests
 			string menu = s.Do("wait 7", "screen");
 			Assert.Contains("] Simple", menu);
 			Assert.Contains("] 100%", menu);
+			Assert.Contains("quality level 2", s.Do("log"));
 			s.Do("click 787 404", "click 537 520", "frames 3");
+			Assert.Contains("quality level 3", s.Do("log"));
 			s.Do("click 537 520", "frames 3");
 			s.Restart();
 			menu = s.Do("wait 7", "screen");
 			Assert.Contains("] Good", menu);
 			Assert.Contains("] 60%", menu);
+			Assert.Contains("quality level 3", s.Do("log"));
 		}
 
 		[Fact]
