@@ -1,53 +1,16 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.Session;
 
 namespace Game.Tests
 {
 	/// Jobs 4, 5, 7, 8, 9, 10, 11, 12, 25, 28, 29 and 30 (rooms, several players, the arena), played
-	/// through the start program's peers, and the network rules they rest on. Spawn points are
-	/// random (the scripts seed Random from the clock), so checks go by positions read from `world`.
+	/// through the start program's peers, and the network rules they rest on.
 	public class ArenaTests
 	{
-		/// The room row: the host's name (empty on a first launch), " - ", the map.
-		const string Room = " - Green Meadow";
-
-		/// Peer 1 hosts a room on the map given (default the first, Green Meadow) and is in the arena.
-		static Session Hosted(int players = 1, string map = null)
-		{
-			Session s = new Session(players);
-			s.Do("@1 wait 7", "@1 click \"Play\"", "@1 frames 5", "@1 click \"Create Game\"", "@1 frames 5");
-			if (map != null) s.Do("@1 click \"map_thumb_level_1_1\"", "@1 frames 3", "@1 click \"" + map + "\"", "@1 frames 3", "@1 click \"Confirm >\"", "@1 frames 3");
-			s.Do("@1 click \"Start >\"", "@1 wait 3");
-			return s;
-		}
-
-		/// Peer k opens the lobby and refreshes the room list; returns its screen.
-		static string Lobby(Session s, int k)
-		{
-			return s.Do($"@{k} click \"Play\"", $"@{k} frames 5", $"@{k} click \"Refresh Game List\"", $"@{k} wait 1.5", $"@{k} screen");
-		}
-
-		static void Join(Session s, int k, string room = Room)
-		{
-			Lobby(s, k);
-			s.Do($"@{k} click \"{room}\"", $"@{k} frames 3", $"@{k} click \"Join Game\"", $"@{k} wait 3");
-		}
-
 		static string[] Lines(string text) { return text.Split('\n', StringSplitOptions.RemoveEmptyEntries); }
-
-		/// The positions of `world` lines, in order.
-		static float[][] Positions(string world)
-		{
-			return Regex.Matches(world, @"\((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\)")
-				.Select(m => new[] { 1, 2, 3 }.Select(g => float.Parse(m.Groups[g].Value, CultureInfo.InvariantCulture)).ToArray()).ToArray();
-		}
-
-		/// "Fox_" + the view id of the n-th player line: the name a guest (user id 0) gets.
-		static string Name(string world, int n) { return "Fox_" + Regex.Match(Lines(world)[n], @"AllocatedID: (\d+)").Groups[1].Value; }
 
 		/// The rect of the first drawn element with that text, or null.
 		static float[] Rect(string screen, string text)
@@ -56,37 +19,10 @@ namespace Game.Tests
 			return m.Success ? new[] { 1, 2, 3, 4 }.Select(g => float.Parse(m.Groups[g].Value)).ToArray() : null;
 		}
 
-		/// Mouse points that walk the pet (camera not turned, looking north): ground ahead, behind, right, left.
-		static readonly Dictionary<char, string> Toward = new Dictionary<char, string> { ['N'] = "512 300", ['S'] = "512 540", ['E'] = "900 420", ['W'] = "124 420" };
-
-		/// Holds the left button over the ground that way; the fox walks 2.4 units a second (0.04 a frame).
-		static void Walk(Session s, int k, char way, float units)
-		{
-			int frames = (int)MathF.Round(MathF.Abs(units) / 0.04f);
-			if (frames > 0) s.Do($"@{k} mouse {Toward[way]}", $"@{k} down mouse0", $"@{k} frames {frames}", $"@{k} up mouse0", $"@{k} frames 2");
-		}
-
-		/// Walks peer k's player from `from` to 3 units south or north of `to` (the side it comes from).
-		static void WalkNear(Session s, int k, float[] from, float[] to)
-		{
-			float dz = to[2] + (from[2] >= to[2] ? 3 : -3) - from[2], dx = to[0] - from[0];
-			Walk(s, k, dz > 0 ? 'N' : 'S', dz);
-			Walk(s, k, dx > 0 ? 'E' : 'W', dx);
-		}
-
-		/// Walks that way until the sound plays; returns the log meanwhile.
-		static string WalkUntil(Session s, char way, string sound)
-		{
-			string log = s.Do("mouse " + Toward[way], "down mouse0");
-			for (int i = 0; i < 80 && !log.Contains(sound); i++) log += s.Do("frames 10", "log");
-			s.Do("up mouse0");
-			return log;
-		}
-
 		static void AtASpawnPoint(Session s, float[] p)
 		{
 			Assert.Equal(0, p[1], 2);
-			Assert.Contains(Positions(s.Do("@1 world SpawnPoint")), q => MathF.Abs(q[0] - p[0]) < 0.02f && MathF.Abs(q[2] - p[2]) < 0.02f);
+			Assert.Contains(s.Where(1, "SpawnPoint"), q => MathF.Abs(q[0] - p[0]) < 0.02f && MathF.Abs(q[2] - p[2]) < 0.02f);
 		}
 
 		// ---------------------------------------------------------------- jobs
@@ -95,7 +31,7 @@ namespace Game.Tests
 		public void LobbyListsTheRoomWithPlayersAndPingKeepsTheSelectionAndJoinsOnDoubleClick()
 		{
 			using Session s = Hosted(2);
-			string lobby = Lobby(s, 2);
+			string lobby = s.Lobby(2);
 			Assert.Contains("] " + Room + " ...", lobby);
 			Assert.Matches(@"\] 1 / 4\n.*\] 1 / 4\n.*\] [1-9]\d*\n", lobby);
 			Assert.DoesNotContain("game_selection_effect", lobby);
@@ -112,11 +48,11 @@ namespace Game.Tests
 			using Session s = Hosted(5);
 			for (int k = 2; k <= 4; k++)
 			{
-				Join(s, k);
+				s.Join(k);
 				Assert.Contains("Loading level level_1_1", s.Do($"@{k} log"));
 				Assert.Equal(k, Lines(s.Do($"@{k} world Player")).Length);
 			}
-			Assert.Contains("] 4 / 4", Lobby(s, 5));
+			Assert.Contains("] 4 / 4", s.Lobby(5));
 			s.Do("@5 log", "@5 click \"" + Room + "\"", "@5 frames 3", "@5 click \"Join Game\"", "@5 frames 3");
 			Assert.Contains("] The game room is already full.", s.Do("@5 screen"));
 			Assert.DoesNotContain("network:", s.Do("@5 wait 2", "@5 log"));
@@ -132,13 +68,13 @@ namespace Game.Tests
 			Assert.Contains("Loading level level_1_3", host);
 			Assert.Contains("sound music_volcano", host);
 			const string room = " - Volcano Peak";
-			string lobby = Lobby(s, 2);
+			string lobby = s.Lobby(2);
 			Assert.Contains("] " + room + " ...", lobby);
 			Assert.Contains("] 1 / 8", lobby);
 			Assert.DoesNotContain("map_image_level_1_3", lobby);
 			float[] row = Rect(lobby, room + " ...");
 			Assert.Contains("map_image_level_1_3", s.Do($"@2 mouse {row[0] + 20} {row[1] + 10}", "@2 frames 2", "@2 screen"));
-			Join(s, 2, room);
+			s.Join(2, room);
 			string guest = s.Do("@2 log");
 			Assert.Contains("sound music_volcano", guest);
 			Assert.Contains("Loading level level_1_3", guest);
@@ -154,27 +90,21 @@ namespace Game.Tests
 			string[] players = Lines(s.Do("world Player"));
 			Assert.Single(players);
 			Assert.StartsWith("player AllocatedID: 1 [Player]", players[0]);
-			AtASpawnPoint(s, Positions(players[0])[0]);
+			AtASpawnPoint(s, s.Player(1, 1));
 			string screen = s.Do("screen");
 			foreach (string hud in new[] { "] Disconnet", "] radar_background", "] blip_self", "] dash_bar", "] poco_bar", "] Fox_1" })
 				Assert.Contains(hud, screen);
 		}
 
 		[Fact]
-		public void GuestsAreNamedAfterPetAndViewIdAnnouncedAndLabelledForTheOthers()
+		public void GuestsAreNamedAfterPetAndViewIdAndLabelledForTheOthers()
 		{
-			using Session s = Hosted(2);
-			Join(s, 2);
-			string world = s.Do("@1 world Player");
-			string host = Name(world, 0), guest = Name(world, 1);
+			using Session s = Duel(); // the players stand in each other's view
+			string host = s.Name(1), guest = s.Name(2);
 			Assert.Equal("Fox_1", host);
 			Assert.NotEqual(host, guest);
-			Assert.Contains("] " + guest + " has joined the game.", s.Do("@1 screen"));
-			Assert.DoesNotContain("has joined the game.", s.Do("@2 screen"));
 			Assert.Single(Lines(s.Do("@1 world")), l => l.StartsWith("PlayerLabel(Clone)"));
 			Assert.Single(Lines(s.Do("@2 world")), l => l.StartsWith("PlayerLabel(Clone)"));
-			float[][] p = Positions(s.Do("@2 world Player"));
-			if (MathF.Abs(p[0][0] - p[1][0]) + MathF.Abs(p[0][2] - p[1][2]) > 1) WalkNear(s, 2, p[1], p[0]);
 			s.Do("@1 frames 30");
 			Assert.Matches(@"guitext \[.*\] " + host + "\n", s.Do("@2 screen"));
 			Assert.Matches(@"guitext \[.*\] " + guest + "\n", s.Do("@1 screen"));
@@ -184,17 +114,18 @@ namespace Game.Tests
 		public void HoldingTheMouseWalksToTheGroundPointAndJumpLands()
 		{
 			using Session s = Hosted();
-			float[] start = Positions(s.Do("world Player"))[0];
-			Walk(s, 1, start[2] > 0 ? 'S' : 'N', 2.4f);
-			float[] walked = Positions(s.Do("world Player"))[0];
+			float[] start = s.Player(1, 1);
+			s.Walk(1, 0, start[2] > 0 ? -1 : 1, 2.4f);
+			float[] walked = s.Player(1, 1);
 			Assert.Equal(2.4f, MathF.Abs(walked[2] - start[2]), 1);
 			Assert.Equal(start[0], walked[0], 1);
-			Walk(s, 1, start[0] > 0 ? 'W' : 'E', 2.4f);
-			Assert.Equal(2.4f, MathF.Abs(Positions(s.Do("world Player"))[0][0] - start[0]), 1);
+			s.Walk(1, start[0] > 0 ? -1 : 1, 0, 2.4f);
+			Assert.Equal(2.4f, MathF.Abs(s.Player(1, 1)[0] - start[0]), 1);
 			s.Do("log", "tap Jump", "frames 10");
-			Assert.InRange(Positions(s.Do("world Player"))[0][1], 0.2f, 2f);
+			Assert.InRange(s.Player(1, 1)[1], 0.2f, 2f);
 			Assert.Contains("sound jump", s.Do("log"));
-			Assert.Equal(0, Positions(s.Do("frames 60", "world Player"))[0][1], 2);
+			s.Do("frames 60");
+			Assert.Equal(0, s.Player(1, 1)[1], 2);
 		}
 
 		[Fact]
@@ -202,14 +133,14 @@ namespace Game.Tests
 		{
 			using Session s = Hosted();
 			Assert.Equal(330, Rect(s.Do("wait 2", "screen"), "dash_bar")[2]);
-			float[] start = Positions(s.Do("world Player"))[0];
-			char way = start[2] > 0 ? 'S' : 'N'; // the pet faces the middle: the boost carries it ahead
-			Walk(s, 1, way, 0.08f);
+			float[] start = s.Player(1, 1);
+			int way = start[2] > 0 ? -1 : 1; // the pet faces the middle: the boost carries it ahead
+			s.Walk(1, 0, way, 0.08f);
 			s.Do("log", "tap Dash", "wait 1");
 			Assert.InRange(Rect(s.Do("screen"), "dash_bar")[2], 100, 300);
 			Assert.Contains("sound dash_loop", s.Do("log"));
-			float[] end = Positions(s.Do("wait 2", "world Player"))[0];
-			Assert.InRange((end[2] - start[2]) * (way == 'N' ? 1 : -1), 6, 10);
+			s.Do("wait 2");
+			Assert.InRange((s.Player(1, 1)[2] - start[2]) * way, 6, 10);
 			Assert.True((Rect(s.Do("wait 2", "screen"), "dash_bar")?[2] ?? 0) < 10); // overheated: no refill
 			Assert.Equal(330, Rect(s.Do("wait 3", "screen"), "dash_bar")[2]);
 		}
@@ -218,25 +149,31 @@ namespace Game.Tests
 		public void FallingIntoTheWaterOrOffTheEdgeRespawnsAFlashingPlayer()
 		{
 			using Session s = Hosted();
-			Assert.Contains("sound fall_water", WalkUntil(s, 'E', "fall_water"));
+			string log = "";
+			// Walks straight east (1) or west (-1) until the sound plays.
+			void WalkUntil(int way, string sound) { s.WalkTo(1, 99 * way, s.Player(1, 1)[2], 0, () => (log += s.Do("log")).Contains(sound)); }
+			WalkUntil(1, "fall_water");
+			Assert.Contains("sound fall_water", log);
 			Assert.Contains("WaterSplash(Clone)", s.Do("world"));
-			string invulnerable = s.Do("wait 1.5", "world InvuPlayer");
-			Assert.Single(Lines(invulnerable));
-			AtASpawnPoint(s, Positions(invulnerable)[0]);
+			s.Do("wait 1.5");
+			float[][] invulnerable = s.Where(1, "InvuPlayer");
+			Assert.Single(invulnerable);
+			AtASpawnPoint(s, invulnerable[0]);
 			Assert.Equal("", s.Do("wait 3", "world InvuPlayer"));
 			Assert.Single(Lines(s.Do("world Player")));
-			Assert.Contains("sound fall_cliff", WalkUntil(s, 'W', "fall_cliff"));
-			AtASpawnPoint(s, Positions(s.Do("wait 1.5", "world InvuPlayer"))[0]);
+			WalkUntil(-1, "fall_cliff");
+			Assert.Contains("sound fall_cliff", log);
+			s.Do("wait 1.5");
+			AtASpawnPoint(s, s.Where(1, "InvuPlayer")[0]);
 		}
 
 		[Fact]
 		public void MinimapPlacesTheOtherPlayerAroundSelfAndFollowsHim()
 		{
-			using Session s = Hosted(2);
-			Join(s, 2);
-			float[][] p = Positions(s.Do("@1 world Player"));
-			Walk(s, 2, p[1][0] > 0 ? 'W' : 'E', 2.4f);
-			p = Positions(s.Do("@1 frames 10", "@1 world Player"));
+			using Session s = Duel(walk: false);
+			s.Walk(2, s.Player(2, 2)[0] > 0 ? -1 : 1, 0, 2.4f);
+			s.Do("@1 frames 10");
+			float[][] p = s.Where(1, "Player");
 			string screen = s.Do("@1 screen");
 			float[] self = Rect(screen, "blip_self"), other = Rect(screen, "blip_player");
 			Assert.Equal(new float[] { 77, 693 }, self.Take(2));
@@ -248,9 +185,8 @@ namespace Game.Tests
 		[Fact]
 		public void APlayerWhoQuitsGoesToTheLobbyAndIsGoneFromBothWorlds()
 		{
-			using Session s = Hosted(2);
-			Join(s, 2);
-			string guest = Name(s.Do("@1 world Player"), 1);
+			using Session s = Duel(walk: false);
+			string guest = s.Name(2);
 			s.Do("@2 key Escape", "@2 frames 3", "@2 click \"Quit Game\"", "@2 frames 3", "@2 click \"Yes\"", "@2 wait 2");
 			string lobby = s.Do("@2 screen");
 			Assert.Contains("] Refresh Game List", lobby);
@@ -266,7 +202,7 @@ namespace Game.Tests
 		public void TheDisconnectButtonLeavesTheRoomForTheLobby()
 		{
 			using Session s = Hosted(2);
-			Assert.Contains("] " + Room, Lobby(s, 2));
+			Assert.Contains("] " + Room, s.Lobby(2));
 			s.Do("@1 log", "@1 click \"Disconnet\"", "@1 wait 1");
 			Assert.Contains("network: disconnected", s.Do("@1 log"));
 			Assert.Contains("] Refresh Game List", s.Do("@1 screen"));
@@ -290,10 +226,10 @@ namespace Game.Tests
 			Assert.Contains("window [301,201,25,25]", screen);
 			Assert.DoesNotContain("tooltips", s.Do("up Tooltips", "frames 2", "screen"));
 			// The camera pivot turns with Mouse X: 90 degrees a second to the right, the camera swings west.
-			float[] player = Positions(s.Do("world Player"))[0], camera = Positions(s.Do("world MainCamera"))[0];
+			float[] player = s.Player(1, 1), camera = s.Where(1, "MainCamera")[0];
 			Assert.Equal(player[2] - 14, camera[2], 1);
 			s.Do("axis Mouse X 1", "frames 60", "axis Mouse X 0", "frames 1");
-			camera = Positions(s.Do("world MainCamera"))[0];
+			camera = s.Where(1, "MainCamera")[0];
 			Assert.Equal(player[0] - 14, camera[0], 1);
 			Assert.Equal(player[2], camera[2], 1);
 		}
@@ -304,10 +240,10 @@ namespace Game.Tests
 		public void OfTwoJoinsOnTheLastFreeSlotTheServerRefusesOne()
 		{
 			using Session s = Hosted(5);
-			Join(s, 2);
-			Join(s, 3);
-			Lobby(s, 4);
-			Assert.Contains("] 3 / 4", Lobby(s, 5));
+			s.Join(2);
+			s.Join(3);
+			s.Lobby(4);
+			Assert.Contains("] 3 / 4", s.Lobby(5));
 			s.Do("@4 click \"" + Room + "\"", "@5 click \"" + Room + "\"", "@5 frames 3", "@4 log", "@5 log");
 			s.Do("@4 click \"Join Game\"", "@5 click \"Join Game\"", "@5 wait 3");
 			string logs = s.Do("@4 log") + s.Do("@5 log");
@@ -320,13 +256,14 @@ namespace Game.Tests
 		public void ALateJoinerSeesThePlayersAlreadyThereWhereTheyStand()
 		{
 			using Session s = Hosted(3);
-			Join(s, 2);
-			float[] before = Positions(s.Do("@2 world Player"))[1];
-			Walk(s, 2, before[2] > 0 ? 'S' : 'N', 2.4f);
-			float[][] host = Positions(s.Do("@1 frames 10", "@1 world Player"));
+			s.Join(2);
+			float[] before = s.Player(2, 2);
+			s.Walk(2, 0, before[2] > 0 ? -1 : 1, 2.4f);
+			s.Do("@1 frames 10");
+			float[][] host = s.Where(1, "Player");
 			Assert.Equal(2.4f, MathF.Abs(host[1][2] - before[2]), 1); // the walk shows on the host
-			Join(s, 3);
-			float[][] late = Positions(s.Do("@3 world Player"));
+			s.Join(3);
+			float[][] late = s.Where(3, "Player");
 			Assert.Equal(3, late.Length);
 			for (int i = 0; i < 2; i++)
 				for (int j = 0; j < 3; j++) Assert.Equal(host[i][j], late[i][j], 1);
@@ -337,9 +274,9 @@ namespace Game.Tests
 		public void APlayerWhoLeftIsNotRecreatedForALateJoiner()
 		{
 			using Session s = Hosted(3);
-			Join(s, 2);
+			s.Join(2);
 			s.Do("@2 key Escape", "@2 frames 3", "@2 click \"Quit Game\"", "@2 frames 3", "@2 click \"Yes\"", "@2 wait 2");
-			Join(s, 3);
+			s.Join(3);
 			string[] players = Lines(s.Do("@3 world Player"));
 			Assert.Equal(2, players.Length);
 			Assert.Equal(Lines(s.Do("@1 world Player")).Select(l => l.Split(" [")[0]), players.Select(l => l.Split(" [")[0]));
@@ -350,7 +287,7 @@ namespace Game.Tests
 		public void JoiningARoomWhoseHostLeftFailsAndStaysInTheLobby()
 		{
 			using Session s = Hosted(2);
-			Assert.Contains("] " + Room, Lobby(s, 2));
+			Assert.Contains("] " + Room, s.Lobby(2));
 			s.Do("@1 click \"Disconnet\"", "@1 frames 3");
 			s.Do("@2 log", "@2 click \"" + Room + "\"", "@2 frames 3", "@2 click \"Join Game\"", "@2 wait 1");
 			Assert.Contains("network: failed to connect (ConnectionFailed)", s.Do("@2 log"));

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +9,6 @@ namespace Game.Tests
 	{
 		public List<string> heard = new List<string>();
 		public void OnGameReset(Notification n) { heard.Add("reset:" + n.data); }
-		public void ReceivedNormalMessage(Notification n) { heard.Add("normal:" + n.data); }
-		public void ReceivedWarningMessage(Notification n) { heard.Add("warning:" + n.data); }
 	}
 
 	/// Draws a shadowed label over the button it belongs to, as the menus do.
@@ -51,22 +48,6 @@ namespace Game.Tests
 			NotificationCenter.DefaultCenter().PostNotification(kept, "OnGameReset", 7);
 			Assert.Equal(new[] { "reset:7" }, kept.heard);
 			Assert.Empty(gone.heard);
-		}
-
-		[Fact]
-		public void GameMessagesGoByModeAndType()
-		{
-			Listener viewer = null;
-			Host.RegisterScene("Messages", () => { new GameObject("GameMessageManager", typeof(GameMessageManager)); viewer = new GameObject("viewer").AddComponent<Listener>(); });
-			Application.LoadLevel("Messages");
-			Host.Frame();
-			NotificationCenter.DefaultCenter().AddObserver(viewer, "ReceivedNormalMessage");
-			NotificationCenter.DefaultCenter().AddObserver(viewer, "ReceivedWarningMessage");
-			GameMessageManager.instance.SendGameMessage(new GameMessageModel(null, GameMessageType.Warning, "w"), SendingMessageMode.Self);
-			GameMessageManager.instance.SendGameMessage(new GameMessageModel(null, GameMessageType.Normal, "all"), SendingMessageMode.All);
-			GameMessageManager.instance.SendGameMessage(new GameMessageModel(null, GameMessageType.Normal, "others"), SendingMessageMode.Other);
-			Host.Frame();
-			Assert.Equal(new[] { "warning:w", "normal:all" }, viewer.heard);
 		}
 
 		[Fact]

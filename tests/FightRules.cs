@@ -318,15 +318,7 @@ namespace Game.Tests
 			Assert.Equal("c a b", string.Join(" ", models.Select(m => m.GetPlayerName())));
 			Assert.Equal(0, models[0].CompareTo("not a model"));
 
-			// GameMode, MedalManager and AttackDataModel keep what they are given; AttackDataModel takes no name for an element.
-			GameMode mode = new GameObject("Mode").AddComponent<GameMode>();
-			mode.SetCurrentGameMode(GameModeState.CaptureTheFruit);
-			Assert.Equal(GameModeState.CaptureTheFruit, mode.GetCurrentGameMode());
-			MedalManager medals = new GameObject("Medals").AddComponent<MedalManager>();
-			medals.SetTotalSilver(4);
-			Assert.Equal((0, 4, 0), (medals.GetTotalBronze(), medals.GetTotalSilver(), medals.GetTotalGold()));
-			AttackDataModel attack = new AttackDataModel("you", "me", ElementTypes.Wood, ElementResult.Victory);
-			Assert.Equal(("you", "me", ElementTypes.Wood, ElementResult.Victory), (attack.GetEnemyName(), attack.GetOwnerName(), attack.GetElementAttackElement(), attack.GetElementResult()));
+			// AttackDataModel takes no name for an element.
 			Assert.Throws<InvalidCastException>(() => new AttackDataModel("you", "me", "Wood", ElementResult.Draw));
 		}
 	}

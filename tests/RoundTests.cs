@@ -1,4 +1,5 @@
 using Xunit;
+using static Game.Tests.Session;
 
 namespace Game.Tests
 {
@@ -8,25 +9,25 @@ namespace Game.Tests
 		[Fact]
 		public void ReachingTheOrbsNeededEndsTheRoundAndItResetsAfterTheDelay()
 		{
-			using Session s = Duel.Hosted();
-			string host = Duel.Name(s, 1);
-			Duel.HostGathers(s, 20);
+			using Session s = Duel();
+			string host = s.Name(1);
+			s.HostGathers(20);
 			Assert.Contains("sound jingle_victory", s.Do("@1 log"));
 			Assert.Contains("sound jingle_defeat", s.Do("@2 log"));
 
 			// Players are stopped and, two seconds on, the scoreboard is shown with the winner's win.
-			float[] guest = Duel.Player(s, 2, 2);
+			float[] guest = s.Player(2, 2);
 			s.Do("@2 mouse 700 420", "@2 down mouse0", "wait 2", "@2 up mouse0");
-			Assert.True(Duel.Distance(guest, Duel.Player(s, 2, 2)) < 0.1f, "the loser still walks");
+			Assert.True(Distance(guest, s.Player(2, 2)) < 0.1f, "the loser still walks");
 			foreach (int peer in new[] { 1, 2 })
-				Assert.True(Duel.Row(s.Do("@" + peer + " screen").Split("] Ping")[1], host, "20", "1", "#"));
+				Assert.True(Row(s.Do("@" + peer + " screen").Split("] Ping")[1], host, "20", "1", "#"));
 
 			// resetDelay (10 s) after the win: empty wallets and experience, no scoreboard, the map song again.
 			s.Do("wait 8");
 			foreach (int peer in new[] { 1, 2 })
 			{
 				string screen = s.Do("@" + peer + " screen");
-				Assert.Equal(0, Duel.Orbs(s, peer, host));
+				Assert.Equal(0, s.Orbs(peer, host));
 				Assert.DoesNotContain("] Win Count", screen);
 				Assert.Contains("sound music_meadow", s.Do("@" + peer + " log"));
 			}
@@ -34,13 +35,13 @@ namespace Game.Tests
 			Assert.Matches(@"\[347,28,[0-4],20\] orb_bar", s.Do("@1 screen"));
 			// And the players can move again.
 			s.Do("@2 mouse 700 420", "@2 down mouse0", "wait 1", "@2 up mouse0");
-			Assert.True(Duel.Distance(guest, Duel.Player(s, 2, 2)) > 1, "the players stay stopped after the reset");
+			Assert.True(Distance(guest, s.Player(2, 2)) > 1, "the players stay stopped after the reset");
 		}
 
 		[Fact]
 		public void SuddenDeathStartsWhenTheRoundRunsOutOfTime()
 		{
-			using Session s = Duel.Hosted();
+			using Session s = Duel();
 			string[] log = { "", "" };
 			for (int i = 0; i < 40 && !log[1].Contains("jingle_sudden_death"); i++)
 			{
@@ -60,11 +61,9 @@ namespace Game.Tests
 		[Fact]
 		public void MusicGoesFromTheMenuSongToTheMapSongCrossfadesAndBack()
 		{
-			using Session s = new Session(2);
-			Assert.Contains("sound music_main_menu on MusicSource1", s.Do("wait 7", "@1 log"));
-			s.Do("click \"Play\"", "frames 5", "click \"Create Game\"", "frames 5", "click \"Start >\"", "wait 3");
-			Assert.Contains("sound music_meadow on MusicSource1", s.Do("@1 log"));
-			Duel.Join(s);
+			using Session s = Hosted(2);
+			Assert.Matches("(?s)sound music_main_menu on MusicSource1.*sound music_meadow on MusicSource1", s.Do("@1 log"));
+			s.Join(2);
 			Assert.Contains("sound music_meadow on MusicSource1", s.Do("@2 log"));
 			// The 90 s song crossfades into itself on the other source fadeLength (2 s) before its end.
 			Assert.DoesNotContain("music_meadow", s.Do("wait 80", "@2 log"));
