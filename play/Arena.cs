@@ -63,10 +63,8 @@ namespace Play
 			Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(2 * half, 1, 2 * half), false).tag = "Terrain";
 			Box("Water", new Vector3(half + 10, -20.5f, 0), new Vector3(20, 40, 2 * half + 40), true, typeof(WaterSensor))
 				.GetComponent<WaterSensor>().waterSplashReference = Host.Prefab("WaterSplash");
-			// Beside the island, not under it: a copy that moves back from under the water to a spawn point never crosses one.
-			Box("DeathPlatform", new Vector3(-half - 40, -6, 0), new Vector3(80, 2, 200), true, typeof(DeathPlatform));
-			foreach (float side in new[] { -1f, 1f })
-				Box("DeathPlatform", new Vector3(0, -6, side * (half + 40)), new Vector3(2 * half, 2, 80), true, typeof(DeathPlatform));
+			// Deeper than a player sinks in the water before the respawn (about 10), so a copy moving back from there to a spawn point never crosses it.
+			Box("DeathPlatform", new Vector3(half / 2 - 50, -16, 0), new Vector3(100 + half, 2, 200), true, typeof(DeathPlatform));
 
 			for (int i = 0; i < 6; i++)
 			{

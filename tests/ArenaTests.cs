@@ -148,29 +148,34 @@ namespace Game.Tests
 		[Fact]
 		public void FallingIntoTheWaterOrOffTheEdgeRespawnsAFlashingPlayer()
 		{
-			using Session s = Hosted();
+			using Session s = Duel(walk: false);
 			string log = "";
 			// Walks straight east (1) or west (-1) until the sound plays.
-			void WalkUntil(int way, string sound) { s.WalkTo(1, 99 * way, s.Player(1, 1)[2], 0, () => (log += s.Do("log")).Contains(sound)); }
+			void WalkUntil(int way, string sound) { s.WalkTo(1, 99 * way, s.Player(1, 1)[2], 0, () => (log += s.Do("@1 log")).Contains(sound)); }
 			WalkUntil(1, "fall_water");
 			Assert.Contains("sound fall_water", log);
-			Assert.Contains("WaterSplash(Clone)", s.Do("world"));
+			Assert.Contains("WaterSplash(Clone)", s.Do("@1 world"));
 			s.Do("wait 1.5");
 			float[][] invulnerable = s.Where(1, "InvuPlayer");
 			Assert.Single(invulnerable);
 			AtASpawnPoint(s, invulnerable[0]);
-			Assert.Equal("", s.Do("wait 3", "world InvuPlayer"));
-			Assert.Single(Lines(s.Do("world Player")));
+			// The other peer hears the splash; on neither does the way back to the spawn point cross a death platform.
+			string other = s.Do("@2 log");
+			Assert.Contains("sound fall_water", other);
+			Assert.DoesNotContain("fall_cliff", other + log + s.Do("@1 log"));
+			Assert.Equal("", s.Do("@1 wait 3", "@1 world InvuPlayer"));
+			Assert.Equal(2, Lines(s.Do("@1 world Player")).Length);
 			WalkUntil(-1, "fall_cliff");
 			Assert.Contains("sound fall_cliff", log);
 			s.Do("wait 1.5");
 			AtASpawnPoint(s, s.Where(1, "InvuPlayer")[0]);
 		}
 
-		[Fact]
-		public void MinimapPlacesTheOtherPlayerAroundSelfAndFollowsHim()
+		[Theory, InlineData("Green Meadow"), InlineData("Volcano Peak")] // Volcano Peak moves the camera pivot
+		public void MinimapPlacesTheOtherPlayerAroundSelfAndFollowsHim(string map)
 		{
-			using Session s = Duel(walk: false);
+			using Session s = Hosted(2, map);
+			s.Join(2, " - " + map);
 			s.Walk(2, s.Player(2, 2)[0] > 0 ? -1 : 1, 0, 2.4f);
 			s.Do("@1 frames 10");
 			float[][] p = s.Where(1, "Player");
@@ -213,7 +218,7 @@ namespace Game.Tests
 		[Fact]
 		public void SmallSceneScriptsShowThroughTheCommands()
 		{
-			using Session s = Hosted();
+			using Session s = Hosted(2);
 			string screen = s.Do("screen");
 			Assert.Matches(@"guitext \[.*\] 60\.00\n", screen); // ShowFramePerSecond
 			Assert.Contains("level_objective a=1.00", screen);
@@ -232,6 +237,18 @@ namespace Game.Tests
 			camera = s.Where(1, "MainCamera")[0];
 			Assert.Equal(player[0] - 14, camera[0], 1);
 			Assert.Equal(player[2], camera[2], 1);
+			// Mouse Y pitches it within its limits: held either way, the camera stops there, above the ground.
+			float Height(int way) { s.Do("@1 axis Mouse Y " + way, "wait 4"); return s.Where(1, "MainCamera")[0][1]; }
+			float high = Height(1), low = Height(-1);
+			Assert.True(low > 1 && high > low + 5, low + " " + high);
+			Assert.Equal(low, Height(-1), 2);
+			Assert.Equal(high, Height(1), 2);
+			// CharacterAnimation on another peer follows the player's state: the dash loop plays there and stops.
+			s.Do("@1 axis Mouse Y 0");
+			s.Join(2);
+			s.Do("@2 log", "@1 tap Dash", "wait 1");
+			Assert.Contains("sound dash_loop on DashComponent", s.Do("@2 log"));
+			Assert.Contains("sound stopped dash_loop on DashComponent", s.Do("wait 3", "@2 log"));
 		}
 
 		// ---------------------------------------------------------------- rules under them
