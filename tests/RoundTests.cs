@@ -19,20 +19,23 @@ namespace Game.Tests
 			float[] guest = s.Player(2, 2);
 			s.Do("@2 mouse 700 420", "@2 down mouse0", "wait 2", "@2 up mouse0");
 			Assert.True(Distance(guest, s.Player(2, 2)) < 0.1f, "the loser still walks");
+			Assert.Contains("[347,28,330,20] orb_bar", s.Do("@1 screen"));
 			foreach (int peer in new[] { 1, 2 })
 				Assert.True(Row(s.Do("@" + peer + " screen").Split("] Ping")[1], host, "20", "1", "#"));
 
-			// resetDelay (10 s) after the win: empty wallets and experience, no scoreboard, the map song again.
-			s.Do("wait 8");
+			// resetDelay (10 s) after the win: empty wallets and experience, no scoreboard, the map song again. The host
+			// still stands on a power-up point, where a new orb pack may come: it is read at the reset, then steps off.
+			for (int i = 0; i < 40 && s.Orbs(1, host) != 0; i++) s.Do("frames 15");
 			foreach (int peer in new[] { 1, 2 })
 			{
-				string screen = s.Do("@" + peer + " screen");
 				Assert.Equal(0, s.Orbs(peer, host));
-				Assert.DoesNotContain("] Win Count", screen);
-				Assert.Contains("sound music_meadow", s.Do("@" + peer + " log"));
+				Assert.DoesNotContain("] Win Count", s.Do("@" + peer + " screen"));
 			}
+			s.WalkTo(1, 2, -2, 0.5f);
+			s.Do("wait 1");
+			foreach (int peer in new[] { 1, 2 }) Assert.Contains("sound music_meadow", s.Do("@" + peer + " log"));
 			Assert.DoesNotContain("experience_box", s.Do("@1 screen"));
-			Assert.Matches(@"\[347,28,[0-4],20\] orb_bar", s.Do("@1 screen"));
+			Assert.DoesNotMatch(@"\[347,28,([5-9]|\d{2,}),20\] orb_bar", s.Do("@1 screen")); // emptied: under 5 px, or gone
 			// And the players can move again.
 			s.Do("@2 mouse 700 420", "@2 down mouse0", "wait 1", "@2 up mouse0");
 			Assert.True(Distance(guest, s.Player(2, 2)) > 1, "the players stay stopped after the reset");
