@@ -37,10 +37,9 @@ public class CameraPivot_CameraRelative : MonoBehaviour
     
     public virtual void Start ()
     {
-        // The loop body does not use i, so any non-empty specialGameLevels list applies the same
-        // level check once.
+        // The first listed level that is loaded gets the special camera angle and offset.
         for(int i = 0, e=specialGameLevels.Length;i<e;i++) {
-            if (Application.loadedLevelName.Equals("level_1_3")) {
+            if (Application.loadedLevelName.Equals(specialGameLevels[i])) {
                 Quaternion rotation = t.localRotation;
                 Vector3 euler = rotation.eulerAngles;
                 euler.x = specialGameCameraAngle;

@@ -88,15 +88,15 @@ public class ControllerWater : Controller {
 			currentAimAssist.transform.parent = ownerObject.transform;
 			// Scales the aim field of view with the skill radius: a modifier of 1.5 gives 42.
 			targetField = currentSkillUpgradeStat.GetRadiusModifier () * 28;
+			// Until the ray first hits, the target is where the owner stands.
+			targetPosition = freezeLocation;
 		}
 			
 		Ray ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 		float raycastMaxDistance = 100.0f;
 		RaycastHit hit;
-		float distanceToObject=0;
-		// This local hides the field of the same name; when the ray hits nothing the bomb is
-		// launched at the origin with distance 0.
-		Vector3 targetPosition = new Vector3();
+		// The field keeps the last point hit, so a ray that hits nothing leaves the target there.
+		float distanceToObject = Vector3.Distance (ownerObject.transform.position, targetPosition);
 		
 		if (Physics.Raycast (ray, out hit, raycastMaxDistance))
 		{
@@ -145,7 +145,8 @@ public class ControllerWater : Controller {
 			// Resetting to zero lets the next activation create a new aim assist.
 			freezeLocation = Vector3.zero;
 
-			cameraScript.RestoreFov();
+			if (cameraScript)
+				cameraScript.RestoreFov();
 			
 			enabled = false;
 		}

@@ -20,6 +20,14 @@ public class ElementEffect : MonoBehaviour {
 	/// </summary>
 	public virtual void Activate(ElementResult elementResult, GameObject attacker){
 		
+		root = transform.root.gameObject;
+		
+		Controller controller = PocoGame.GetController(currentElementType, attacker);
+		
+		// The duration comes from the attacker's effect modifier, then the reward below scales it
+		// by the hit's outcome.
+		lifeSpan = controller.GetCurrentSkillUpgradeStat().GetEffectModifier();
+		
 		if (effectReward) {
 			switch (elementResult) {
 			case ElementResult.Defeat:
@@ -32,14 +40,6 @@ public class ElementEffect : MonoBehaviour {
 				break;
 			}
 		}
-		
-		root = transform.root.gameObject;
-		
-		Controller controller = PocoGame.GetController(currentElementType, attacker);
-		
-		// This assignment replaces the lifespan scaled by the reward switch above, so the final
-		// duration always comes from the attacker's effect modifier.
-		lifeSpan = controller.GetCurrentSkillUpgradeStat().GetEffectModifier();
 		
 		enabled = true;
 

@@ -17,6 +17,8 @@ public class InvulrableEffect : MonoBehaviour {
 	public float intervalBetweenFlashing = 0.06f;
 	
 	private Transform thisTransform;
+	// Counts the flashing timers started, so only the latest one ends the flashing.
+	private int flashingCount;
 	
 	public void Awake () {
 		thisTransform = transform;
@@ -56,9 +58,12 @@ public class InvulrableEffect : MonoBehaviour {
 	public IEnumerator SetFlashing(bool flashing, float interval)
 	{
 		this.flashing = flashing;
+		int count = ++flashingCount;
 		yield return new WaitForSeconds(interval);
-		// Flips the flag back after the interval, which ends the loop in FlashRenderers.
-		this.flashing = !flashing;
+		// Flips the flag back after the interval, which ends the loop in FlashRenderers; a timer
+		// of an earlier teleport leaves the new flashing running.
+		if (count == flashingCount)
+			this.flashing = !flashing;
 	}
 	
 	public IEnumerator FlashRenderers (float flashInterval)

@@ -183,6 +183,8 @@ public class MovementController : MonoBehaviour
 	public void Update()
 	{
 		bool leftClick= false;
+		// A jump press counts for its own frame only, also when input is disabled after it.
+		jumpInput= false;
 		
 		//Mouse
 		if(inputEnabledOnGui && inputEnabled)

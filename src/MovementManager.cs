@@ -41,12 +41,13 @@ public class MovementManager : MonoBehaviour
 		// The difference of two yaw angles in [0, 360) decides the spin direction together with
 		// whether the attacker lies within 90 degrees on either side of the owner's yaw.
 		bool canBeBumped= (Mathf.Abs(ownerY - attackerY) < 180);
+		bool isAttackerYawGreater= ownerY < attackerY;
 		
 		float limited0= ownerY - 90;
 		float limited360= ownerY + 90;
 		
 		// When the window falls below 0 it is shifted by 360, and the attacker's yaw is shifted
-		// along with it, so the comparisons are made on one continuous range.
+		// along with it, so the window test is made on one continuous range.
 		if(limited0 < 0)
 		{
 			limited0+= 360;
@@ -61,19 +62,22 @@ public class MovementManager : MonoBehaviour
 		{
 			isWest= attackerY < limited360;
 		}
+		// A window reaching past 360 also holds the yaws just past 0.
+		else if(limited360 > 360)
+			isWest= attackerY + 360 < limited360;
 		
 		bool shouldRevert= !isWest;
 		
 		if(shouldRevert)
 		{
-			if(ownerY < attackerY)
+			if(isAttackerYawGreater)
 				rotationSpeed= canBeBumped ? 1 : -1;
 			else
 				rotationSpeed= canBeBumped ? -1 : 1;
 		}
 		else
 		{
-			if(ownerY < attackerY)
+			if(isAttackerYawGreater)
 				rotationSpeed= canBeBumped ? -1 : 1;
 			else
 				rotationSpeed= canBeBumped ? 1 : -1;

@@ -52,6 +52,7 @@ public class ObjectLabel : MonoBehaviour
 			if((!isOwningSign))
 			{
 				UnityEngine.Object.Destroy(thisTransform.gameObject);
+				return;
 			}
 			else
 			{

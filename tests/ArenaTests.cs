@@ -126,6 +126,10 @@ namespace Game.Tests
 			Assert.Contains("sound jump", s.Do("log"));
 			s.Do("frames 60");
 			Assert.Equal(0, s.Player(1, 1)[1], 2);
+			// Jump pressed as the menu button is clicked: one jump, then the pet stays down while the menu is open.
+			s.Do("mouse 30 68", "tap Jump", "tap mouse0", "wait 3");
+			Assert.Single(Regex.Matches(s.Do("log"), "sound jump"));
+			Assert.Contains("] Disconnet", s.Do("screen"));
 		}
 
 		[Fact]

@@ -108,6 +108,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEffectLastsTheAttackersEffectTimeScaledByTheOutcomeWhenRewarded()
+		{
+			(ElementEffect effect, GameObject attacker) = Scene(() =>
+			{
+				GameObject a = new GameObject("Attacker");
+				Controller fire = Child<ControllerFire>(a, "ControllerFire");
+				fire.ownerObject = a;
+				fire.skillUpgradeStats = new[] { new UpgradeStatModel { effectModifier = 4 } };
+				ElementEffect e = new GameObject("Effect").AddComponent<ElementEffect>();
+				e.effectReward = true;
+				e.enabled = false;
+				return (e, a);
+			});
+			float For(ElementResult result) { effect.Activate(result, attacker); return effect.lifeSpan; }
+			Assert.Equal(new[] { 8f, 4f, 2f }, new[] { ElementResult.Victory, ElementResult.Draw, ElementResult.Defeat }.Select(For));
+		}
+
+		[Fact]
 		public void EachLevelCostsMoreExperienceAndALevelUpGivesOneSkillPoint()
 		{
 			(PocoExperience experience, ElementHub hub) = Scene(() =>
@@ -228,6 +246,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SceneScriptsKeepTheirFlashingPulseTargetAndLevel()
+		{
+			(GameObject player, Marker marker, ObjectLabel label, CameraPivot_CameraRelative pivot) = Scene(() =>
+			{
+				Host.TakeLog();
+				GameObject p = new GameObject("Player") { tag = "Player" };
+				Child<InvulrableEffect>(p, "Model").gameObject.AddComponent<MeshRenderer>();
+				new GameObject("Main Camera", typeof(Camera));
+				CameraPivot_CameraRelative c = new GameObject("Pivot").AddComponent<CameraPivot_CameraRelative>();
+				c.target = p.transform;
+				c.specialGameLevels = new[] { "Elsewhere", "FightRules" };
+				c.rotationLimit = new Vector2(40, -20);
+				Child<DepthOfField>(c.gameObject, "Camera");
+				return (p, new GameObject("Marker").AddComponent<Marker>(), new GameObject("Label").AddComponent<ObjectLabel>(), c);
+			});
+			// ObjectLabel: a label with no target and no sign goes, without reading the target.
+			Assert.DoesNotContain(Host.TakeLog(), l => l.StartsWith("exception"));
+			Assert.False(label);
+			// CameraPivot_CameraRelative: any level in the list gets the special angle and offset.
+			Assert.Equal((new Vector3(0, 4, -1.5f), 35f, false), (pivot.offset, pivot.transform.localEulerAngles.x, pivot.GetComponentInChildren<DepthOfField>().enabled));
+			// InvulrableEffect: a second teleport while flashing flashes its own full three seconds.
+			player.BroadcastMessage("OnTeleporting", null, SendMessageOptions.DontRequireReceiver);
+			Seconds(2);
+			player.BroadcastMessage("OnTeleporting", null, SendMessageOptions.DontRequireReceiver);
+			Seconds(3.5f);
+			Assert.Equal("InvuPlayer", player.tag);
+			Seconds(0.7f);
+			Assert.Equal("Player", player.tag);
+			// Marker: x and z follow the target scale (1 to 1.2) while y stays flat.
+			Assert.InRange(marker.transform.localScale.x, 0.95f, 1.25f);
+			Assert.Equal(0.1f, marker.transform.localScale.y);
+		}
+
+		[Fact]
 		public void PublicCallsWithNoCallerWorkAsTheirCommentsSay()
 		{
 			(Bump bump, MovementController move, HitRecorder recorder, MovementManager spin, CountingSensor sensor) = Scene(() =>
@@ -299,6 +351,15 @@ namespace Game.Tests
 			Seconds(1);
 			Assert.Equal(0, spin.GetRotationSpeed());
 			Assert.Equal(45 * (1 - Mathf.Pow(0.9f, 38)), spin.ownerObject.transform.eulerAngles.y, 0); // 5 x 0.9 + 5 x 0.81 + ... while above 0.1
+			// An attacker 70 degrees to the right turns it one way, one 25 degrees to the left the other, also across 0.
+			foreach ((float owner, float other, float speed) in new[] { (100f, 170f, -5f), (300f, 10f, -5f), (100f, 75f, 5f), (30f, 5f, 5f) })
+			{
+				spin.ownerObject.transform.eulerAngles = new Vector3(0, owner, 0);
+				attacker.transform.eulerAngles = new Vector3(0, other, 0);
+				spin.StartRotating(attacker, 2);
+				Assert.Equal(speed, spin.GetRotationSpeed());
+			}
+			Seconds(1);
 
 			// CooldownManager: a reload in the perfect window ends the cooldown; one outside adds the penalty.
 			CooldownManager cooldown = new GameObject("Cooldown").AddComponent<AwakeCooldown>();

@@ -57,6 +57,14 @@ namespace Game.Tests
 			Assert.DoesNotContain("TargetMarker(Clone)", s.Do("@1 world"));
 			Assert.Contains("WaterBomb(Clone) [ElementAttack]", s.Do("@1 world ElementAttack"));
 			Assert.Contains("WaterBomb(Clone) [ElementAttack]", s.Do("@2 world ElementAttack"));
+
+			// Released while pointing past the island (camera tilted up), the ball falls where the marker last stood.
+			s.Do("@1 axis Mouse Y -1", "wait 4", "@1 axis Mouse Y 0", "@1 mouse 512 330", "@1 down mouse1", "frames 20");
+			float[] marker = s.Where(1, "", "TargetMarker(Clone)")[0];
+			s.Do("@1 mouse 512 0", "frames 2");
+			Assert.Empty(s.Where(1, "", "TargetMarker(Clone)"));
+			s.Do("@1 up mouse1", "wait 2");
+			Assert.True(Distance(marker, s.Where(1, "ElementAttack", "WaterBomb(Clone)").Last()) < 0.5f);
 		}
 
 		[Fact]
