@@ -35,10 +35,11 @@ public class ComboOrbGUI : MonoBehaviour {
         if (comboOrbCount > 1) {
             enabled = true;
             // A new chain during a fade counts up from zero again, not from the count that is
-            // fading out.
+            // fading out, and ends the fade.
             if (isFadingOut) {
                 comboDisplayWord = string.Empty;
                 currentComboOrb = 0;
+                isFadingOut = false;
             }
             displayComboOrb = currentComboOrb;
             comboOrbTextColor.a = 1;

@@ -399,7 +399,9 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         // reads pingToHostList[hostDataIndex].
         if (forceUpdateHostList || getHostDataList.Length != pingToHostList.Length)
         {
-            StartCoroutine_Auto(WaitToGetPing(getHostDataList));
+            // A pass still waiting on hosts of the old list is stopped first.
+            StopCoroutine("WaitToGetPing");
+            StartCoroutine("WaitToGetPing", getHostDataList);
             if (forceUpdateHostList)
             {
                 forceUpdateHostList = false;
@@ -598,9 +600,9 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         {
             if (UnityEngine.Time.time - lobbyErrorMessageLastTime < lobbyErrorMessageFadeDuration)
             {
-                // Alpha is lowered by a fixed step on every OnGUI call, not scaled by elapsed
-                // time, so how fast it drops depends on how often OnGUI runs.
-                lobbyErrorMessageTextAlpha = lobbyErrorMessageTextAlpha - lobbyErrorMessageFadeSpeed;
+                // Alpha goes from 1 to 0 with the time since the fade started, however often
+                // OnGUI runs.
+                lobbyErrorMessageTextAlpha = (float)1 - (UnityEngine.Time.time - lobbyErrorMessageLastTime) * lobbyErrorMessageFadeSpeed;
             }
             else
             {
@@ -613,7 +615,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         {
             if (UnityEngine.Time.time - lobbyErrorMessageLastTime >= lobbyErrorMessageDuration)
             {
-                // The step is 1 / fadeDuration. With the default of 1 s, that is a step of 1.0.
+                // The speed is 1 / fadeDuration a second: 1.0 with the default of 1 s.
                 lobbyErrorMessageFadeSpeed = (float)1 / lobbyErrorMessageFadeDuration;
                 lobbyErrorMessageLastTime = UnityEngine.Time.time;
                 isLobbyErrorMessageFading = true;
@@ -622,7 +624,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)320, (float)470, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
         UnityEngine.Color color = lobbyErrorMessageTextColor;
         color.a = lobbyErrorMessageTextAlpha;
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, lobbyErrorMessage, (int)lobbyErrorMessageTextSize, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyErrorMessageTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, lobbyErrorMessage, (int)lobbyErrorMessageTextSize, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, color, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
     }
     

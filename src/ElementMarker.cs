@@ -75,9 +75,7 @@ public class ElementMarker : MonoBehaviour {
 	 
 	//Determine how many orb will released
 	public int GetOrbAmmount (ElementTypes elementType, GameObject attacker, Controller controller){
-		// Caches the outcome in the result field; AddElementMark reads it when activating the
-		// effect, which happens before this runs, so the effect sees the outcome of the previous
-		// hit.
+		// Caches the outcome in the result field, as AddElementMark does for the effect.
 		result = GetCombatResult (elementType, currentElement);
 		
 		Buff buff = (Buff) attacker.GetComponentInChildren(typeof(Buff));
@@ -140,6 +138,7 @@ public class ElementMarker : MonoBehaviour {
 		
 		
 		GameObject attacker = GetAttacker (attackerName);
+		result = GetCombatResult ((ElementTypes) elementType, currentElement);
 		elementEffectScript.Activate (result, attacker);
 		
 		// Orbs, camera shake and knockback run only on the client that owns this player; other

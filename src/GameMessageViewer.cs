@@ -31,10 +31,9 @@ public class GameMessageViewer : MonoBehaviour
   public float warningMessageFadingDuration = 1;
 
   /// <summary>
-  /// Places the log at the right edge, 310 pixels in, using the screen size when the component is
-  /// created.
+  /// Places the log at the right edge, 310 pixels in, using the screen size at Start.
   /// </summary>
-  private Rect normalMessageWindow = new Rect(Screen.width - 310, Screen.height * 0.5f, 300, 150);
+  private Rect normalMessageWindow;
   private ArrayList normalMessageList = new ArrayList();
   private Vector2 normalMessageScrollPosition = new Vector2();
 
@@ -47,6 +46,7 @@ public class GameMessageViewer : MonoBehaviour
 
   void Start()
   {
+    normalMessageWindow = new Rect(Screen.width - 310, Screen.height * 0.5f, 300, 150);
     NotificationCenter.DefaultCenter().AddObserver(this, "ReceivedNormalMessage");
     NotificationCenter.DefaultCenter().AddObserver(this, "ReceivedNotificationMessage");
     NotificationCenter.DefaultCenter().AddObserver(this, "ReceivedWarningMessage");

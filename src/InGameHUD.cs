@@ -5,11 +5,11 @@ using System.Collections;
 [System.Serializable]
 public class InGameHUD : MonoBehaviour {
 	/// <summary>
-	/// These rectangles are computed once from the screen size when the component is created. They
-	/// are not updated if the resolution changes later.
+	/// These rectangles are computed once from the screen size at Start. They are not updated if
+	/// the resolution changes later.
 	/// </summary>
-	private Rect topChartWindow = new Rect((Screen.width-300), 0, 300, 100);
-	private Rect disconnectRect = new Rect(Screen.width*0.5f-200, Screen.height*0.5f-150, 400, 300);
+	private Rect topChartWindow;
+	private Rect disconnectRect;
 
 
 	public Array playerObjects = new Array();
@@ -73,7 +73,7 @@ public class InGameHUD : MonoBehaviour {
 	public MusicVolumeData[] musicVolumeDataList;
 	public float optionBoxWidth = 250;
 
-	private Rect tabWindow = new Rect(Screen.width/2-300, Screen.height/2-150, 600, 300);
+	private Rect tabWindow;
 	private Hashtable playerPingsCache = new Hashtable();
 	private bool justTab;
 	private int justTabInterval = 10;
@@ -94,6 +94,9 @@ public class InGameHUD : MonoBehaviour {
 	/// refreshInterval seconds for as long as the object lives.
 	/// </summary>
 	public IEnumerator Start() {
+		topChartWindow = new Rect((Screen.width-300), 0, 300, 100);
+		disconnectRect = new Rect(Screen.width*0.5f-200, Screen.height*0.5f-150, 400, 300);
+		tabWindow = new Rect(Screen.width/2-300, Screen.height/2-150, 600, 300);
 		while(currentPlayer == null)
 			yield return new WaitForSeconds(0.1f);
 
@@ -427,6 +430,9 @@ public class InGameHUD : MonoBehaviour {
 			if (playerObjects.length == 0) {
 				timeToRefresh = true;
 			} else {
+				// The host's pings buffered at the last refresh give way to the new ones.
+				if (Network.isServer)
+					Network.RemoveRPCs(networkView.viewID);
 				for(int i = 0; i < playerObjects.length; i++) {
 					PlayerModel playerModel = new PlayerModel();
 					

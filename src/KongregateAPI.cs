@@ -104,11 +104,12 @@ public class KongregateAPI : MonoBehaviour {
 	// internal use only.
 	public	virtual void OnKongregateUserSignedIn(string userInfoString)
 	{
-		// Unlike the load handler, this one leaves apiStatus unchanged.
+		// Like the load handler, this one sets apiStatus from the new id.
 		string[] info = userInfoString.Split(("|")[0]);
 		kongregateUserID=info[0];
 		kongregateUserName=info[1];
 		kongregateAuthToken=info[2];
+		apiStatus=((kongregateUserID=="0")?KongregateAPIState.LOGIN_GUEST:KongregateAPIState.LOGIN_NORMAL);
 		if(callback_OnKongregateUserSignIn!=null)
 		{
 			callback_OnKongregateUserSignIn();

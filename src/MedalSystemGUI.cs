@@ -14,9 +14,14 @@ public class MedalSystemGUI : MonoBehaviour
     
     public MedalSystemGUI()
     {
-        medalSystemWindow=new Rect((Screen.width-310),(Screen.height*0.35f),300,150);
         sideQuestList=new UnityScript.Lang.Array();
         isUpdating=true;
+    }
+    
+    public virtual void Start()
+    {
+        // Placed with the screen size of play; a constructor may not ask the screen.
+        medalSystemWindow=new Rect((Screen.width-310),(Screen.height*0.35f),300,150);
     }
     
     public virtual void Update()

@@ -19,6 +19,8 @@ public class OrbPowerUp : MonoBehaviour {
 	
 	// reference to the GameMessageManager object , to manage the msg
 	private GameMessageManager gameMessageManager;
+	// set by the first pickup, so the orbs are handed out once
+	private bool isCollected;
 	
 	/// <summary>
 	/// The pickup removes itself over the network after lifeSpan seconds unless collected first.
@@ -94,7 +96,8 @@ public class OrbPowerUp : MonoBehaviour {
 			
 			Wallet otherWallet=	null;
 			// CheckCollision
-			if ( other.CompareTag ( "Player" ) ) {
+			if ( other.CompareTag ( "Player" ) && !isCollected ) {
+				isCollected		=	true;
 				otherWallet		=	otherObject.GetComponentInChildren ( typeof(Wallet) ) as Wallet;
 				
 				// invoke rpc from the player script to add power

@@ -80,9 +80,9 @@ public class PocoBar : MonoBehaviour {
 	
 	// update the pocobar's state
 	public virtual void ReducePoco ( float reduceCount ) {
-		// Clamped at zero but does not reset the timer, so a reduction during an active wait does
-		// not extend it.
+		// Clamped at zero; the timer restarts, so a reduction during an active wait extends it.
 		currentPoco		-=	reduceCount;
+		timer	=	0;
 		
 		if ( currentPoco < 0 ) {
 			currentPoco	= 0;

@@ -92,7 +92,7 @@ public class PocoExperience : MonoBehaviour {
 	
 	public virtual int GetPocoLevel(float experience) {
 		// Walks levels from 1, subtracting each cost until experience goes negative; that level is
-		// the result. It is not capped, so a big gain can pass maxLevel.
+		// the result, capped at maxLevel.
 		if (currentPocoLevel < maxLevel) {
 			int currentExperience = (int)experience;
 			int i = 0;
@@ -101,7 +101,7 @@ public class PocoExperience : MonoBehaviour {
 				int requiredExperience = GetExperienceRequiredToLevelUp(i);
 				currentExperience = currentExperience - requiredExperience;
 				if (currentExperience < 0) {
-					currentPocoLevel = i;
+					currentPocoLevel = Mathf.Min(i, maxLevel);
 					break;
 				}
 			}

@@ -12,6 +12,8 @@ public class PowerUp : MonoBehaviour {
 	
 	// reference to the GameMessageManager object , to manage the msg
 	private GameMessageManager gameMessageManager;
+	// set by the first pickup, so the power up is given once while its sound plays
+	private bool isCollected;
 	
 	protected virtual void Start () {
 		if ( currentPowerUpType == PowerUpType.Idle ) {
@@ -27,7 +29,8 @@ public class PowerUp : MonoBehaviour {
 	/// </summary>
 	public virtual System.Collections.IEnumerator OnTriggerEnter ( Collider other ) {
 		// find player
-		if ( other.CompareTag ( "Player" ) ) {
+		if ( other.CompareTag ( "Player" ) && !isCollected ) {
+			isCollected		=	true;
 			// add the power up to player
 			UnityRuntimeServices.Invoke( other.gameObject.GetComponentInChildren ( typeof(Buff) ) , "AddBuff" , new object[]{ currentPowerUpType } , typeof(MonoBehaviour) );
 			

@@ -87,6 +87,9 @@ public class UpgradeButton : MonoBehaviour {
 	
 	public virtual void OnMouseOver()
 	{
+		// Nothing to do before Update has found the owner's controllers.
+		if(movementController==null)
+			return;
 		if(Input.GetMouseButtonDown(0))
 		{
 			UpgradeSkill();
@@ -190,6 +193,7 @@ public class UpgradeButton : MonoBehaviour {
 	
 	public virtual void OnMouseExit()
 	{
-		movementController.SetInputEnabled(true);
+		if(movementController!=null)
+			movementController.SetInputEnabled(true);
 	}
 }
