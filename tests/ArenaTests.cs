@@ -6,7 +6,7 @@ using static Game.Tests.Session;
 
 namespace Game.Tests
 {
-	/// Jobs 4, 5, 7, 8, 9, 10, 11, 12, 25, 28, 29 and 30 (rooms, several players, the arena), played
+	/// Rooms, several players and the arena, played
 	/// through the start program's peers, and the network rules they rest on.
 	public class ArenaTests
 	{

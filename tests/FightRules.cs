@@ -35,7 +35,7 @@ namespace Game.Tests
 		public override void Awake() { base.Awake(); isAwaken = true; }
 	}
 
-	/// The rules under jobs 15 to 27 and the public calls of job 31, run in this process's own engine.
+	/// The fight rules and the public calls that nothing in the game calls, run in this process's own engine.
 	[Collection("engine")]
 	public class FightRules
 	{

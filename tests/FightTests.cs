@@ -4,7 +4,7 @@ using static Game.Tests.Session;
 
 namespace Game.Tests
 {
-	/// Jobs 13 to 19 and 27 (switch, cast, hit, orbs, levels, poco bar, power-ups, medals), played by two peers.
+	/// Switch, cast, hit, orbs, levels, poco bar, power-ups and medals, played by two peers.
 	public class FightTests
 	{
 		/// Waits until the host's world has an item with the tag (PowerUp or OrbPowerUp); null if none comes.

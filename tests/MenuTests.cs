@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// Jobs 1, 2, 3, 6 and 7 (screens), played through the start program.
+	/// The menu screens, played through the start program.
 	public class MenuTests
 	{
 		[Fact]

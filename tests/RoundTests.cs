@@ -3,7 +3,7 @@ using static Game.Tests.Session;
 
 namespace Game.Tests
 {
-	/// Jobs 20 and 26 (rounds, music), played by two peers.
+	/// Rounds and music, played by two peers.
 	public class RoundTests
 	{
 		[Fact]

@@ -5,7 +5,7 @@ using static Game.Tests.Session;
 
 namespace Game.Tests
 {
-	/// Jobs 21 to 24 (game messages, HUD, chat, emoticons), played by two peers.
+	/// Game messages, HUD, chat and emoticons, played by two peers.
 	public class SocialTests
 	{
 		[Fact]
@@ -99,7 +99,7 @@ namespace Game.Tests
 		[Fact]
 		public void SigningInOnThePageDuringAGameRenamesThePlayerForEveryone()
 		{
-			// Job 31: KongregateManager.OnKongregateSignInDuringGame, reached through the page's sign-in.
+			// KongregateManager.OnKongregateSignInDuringGame, reached through the page's sign-in.
 			using Session s = Duel();
 			s.Do("@1 kongregate-login Alice", "frames 5");
 			Assert.Contains("page: OnKongregateUserSignedIn(1|Alice|token)", s.Do("@1 log"));
