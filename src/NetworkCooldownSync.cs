@@ -7,11 +7,11 @@ public class NetworkCooldownSync : UnityEngine.MonoBehaviour {
         int activeReloadCount = 0;
         int activeReloadCountInARow = 0;
         if (stream.isWriting) {
-            currentState = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "GetCurrentState", new object[0], typeof(UnityEngine.MonoBehaviour)));
-            currentTime = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "GetSynchronizedTime", new object[0], typeof(UnityEngine.MonoBehaviour)));
-            cooldownTime = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "GetCooldownTime", new object[0], typeof(UnityEngine.MonoBehaviour)));
-            activeReloadCount = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "GetActiveReloadCount", new object[0], typeof(UnityEngine.MonoBehaviour)));
-            activeReloadCountInARow = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "GetActiveReloadCountInARow", new object[0], typeof(UnityEngine.MonoBehaviour)));
+            currentState = (int)GetComponent<CooldownManager>().GetCurrentState();
+            currentTime = GetComponent<CooldownManager>().GetSynchronizedTime();
+            cooldownTime = GetComponent<CooldownManager>().GetCooldownTime();
+            activeReloadCount = GetComponent<CooldownManager>().GetActiveReloadCount();
+            activeReloadCountInARow = GetComponent<CooldownManager>().GetActiveReloadCountInARow();
             stream.Serialize(ref currentState);
             stream.Serialize(ref currentTime);
             stream.Serialize(ref cooldownTime);
@@ -23,11 +23,11 @@ public class NetworkCooldownSync : UnityEngine.MonoBehaviour {
             stream.Serialize(ref cooldownTime);
             stream.Serialize(ref activeReloadCount);
             stream.Serialize(ref activeReloadCountInARow);
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "SetCurrentState", new object[]{currentState}, typeof(UnityEngine.MonoBehaviour));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "SetCurrentTime", new object[]{currentTime}, typeof(UnityEngine.MonoBehaviour));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "SetCooldownTime", new object[]{cooldownTime}, typeof(UnityEngine.MonoBehaviour));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "SetActiveReloadCount", new object[]{activeReloadCount}, typeof(UnityEngine.MonoBehaviour));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(CooldownManager)), "SetActiveReloadCountInARow", new object[]{activeReloadCountInARow}, typeof(UnityEngine.MonoBehaviour));
+            GetComponent<CooldownManager>().SetCurrentState((CooldownManagerState)currentState);
+            GetComponent<CooldownManager>().SetCurrentTime(currentTime);
+            GetComponent<CooldownManager>().SetCooldownTime(cooldownTime);
+            GetComponent<CooldownManager>().SetActiveReloadCount(activeReloadCount);
+            GetComponent<CooldownManager>().SetActiveReloadCountInARow(activeReloadCountInARow);
         }
     }
 }

@@ -2,23 +2,23 @@
 public class NetworkInit : UnityEngine.MonoBehaviour {
     public void OnNetworkInstantiate(UnityEngine.NetworkMessageInfo msg) {
         if (networkView.isMine) {
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(GetComponent("NetworkInterpolatedTransform"), "enabled", false);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkWalletSync)), "enabled", false);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkDashSync)), "enabled", false);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkPocoBarSync)), "enabled", false);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkPlayerSync)), "enabled", false);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkBuffSync)), "enabled", false);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkElementSync)), "enabled", false);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkMovementControllerSync)), "enabled", false);
+            ((UnityEngine.Behaviour)GetComponent("NetworkInterpolatedTransform")).enabled = false;
+            gameObject.GetComponentInChildren<NetworkWalletSync>().enabled = false;
+            gameObject.GetComponentInChildren<NetworkDashSync>().enabled = false;
+            gameObject.GetComponentInChildren<NetworkPocoBarSync>().enabled = false;
+            gameObject.GetComponentInChildren<NetworkPlayerSync>().enabled = false;
+            gameObject.GetComponentInChildren<NetworkBuffSync>().enabled = false;
+            gameObject.GetComponentInChildren<NetworkElementSync>().enabled = false;
+            gameObject.GetComponentInChildren<NetworkMovementControllerSync>().enabled = false;
         } else {
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(GetComponent("NetworkInterpolatedTransform"), "enabled", true);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkWalletSync)), "enabled", true);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkDashSync)), "enabled", true);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkPocoBarSync)), "enabled", true);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkPlayerSync)), "enabled", true);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkBuffSync)), "enabled", true);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkElementSync)), "enabled", true);
-            Boo.Lang.Runtime.RuntimeServices.SetProperty(gameObject.GetComponentInChildren(typeof(NetworkMovementControllerSync)), "enabled", true);
+            ((UnityEngine.Behaviour)GetComponent("NetworkInterpolatedTransform")).enabled = true;
+            gameObject.GetComponentInChildren<NetworkWalletSync>().enabled = true;
+            gameObject.GetComponentInChildren<NetworkDashSync>().enabled = true;
+            gameObject.GetComponentInChildren<NetworkPocoBarSync>().enabled = true;
+            gameObject.GetComponentInChildren<NetworkPlayerSync>().enabled = true;
+            gameObject.GetComponentInChildren<NetworkBuffSync>().enabled = true;
+            gameObject.GetComponentInChildren<NetworkElementSync>().enabled = true;
+            gameObject.GetComponentInChildren<NetworkMovementControllerSync>().enabled = true;
         }
     }
 }

@@ -4,15 +4,15 @@ public class NetworkPocoBarSync : UnityEngine.MonoBehaviour {
         float currentPoco = 0;
         int currentState = 0;
         if (stream.isWriting) {
-            currentPoco = Boo.Lang.Runtime.RuntimeServices.UnboxSingle(UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(PocoBar)), "GetCurrentPoco", new object[0], typeof(UnityEngine.MonoBehaviour)));
-            currentState = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(PocoBar)), "GetCurrentState", new object[0], typeof(UnityEngine.MonoBehaviour)));
+            currentPoco = GetComponent<PocoBar>().GetCurrentPoco();
+            currentState = (int)GetComponent<PocoBar>().GetCurrentState();
             stream.Serialize(ref currentPoco);
             stream.Serialize(ref currentState);
         } else {
             stream.Serialize(ref currentPoco);
             stream.Serialize(ref currentState);
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(PocoBar)), "SetCurrentPoco", new object[]{currentPoco}, typeof(UnityEngine.MonoBehaviour));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(GetComponent(typeof(PocoBar)), "SetCurrentState", new object[]{currentState}, typeof(UnityEngine.MonoBehaviour));
+            GetComponent<PocoBar>().SetCurrentPoco(currentPoco);
+            GetComponent<PocoBar>().SetCurrentState((PocoBarState)currentState);
         }
     }
 }

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class NetworkPowerUpSync : MonoBehaviour {
@@ -15,11 +12,11 @@ public class NetworkPowerUpSync : MonoBehaviour {
 		int syncValue	=	0;
 		
 		if ( stream.isWriting ) {
-			syncValue	=	RuntimeServices.UnboxInt32(UnityRuntimeServices.Invoke( GetComponent ( typeof(PowerUp) ) , "GetCurrentPowerUpType" , new object[]{} , typeof(MonoBehaviour) ));
+			syncValue	=	(int)GetComponent<PowerUp>().GetCurrentPowerUpType();
 			stream.Serialize ( ref syncValue );
 		} else {
 			stream.Serialize ( ref syncValue );
-			UnityRuntimeServices.Invoke( GetComponent ( typeof(PowerUp) ) , "SetCurrentPowerUpType" , new object[]{ syncValue } , typeof(MonoBehaviour) );
+			GetComponent<PowerUp>().SetCurrentPowerUpType( syncValue );
 		}
 	}
 
