@@ -6,7 +6,7 @@ public class FireQuest : Quest {
     public override void Initialize(UnityEngine.GameObject medalComponent, System.Collections.ArrayList questData) => base.Initialize(medalComponent, questData);
     public virtual void Update() {
         if (isStarted && isQuestAchieved()) {
-            string playerName = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(UnityScript.Lang.UnityRuntimeServices.Invoke(ownerObject.GetComponent(typeof(Player_CameraRelative)), "GetPlayerName", new object[0], typeof(UnityEngine.MonoBehaviour)), typeof(string));
+            string playerName = ((Player_CameraRelative)ownerObject.GetComponent(typeof(Player_CameraRelative))).GetPlayerName();
             string medalTypeName = base.GetCurrentMedal().GetMedalTypeName();
             gameMessageManager.SendGameMessage(new GameMessageModel(gameObject, GameMessageType.Notification, playerName + " gains 1 " + medalTypeName), SendingMessageMode.All);
             UpgradeMedal();

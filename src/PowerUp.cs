@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [Serializable]
 public class PowerUp : MonoBehaviour {
@@ -32,7 +30,7 @@ public class PowerUp : MonoBehaviour {
 		if ( other.CompareTag ( "Player" ) && !isCollected ) {
 			isCollected		=	true;
 			// add the power up to player
-			UnityRuntimeServices.Invoke( other.gameObject.GetComponentInChildren ( typeof(Buff) ) , "AddBuff" , new object[]{ currentPowerUpType } , typeof(MonoBehaviour) );
+			other.gameObject.GetComponentInChildren<Buff>().AddBuff( currentPowerUpType );
 			
 			// send game msg
 			var powerUpText		=	null as string ;

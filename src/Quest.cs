@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 /// <summary>
@@ -26,19 +23,19 @@ public class Quest : MonoBehaviour {
 		bool canComplete;
 		// An empty gold or exp field falls back to three zero entries, so a quest with no data
 		// still builds three medals.
-		if ( !RuntimeServices.EqualityOperator(questData[0] , string.Empty) ) {
-			goldArray	=	(Array)RuntimeServices.Coerce( RuntimeServices.Invoke(questData[0] , "Split" , new object[]{ ',' }) , typeof(Array));
+		if ( (string)questData[0] != string.Empty ) {
+			goldArray	=	((string)questData[0]).Split( ',' );
 		} else {
-			goldArray	=	(Array)RuntimeServices.Coerce( new Array ( new object[]{ "0" , "0" , "0"} ) , typeof(Array));
+			goldArray	=	new Array ( new object[]{ "0" , "0" , "0"} );
 		}
-		if ( !RuntimeServices.EqualityOperator(questData[1] , string.Empty) ) {
-			expArray	=	(Array)RuntimeServices.Coerce( RuntimeServices.Invoke(questData[1] , "Split" , new object[]{ ',' }) , typeof(Array));
+		if ( (string)questData[1] != string.Empty ) {
+			expArray	=	((string)questData[1]).Split( ',' );
 		} else {
-			expArray	=	(Array)RuntimeServices.Coerce( new Array ( new object[]{ "0" , "0" , "0"} ) , typeof(Array));
+			expArray	=	new Array ( new object[]{ "0" , "0" , "0"} );
 		}
 		// Only the exact string "true" enables completion; any other value, including "True",
 		// leaves it false.
-		if ( RuntimeServices.EqualityOperator(questData[2] , "true") ) {
+		if ( (string)questData[2] == "true" ) {
 			canComplete	=	true;
 		} else {
 			canComplete	=	false;
@@ -51,12 +48,12 @@ public class Quest : MonoBehaviour {
 			GameObject medalObject;
 			medalObject	=	(GameObject)UnityEngine.Object.Instantiate( medalComponent , Vector3.zero , Quaternion.identity);
 			// Medals are numbered from 1 in gold-list order, so index 0 holds medal number 1.
-			UnityRuntimeServices.Invoke( medalObject.GetComponent ( typeof (Medal) ) , "Initialize" , new object[]{
+			((Medal)medalObject.GetComponent ( typeof (Medal) )).Initialize(
 					medalNum ,
 					int.Parse(strGold) ,
-					float.Parse( (string)RuntimeServices.Coerce( expArray.Shift() , typeof (string) ) ) ,
+					float.Parse( (string)expArray.Shift() ) ,
 					canComplete
-					} , typeof(MonoBehaviour) );
+					);
 			medals.Add ( medalObject );
 			
 			medalNum++;
@@ -111,9 +108,9 @@ public class Quest : MonoBehaviour {
 		// The state value is used as a medal index; when it reaches past the list, as Done does
 		// for three medals, the last medal is returned.
 		if ( (int)currentState < medals.length ) {
-			medalObject	=	(GameObject)RuntimeServices.Coerce( medals[(int)currentState] , typeof(GameObject) );
+			medalObject	=	(GameObject)medals[(int)currentState];
 		} else {
-			medalObject	=	(GameObject)RuntimeServices.Coerce( medals[medals.length-1] , typeof(GameObject) );
+			medalObject	=	(GameObject)medals[medals.length-1];
 		}
 		return (Medal)medalObject.GetComponent ( typeof (Medal) );
 	}
@@ -150,7 +147,7 @@ public class Quest : MonoBehaviour {
 	/// </summary>
 	public virtual void OnDisable () {
 		while ( medals.length > 0 ) {
-			Destroy ( (UnityEngine.Object)RuntimeServices.Coerce( medals.Pop() , typeof(UnityEngine.Object) ) );
+			Destroy ( (UnityEngine.Object)medals.Pop() );
 		}
 	}
 	
