@@ -1,5 +1,3 @@
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
 
 [System.Serializable]
@@ -111,20 +109,19 @@ public class MiniMap : MonoBehaviour
 	/// Places one blip relative to centerObject, rotated by its heading, and skips it when it falls
 	/// outside the radar radius.
 	/// </summary>
-	public virtual void drawBlip(object go, object aTexture)
+	public virtual void drawBlip(GameObject go, Texture aTexture)
 	{
-		var enemyPostion = centerObject.position;
+		var centerPosition = centerObject.position;
 
-		// go is untyped, so transform and position are read through runtime property lookups.
-		var position = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(go, "transform"), "position");
+		var position = go.transform.position;
 
-		var dist = UnityEngine.Vector3.Distance(enemyPostion, ((UnityEngine.Vector3)position));
+		var dist = Vector3.Distance(centerPosition, position);
 
-		var dx = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", enemyPostion.x, UnityRuntimeServices.GetProperty(position, "x"));
+		var dx = centerPosition.x - position.x;
 
-		var dz = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", enemyPostion.z, UnityRuntimeServices.GetProperty(position, "z"));
+		var dz = centerPosition.z - position.z;
 
-		var anglerad = UnityEngine.Mathf.Atan2(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(dx), Boo.Lang.Runtime.RuntimeServices.UnboxSingle(dz));
+		var anglerad = Mathf.Atan2(dx, dz);
 
 		// Converts to degrees and subtracts the centre object's yaw so the radar turns with the
 		// player.
@@ -143,7 +140,7 @@ public class MiniMap : MonoBehaviour
 
 		// The blip's top-left corner is placed at the offset point, so each 16x16 icon sits
 		// slightly down and right of its true spot.
-		UnityEngine.GUI.DrawTexture(new Rect(0 + mapCenter.x + mapX, 0 + mapCenter.y + mapZ, 16, 16), (UnityEngine.Texture)(Boo.Lang.Runtime.RuntimeServices.Coerce(aTexture, typeof(UnityEngine.Texture))));
+		GUI.DrawTexture(new Rect(0 + mapCenter.x + mapX, 0 + mapCenter.y + mapZ, 16, 16), aTexture);
 	}
 
 	/// <summary>
