@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
@@ -13,14 +12,14 @@ public class AttackDataModel
 	private ElementResult elementResult;
 
 	/// <summary>
-	/// Arguments arrive untyped. Names are coerced to string, while the enum arguments are unboxed
-	/// directly and throw if another type is passed.
+	/// Arguments arrive untyped. Names are cast to string and the enum arguments are unboxed
+	/// directly; both throw if another type is passed.
 	/// </summary>
 	public AttackDataModel(object enemyName, object ownerName, object elementAttackElement, object elementResult)
 	{
-		this.enemyName = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(enemyName, typeof(string));
+		this.enemyName = (string)enemyName;
 
-		this.ownerName = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(ownerName, typeof(string));
+		this.ownerName = (string)ownerName;
 
 		this.elementAttackElement = (ElementTypes)elementAttackElement;
 

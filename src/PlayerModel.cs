@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
 
@@ -47,7 +46,7 @@ public class PlayerModel : System.IComparable
 	{
 		if (!(other is PlayerModel)) return 0;
 
-		var playerModel = (PlayerModel)Boo.Lang.Runtime.RuntimeServices.Coerce(other, typeof(PlayerModel));
+		var playerModel = (PlayerModel)other;
 
 		if (playerWallet.GetCurrentOrb() == playerModel.GetPlayerWallet().GetCurrentOrb()) return playerName.CompareTo(playerModel.GetPlayerName());
 

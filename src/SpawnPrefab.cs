@@ -1,5 +1,3 @@
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
 
 [System.Serializable]
@@ -16,14 +14,14 @@ public class SpawnPrefab : MonoBehaviour
 	{
 		// Seeds Unity's random generator from the last 8 digits of the current tick count.
 		var s = System.DateTime.Now.Ticks.ToString();
-		UnityEngine.Random.seed = ((int)UnityBuiltins.parseInt(s.Substring(Extensions.get_length(s) - 8, 8)));
+		UnityEngine.Random.seed = int.Parse(s.Substring(s.Length - 8, 8));
 	}
 
 	public virtual void OnNetworkLoadedLevel()
 	{
 		// The local network player's string form is parsed as a number and used as the team id and
 		// spawn group.
-		var myID = UnityBuiltins.parseInt(Network.player.ToString());
+		var myID = int.Parse(Network.player.ToString());
 
 		if (Network.isServer)
 		{
@@ -49,7 +47,7 @@ public class SpawnPrefab : MonoBehaviour
 	[UnityEngine.RPC()]
 	public virtual void SpawnPlayer(System.Int32 team, UnityEngine.Vector3 spawnPosition)
 	{
-		var myID = UnityBuiltins.parseInt(Network.player.ToString());
+		var myID = int.Parse(Network.player.ToString());
 
 		if (myID != team) return;
 
@@ -83,7 +81,7 @@ public class SpawnPrefab : MonoBehaviour
 
 		var z = UnityEngine.Random.Range(0, goodSpawnPoints.Count);
 
-		return (UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(goodSpawnPoints[z], typeof(UnityEngine.GameObject)));
+		return (GameObject)goodSpawnPoints[z];
 	}
 
 	/// <summary>
@@ -91,9 +89,9 @@ public class SpawnPrefab : MonoBehaviour
 	/// </summary>
 	public virtual void OnPlayerDisconnected(UnityEngine.NetworkPlayer player)
 	{
-		Network.RemoveRPCsInGroup(UnityBuiltins.parseInt(player.ToString()));
+		Network.RemoveRPCsInGroup(int.Parse(player.ToString()));
 
-		Network.RemoveRPCs(player, (int)UnityBuiltins.parseInt(player.ToString()));
+		Network.RemoveRPCs(player, int.Parse(player.ToString()));
 
 		Network.RemoveRPCs(player, 0);
 
