@@ -3,9 +3,9 @@ using UnityEngine;
 [System.Serializable]
 public class AttackDataModel
 {
-	private System.String enemyName;
+	private string enemyName;
 
-	private System.String ownerName;
+	private string ownerName;
 
 	private ElementTypes elementAttackElement;
 
@@ -28,13 +28,13 @@ public class AttackDataModel
 
 	#region GetterAndSetter	
 
-	public virtual void SetEnemyName(System.String enemyName) => this.enemyName = enemyName;
+	public virtual void SetEnemyName(string enemyName) => this.enemyName = enemyName;
 
-	public virtual System.String GetEnemyName() => enemyName;
+	public virtual string GetEnemyName() => enemyName;
 
-	public virtual void SetOwnerName(System.String ownerName) => this.ownerName = ownerName;
+	public virtual void SetOwnerName(string ownerName) => this.ownerName = ownerName;
 
-	public virtual System.String GetOwnerName() => ownerName;
+	public virtual string GetOwnerName() => ownerName;
 
 	public virtual void SetElementAttackElement(ElementTypes elementAttackElement) => this.elementAttackElement = elementAttackElement;
 

@@ -4,49 +4,49 @@ using UnityEngine;
 [ExecuteInEditMode()]
 public class MiniMap : MonoBehaviour
 {
-	public UnityEngine.Texture blip;
+	public Texture blip;
 
-	public UnityEngine.Texture blipChasing;
+	public Texture blipChasing;
 
-	public UnityEngine.Texture radarBG;
+	public Texture radarBG;
 
-	public UnityEngine.Texture selfBlip;
+	public Texture selfBlip;
 
-	public UnityEngine.Texture orbPackBlip;
+	public Texture orbPackBlip;
 
-	public UnityEngine.Transform centerObject;
+	public Transform centerObject;
 
-	public UnityEngine.Transform thisTransform;
+	public Transform thisTransform;
 
-	public System.String ownerName;
+	public string ownerName;
 
-	public System.Single mapScale;
+	public float mapScale;
 
-	public System.Int32 mapSizePercent;
+	public int mapSizePercent;
 
-	public System.Boolean checkAIscript;
+	public bool checkAIscript;
 
-	public System.String enemyTag;
+	public string enemyTag;
 
-	public System.String orbPackTag;
+	public string orbPackTag;
 
 	public radarLocationValues radarLocation;
 
-	private System.Single mapWidth;
+	private float mapWidth;
 
-	private System.Single mapHeight;
+	private float mapHeight;
 
-	private UnityEngine.Vector2 mapCenter;
+	private Vector2 mapCenter;
 
-	public UnityEngine.Vector2 mapCenterCustom;
+	public Vector2 mapCenterCustom;
 
-	public System.Single offSetY;
+	public float offSetY;
 
-	public System.Single offSetX;
+	public float offSetX;
 
 	public MiniMap()
 	{
-		mapScale = ((System.Single)0.3f);
+		mapScale = 0.3f;
 		mapSizePercent = 15;
 		checkAIscript = true;
 		enemyTag = "Enemy";
@@ -58,9 +58,9 @@ public class MiniMap : MonoBehaviour
 
 	public virtual void Start() => setMapLocation();
 
-	public virtual void SetCenterObject(UnityEngine.Transform centerObject) => this.centerObject = centerObject;
+	public virtual void SetCenterObject(Transform centerObject) => this.centerObject = centerObject;
 
-	public virtual void SetOwnerName(System.String ownerName) => this.ownerName = ownerName;
+	public virtual void SetOwnerName(string ownerName) => this.ownerName = ownerName;
 
 	/// <summary>
 	/// Nothing is drawn until SetCenterObject has supplied a transform to centre the radar on.
@@ -75,7 +75,7 @@ public class MiniMap : MonoBehaviour
 
 		// The background is centred on mapCenter; offSetX and offSetY shift only the background,
 		// not the blips.
-		UnityEngine.GUI.DrawTexture(new Rect(0 + mapCenter.x - mapWidth / 2 + offSetX, 0 + mapCenter.y - mapHeight / 2 + offSetY, mapWidth, mapHeight), radarBG);
+		GUI.DrawTexture(new Rect(0 + mapCenter.x - mapWidth / 2 + offSetX, 0 + mapCenter.y - mapHeight / 2 + offSetY, mapWidth, mapHeight), radarBG);
 
 		// Enemies are drawn before orb packs, so orb icons sit on top where they overlap.
 		DrawBlipsForEnemies();
@@ -89,7 +89,7 @@ public class MiniMap : MonoBehaviour
 	{
 		GameObject[] g;
 
-		g = UnityEngine.GameObject.FindGameObjectsWithTag(orbPackTag);
+		g = GameObject.FindGameObjectsWithTag(orbPackTag);
 
 		var dist = float.PositiveInfinity;
 
@@ -125,11 +125,11 @@ public class MiniMap : MonoBehaviour
 
 		// Converts to degrees and subtracts the centre object's yaw so the radar turns with the
 		// player.
-		var angleDegree = anglerad * 180 / UnityEngine.Mathf.PI - 270 - centerObject.eulerAngles.y;
+		var angleDegree = anglerad * 180 / Mathf.PI - 270 - centerObject.eulerAngles.y;
 
-		var mapX = dist * UnityEngine.Mathf.Cos(angleDegree * UnityEngine.Mathf.PI / 180);
+		var mapX = dist * Mathf.Cos(angleDegree * Mathf.PI / 180);
 
-		var mapZ = dist * UnityEngine.Mathf.Sin(angleDegree * UnityEngine.Mathf.PI / 180);
+		var mapZ = dist * Mathf.Sin(angleDegree * Mathf.PI / 180);
 
 		mapX *= mapScale;
 		mapZ *= mapScale;
@@ -151,7 +151,7 @@ public class MiniMap : MonoBehaviour
 	{
 		GameObject[] g = null;
 
-		g = UnityEngine.GameObject.FindGameObjectsWithTag(enemyTag);
+		g = GameObject.FindGameObjectsWithTag(enemyTag);
 
 		var dist = float.PositiveInfinity;
 
@@ -197,15 +197,15 @@ public class MiniMap : MonoBehaviour
 
 			// For every value except custom, the centre is set so the square touches the chosen
 			// screen edges.
-			if (this.radarLocation == radarLocationValues.topLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, mapWidth / 2);
-			else if (this.radarLocation == radarLocationValues.topCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, 0 + mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.topRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.middleLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, Screen.height / 2);
-			else if (this.radarLocation == radarLocationValues.middleCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, Screen.height / 2);
-			else if (this.radarLocation == radarLocationValues.middleRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, Screen.height / 2);
-			else if (this.radarLocation == radarLocationValues.bottomLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, Screen.height - mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.bottomCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, Screen.height - mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.bottomRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, Screen.height - mapHeight / 2);
+			if (this.radarLocation == radarLocationValues.topLeft) mapCenter = new Vector2(0 + mapWidth / 2, mapWidth / 2);
+			else if (this.radarLocation == radarLocationValues.topCenter) mapCenter = new Vector2(Screen.width / 2, 0 + mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.topRight) mapCenter = new Vector2(Screen.width - mapWidth / 2, mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.middleLeft) mapCenter = new Vector2(0 + mapWidth / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.middleCenter) mapCenter = new Vector2(Screen.width / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.middleRight) mapCenter = new Vector2(Screen.width - mapWidth / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.bottomLeft) mapCenter = new Vector2(0 + mapWidth / 2, Screen.height - mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.bottomCenter) mapCenter = new Vector2(Screen.width / 2, Screen.height - mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.bottomRight) mapCenter = new Vector2(Screen.width - mapWidth / 2, Screen.height - mapHeight / 2);
 			else if (this.radarLocation == radarLocationValues.custom) mapCenter = mapCenterCustom;
 		}
 	}

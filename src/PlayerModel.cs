@@ -4,13 +4,13 @@ using UnityEngine;
 [System.Serializable]
 public class PlayerModel : System.IComparable
 {
-	private System.String playerName;
+	private string playerName;
 
 	private Wallet playerWallet;
 
 	private Player_CameraRelative playerCameraRelative;
 
-	private System.Int32 playerPing;
+	private int playerPing;
 
 	#region GetterAndSetter
 

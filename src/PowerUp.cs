@@ -25,7 +25,7 @@ public class PowerUp : MonoBehaviour {
 	/// <summary>
 	/// Runs as a coroutine so the pickup sound finishes before the object is removed.
 	/// </summary>
-	public virtual System.Collections.IEnumerator OnTriggerEnter ( Collider other ) {
+	public virtual IEnumerator OnTriggerEnter ( Collider other ) {
 		// find player
 		if ( other.CompareTag ( "Player" ) && !isCollected ) {
 			isCollected		=	true;

@@ -119,7 +119,7 @@ public class SpawnManager : MonoBehaviour
 	public virtual GameObject GetPlayerSpawnPoint(int team)
 	{
 		GameObject[] spawnPointsAll = GameObject.FindGameObjectsWithTag("SpawnPoint");
-		System.Collections.ArrayList spawnPointCandidates = new System.Collections.ArrayList();
+		ArrayList spawnPointCandidates = new ArrayList();
 		
 		foreach(GameObject spawnPointObject in spawnPointsAll)
 		{

@@ -1,18 +1,17 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
 public class SpawnPoint : MonoBehaviour
 {
-	public System.Boolean isPowerUp;
+	public bool isPowerUp;
 
-	public System.Boolean isTaken;
+	public bool isTaken;
 
-	public	System.Int32 team;
+	public	int team;
 
-	private System.Boolean isTakenByReposition;
+	private bool isTakenByReposition;
 
-	private System.Single repositionCountdown;
+	private float repositionCountdown;
 
 	public SpawnPoint()
 	{
@@ -27,7 +26,7 @@ public class SpawnPoint : MonoBehaviour
 
 		if (repositionCountdown > 0)
 		{
-			repositionCountdown -= UnityEngine.Time.deltaTime;
+			repositionCountdown -= Time.deltaTime;
 
 			return;
 		}
@@ -45,7 +44,7 @@ public class SpawnPoint : MonoBehaviour
 
 	public virtual bool GetIsTaken() => isTaken;
 
-	[UnityEngine.RPC()]
+	[RPC()]
 	public virtual void SetIsTaken(bool isTaken) => this.isTaken = isTaken;
 
 	public virtual bool GetIsTakenByReposition() => isTakenByReposition;
@@ -53,7 +52,7 @@ public class SpawnPoint : MonoBehaviour
 	/// <summary>
 	/// Every call restarts the one-second countdown, even when the flag is set to false.
 	/// </summary>
-	[UnityEngine.RPC()]
+	[RPC()]
 	public virtual void SetIsTakenByReposition(bool isTaken)
 	{
 		isTakenByReposition = isTaken;

@@ -1,10 +1,10 @@
 using UnityEngine;
 
 [System.Serializable]
-[RequireComponent(typeof(UnityEngine.NetworkView))]
+[RequireComponent(typeof(NetworkView))]
 public class SpawnPrefab : MonoBehaviour
 {
-	public UnityEngine.Transform playerPrefab;
+	public Transform playerPrefab;
 
 	public SpawnPrefab()
 	{
@@ -34,8 +34,8 @@ public class SpawnPrefab : MonoBehaviour
 		}
 	}
 
-	[UnityEngine.RPC()]
-	public virtual void AskServerSpawnPlayer(System.Int32 team)
+	[RPC()]
+	public virtual void AskServerSpawnPlayer(int team)
 	{
 		var spawnPoint = GetPlayerSpawnPoint(0).transform.position;
 
@@ -44,8 +44,8 @@ public class SpawnPrefab : MonoBehaviour
 		networkView.RPC("SpawnPlayer", RPCMode.AllBuffered, team, spawnPoint);
 	}
 
-	[UnityEngine.RPC()]
-	public virtual void SpawnPlayer(System.Int32 team, UnityEngine.Vector3 spawnPosition)
+	[RPC()]
+	public virtual void SpawnPlayer(int team, Vector3 spawnPosition)
 	{
 		var myID = int.Parse(Network.player.ToString());
 
@@ -60,9 +60,9 @@ public class SpawnPrefab : MonoBehaviour
 	/// Returns a random non-power-up spawn point of the given team. Random.Range with an int upper
 	/// bound excludes Count, so an empty list makes the index lookup fail.
 	/// </summary>
-	public virtual GameObject GetPlayerSpawnPoint(System.Int32 team)
+	public virtual GameObject GetPlayerSpawnPoint(int team)
 	{
-		var spawnPoints = UnityEngine.GameObject.FindGameObjectsWithTag("SpawnPoint");
+		var spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
 
 		var goodSpawnPoints = new System.Collections.ArrayList();
 
@@ -87,7 +87,7 @@ public class SpawnPrefab : MonoBehaviour
 	/// <summary>
 	/// Clears buffered RPCs in the player's group and group 0, then removes their network objects.
 	/// </summary>
-	public virtual void OnPlayerDisconnected(UnityEngine.NetworkPlayer player)
+	public virtual void OnPlayerDisconnected(NetworkPlayer player)
 	{
 		Network.RemoveRPCsInGroup(int.Parse(player.ToString()));
 
@@ -98,10 +98,10 @@ public class SpawnPrefab : MonoBehaviour
 		Network.DestroyPlayerObjects(player);
 	}
 
-	public virtual void OnDisconnectedFromServer(UnityEngine.NetworkDisconnection info)
+	public virtual void OnDisconnectedFromServer(NetworkDisconnection info)
 	{
 		// This marker object survives the scene load so the menu can see it.
-		var go = new UnityEngine.GameObject();
+		var go = new GameObject();
 
 		go.name = "ShowConnectGui";
 
