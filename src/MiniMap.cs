@@ -91,16 +91,8 @@ public class MiniMap : MonoBehaviour
 
 		g = GameObject.FindGameObjectsWithTag(orbPackTag);
 
-		var dist = float.PositiveInfinity;
-
-		var position = thisTransform.position;
-
-		Texture usedIcon;
-
 		foreach (GameObject go in g)
 		{
-				usedIcon = this.blip;
-
 				drawBlip(go, orbPackBlip);
 		}
 	}
@@ -153,17 +145,9 @@ public class MiniMap : MonoBehaviour
 
 		g = GameObject.FindGameObjectsWithTag(enemyTag);
 
-		var dist = float.PositiveInfinity;
-
-		var position = thisTransform.position;
-
-		Texture usedIcon;
-
 		foreach (GameObject aGameObject in g)
 		{
-			usedIcon = this.blip;
-
-			if (!aGameObject.name.Equals(ownerName)) drawBlip(aGameObject, usedIcon);
+			if (!aGameObject.name.Equals(ownerName)) drawBlip(aGameObject, this.blip);
 			else drawBlip(aGameObject, this.selfBlip);
 		}
 	}

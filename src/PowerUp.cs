@@ -33,7 +33,7 @@ public class PowerUp : MonoBehaviour {
 			other.gameObject.GetComponentInChildren<Buff>().AddBuff( currentPowerUpType );
 			
 			// send game msg
-			var powerUpText		=	null as string ;
+			string powerUpText		=	null;
 			switch ( currentPowerUpType ) {
 				case PowerUpType.InfiniteDash:		powerUpText		=	"Infinite Dash" ;	break;
 				case PowerUpType.DoubleJump:			powerUpText		=	"Double Jump" ;	break;

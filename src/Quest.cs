@@ -134,9 +134,7 @@ public class Quest : MonoBehaviour {
 	
 	public virtual string GetStatusInString () {
 		
-		string returnStr	=	null;
-		
-		return returnStr;
+		return null;
 	}
 	
 	

@@ -139,11 +139,10 @@ public class SpawnManager : MonoBehaviour
 		int length = gameObjects.Length;
 		for (int i=0; i<length; i++)
 		{
-			GameObject go = (GameObject) gameObjects[i];
+			GameObject go = gameObjects[i];
 			if (go.networkView.owner==player)
 			{
-				String playerName = PocoGame.GetPlayerName(go);
-				return playerName;
+				return PocoGame.GetPlayerName(go);
 			}
 		}
 		// Returns null if the player has no tagged object, and the leave message then starts with
