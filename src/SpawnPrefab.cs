@@ -13,8 +13,8 @@ public class SpawnPrefab : MonoBehaviour
 	public virtual void Start()
 	{
 		// Seeds Unity's random generator from the last 8 digits of the current tick count.
-		var s = System.DateTime.Now.Ticks.ToString();
-		UnityEngine.Random.seed = int.Parse(s.Substring(s.Length - 8, 8));
+		var ticks = System.DateTime.Now.Ticks.ToString();
+		UnityEngine.Random.seed = int.Parse(ticks.Substring(ticks.Length - 8, 8));
 	}
 
 	public virtual void OnNetworkLoadedLevel()
@@ -79,9 +79,9 @@ public class SpawnPrefab : MonoBehaviour
 			goodSpawnPoints.Add(spawnPointObject);
 		}
 
-		var z = UnityEngine.Random.Range(0, goodSpawnPoints.Count);
+		var index = UnityEngine.Random.Range(0, goodSpawnPoints.Count);
 
-		return (GameObject)goodSpawnPoints[z];
+		return (GameObject)goodSpawnPoints[index];
 	}
 
 	/// <summary>
