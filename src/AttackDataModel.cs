@@ -1,26 +1,25 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
 public class AttackDataModel
 {
-	private System.String enemyName;
+	private string enemyName;
 
-	private System.String ownerName;
+	private string ownerName;
 
 	private ElementTypes elementAttackElement;
 
 	private ElementResult elementResult;
 
 	/// <summary>
-	/// Arguments arrive untyped. Names are coerced to string, while the enum arguments are unboxed
-	/// directly and throw if another type is passed.
+	/// Arguments arrive untyped. Names are cast to string and the enum arguments are unboxed
+	/// directly; both throw if another type is passed.
 	/// </summary>
 	public AttackDataModel(object enemyName, object ownerName, object elementAttackElement, object elementResult)
 	{
-		this.enemyName = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(enemyName, typeof(string));
+		this.enemyName = (string)enemyName;
 
-		this.ownerName = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(ownerName, typeof(string));
+		this.ownerName = (string)ownerName;
 
 		this.elementAttackElement = (ElementTypes)elementAttackElement;
 
@@ -29,13 +28,13 @@ public class AttackDataModel
 
 	#region GetterAndSetter	
 
-	public virtual void SetEnemyName(System.String enemyName) => this.enemyName = enemyName;
+	public virtual void SetEnemyName(string enemyName) => this.enemyName = enemyName;
 
-	public virtual System.String GetEnemyName() => enemyName;
+	public virtual string GetEnemyName() => enemyName;
 
-	public virtual void SetOwnerName(System.String ownerName) => this.ownerName = ownerName;
+	public virtual void SetOwnerName(string ownerName) => this.ownerName = ownerName;
 
-	public virtual System.String GetOwnerName() => ownerName;
+	public virtual string GetOwnerName() => ownerName;
 
 	public virtual void SetElementAttackElement(ElementTypes elementAttackElement) => this.elementAttackElement = elementAttackElement;
 

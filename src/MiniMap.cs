@@ -1,54 +1,52 @@
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
 
 [System.Serializable]
 [ExecuteInEditMode()]
 public class MiniMap : MonoBehaviour
 {
-	public UnityEngine.Texture blip;
+	public Texture blip;
 
-	public UnityEngine.Texture blipChasing;
+	public Texture blipChasing;
 
-	public UnityEngine.Texture radarBG;
+	public Texture radarBG;
 
-	public UnityEngine.Texture selfBlip;
+	public Texture selfBlip;
 
-	public UnityEngine.Texture orbPackBlip;
+	public Texture orbPackBlip;
 
-	public UnityEngine.Transform centerObject;
+	public Transform centerObject;
 
-	public UnityEngine.Transform thisTransform;
+	public Transform thisTransform;
 
-	public System.String ownerName;
+	public string ownerName;
 
-	public System.Single mapScale;
+	public float mapScale;
 
-	public System.Int32 mapSizePercent;
+	public int mapSizePercent;
 
-	public System.Boolean checkAIscript;
+	public bool checkAIscript;
 
-	public System.String enemyTag;
+	public string enemyTag;
 
-	public System.String orbPackTag;
+	public string orbPackTag;
 
 	public radarLocationValues radarLocation;
 
-	private System.Single mapWidth;
+	private float mapWidth;
 
-	private System.Single mapHeight;
+	private float mapHeight;
 
-	private UnityEngine.Vector2 mapCenter;
+	private Vector2 mapCenter;
 
-	public UnityEngine.Vector2 mapCenterCustom;
+	public Vector2 mapCenterCustom;
 
-	public System.Single offSetY;
+	public float offSetY;
 
-	public System.Single offSetX;
+	public float offSetX;
 
 	public MiniMap()
 	{
-		mapScale = ((System.Single)0.3f);
+		mapScale = 0.3f;
 		mapSizePercent = 15;
 		checkAIscript = true;
 		enemyTag = "Enemy";
@@ -60,9 +58,9 @@ public class MiniMap : MonoBehaviour
 
 	public virtual void Start() => setMapLocation();
 
-	public virtual void SetCenterObject(UnityEngine.Transform centerObject) => this.centerObject = centerObject;
+	public virtual void SetCenterObject(Transform centerObject) => this.centerObject = centerObject;
 
-	public virtual void SetOwnerName(System.String ownerName) => this.ownerName = ownerName;
+	public virtual void SetOwnerName(string ownerName) => this.ownerName = ownerName;
 
 	/// <summary>
 	/// Nothing is drawn until SetCenterObject has supplied a transform to centre the radar on.
@@ -77,7 +75,7 @@ public class MiniMap : MonoBehaviour
 
 		// The background is centred on mapCenter; offSetX and offSetY shift only the background,
 		// not the blips.
-		UnityEngine.GUI.DrawTexture(new Rect(0 + mapCenter.x - mapWidth / 2 + offSetX, 0 + mapCenter.y - mapHeight / 2 + offSetY, mapWidth, mapHeight), radarBG);
+		GUI.DrawTexture(new Rect(0 + mapCenter.x - mapWidth / 2 + offSetX, 0 + mapCenter.y - mapHeight / 2 + offSetY, mapWidth, mapHeight), radarBG);
 
 		// Enemies are drawn before orb packs, so orb icons sit on top where they overlap.
 		DrawBlipsForEnemies();
@@ -91,18 +89,10 @@ public class MiniMap : MonoBehaviour
 	{
 		GameObject[] g;
 
-		g = UnityEngine.GameObject.FindGameObjectsWithTag(orbPackTag);
-
-		var dist = float.PositiveInfinity;
-
-		var position = thisTransform.position;
-
-		Texture usedIcon;
+		g = GameObject.FindGameObjectsWithTag(orbPackTag);
 
 		foreach (GameObject go in g)
 		{
-				usedIcon = this.blip;
-
 				drawBlip(go, orbPackBlip);
 		}
 	}
@@ -111,28 +101,27 @@ public class MiniMap : MonoBehaviour
 	/// Places one blip relative to centerObject, rotated by its heading, and skips it when it falls
 	/// outside the radar radius.
 	/// </summary>
-	public virtual void drawBlip(object go, object aTexture)
+	public virtual void drawBlip(GameObject go, Texture aTexture)
 	{
-		var enemyPostion = centerObject.position;
+		var centerPosition = centerObject.position;
 
-		// go is untyped, so transform and position are read through runtime property lookups.
-		var position = UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(go, "transform"), "position");
+		var position = go.transform.position;
 
-		var dist = UnityEngine.Vector3.Distance(enemyPostion, ((UnityEngine.Vector3)position));
+		var dist = Vector3.Distance(centerPosition, position);
 
-		var dx = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", enemyPostion.x, UnityRuntimeServices.GetProperty(position, "x"));
+		var dx = centerPosition.x - position.x;
 
-		var dz = Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_Subtraction", enemyPostion.z, UnityRuntimeServices.GetProperty(position, "z"));
+		var dz = centerPosition.z - position.z;
 
-		var anglerad = UnityEngine.Mathf.Atan2(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(dx), Boo.Lang.Runtime.RuntimeServices.UnboxSingle(dz));
+		var anglerad = Mathf.Atan2(dx, dz);
 
 		// Converts to degrees and subtracts the centre object's yaw so the radar turns with the
 		// player.
-		var angleDegree = anglerad * 180 / UnityEngine.Mathf.PI - 270 - centerObject.eulerAngles.y;
+		var angleDegree = anglerad * 180 / Mathf.PI - 270 - centerObject.eulerAngles.y;
 
-		var mapX = dist * UnityEngine.Mathf.Cos(angleDegree * UnityEngine.Mathf.PI / 180);
+		var mapX = dist * Mathf.Cos(angleDegree * Mathf.PI / 180);
 
-		var mapZ = dist * UnityEngine.Mathf.Sin(angleDegree * UnityEngine.Mathf.PI / 180);
+		var mapZ = dist * Mathf.Sin(angleDegree * Mathf.PI / 180);
 
 		mapX *= mapScale;
 		mapZ *= mapScale;
@@ -143,7 +132,7 @@ public class MiniMap : MonoBehaviour
 
 		// The blip's top-left corner is placed at the offset point, so each 16x16 icon sits
 		// slightly down and right of its true spot.
-		UnityEngine.GUI.DrawTexture(new Rect(0 + mapCenter.x + mapX, 0 + mapCenter.y + mapZ, 16, 16), (UnityEngine.Texture)(Boo.Lang.Runtime.RuntimeServices.Coerce(aTexture, typeof(UnityEngine.Texture))));
+		GUI.DrawTexture(new Rect(0 + mapCenter.x + mapX, 0 + mapCenter.y + mapZ, 16, 16), aTexture);
 	}
 
 	/// <summary>
@@ -154,19 +143,11 @@ public class MiniMap : MonoBehaviour
 	{
 		GameObject[] g = null;
 
-		g = UnityEngine.GameObject.FindGameObjectsWithTag(enemyTag);
-
-		var dist = float.PositiveInfinity;
-
-		var position = thisTransform.position;
-
-		Texture usedIcon;
+		g = GameObject.FindGameObjectsWithTag(enemyTag);
 
 		foreach (GameObject aGameObject in g)
 		{
-			usedIcon = this.blip;
-
-			if (!aGameObject.name.Equals(ownerName)) drawBlip(aGameObject, usedIcon);
+			if (!aGameObject.name.Equals(ownerName)) drawBlip(aGameObject, this.blip);
 			else drawBlip(aGameObject, this.selfBlip);
 		}
 	}
@@ -200,15 +181,15 @@ public class MiniMap : MonoBehaviour
 
 			// For every value except custom, the centre is set so the square touches the chosen
 			// screen edges.
-			if (this.radarLocation == radarLocationValues.topLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, mapWidth / 2);
-			else if (this.radarLocation == radarLocationValues.topCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, 0 + mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.topRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.middleLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, Screen.height / 2);
-			else if (this.radarLocation == radarLocationValues.middleCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, Screen.height / 2);
-			else if (this.radarLocation == radarLocationValues.middleRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, Screen.height / 2);
-			else if (this.radarLocation == radarLocationValues.bottomLeft) mapCenter = new UnityEngine.Vector2(0 + mapWidth / 2, Screen.height - mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.bottomCenter) mapCenter = new UnityEngine.Vector2(Screen.width / 2, Screen.height - mapHeight / 2);
-			else if (this.radarLocation == radarLocationValues.bottomRight) mapCenter = new UnityEngine.Vector2(Screen.width - mapWidth / 2, Screen.height - mapHeight / 2);
+			if (this.radarLocation == radarLocationValues.topLeft) mapCenter = new Vector2(0 + mapWidth / 2, mapWidth / 2);
+			else if (this.radarLocation == radarLocationValues.topCenter) mapCenter = new Vector2(Screen.width / 2, 0 + mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.topRight) mapCenter = new Vector2(Screen.width - mapWidth / 2, mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.middleLeft) mapCenter = new Vector2(0 + mapWidth / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.middleCenter) mapCenter = new Vector2(Screen.width / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.middleRight) mapCenter = new Vector2(Screen.width - mapWidth / 2, Screen.height / 2);
+			else if (this.radarLocation == radarLocationValues.bottomLeft) mapCenter = new Vector2(0 + mapWidth / 2, Screen.height - mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.bottomCenter) mapCenter = new Vector2(Screen.width / 2, Screen.height - mapHeight / 2);
+			else if (this.radarLocation == radarLocationValues.bottomRight) mapCenter = new Vector2(Screen.width - mapWidth / 2, Screen.height - mapHeight / 2);
 			else if (this.radarLocation == radarLocationValues.custom) mapCenter = mapCenterCustom;
 		}
 	}

@@ -1,17 +1,16 @@
-using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
 
 [System.Serializable]
 public class PlayerModel : System.IComparable
 {
-	private System.String playerName;
+	private string playerName;
 
 	private Wallet playerWallet;
 
 	private Player_CameraRelative playerCameraRelative;
 
-	private System.Int32 playerPing;
+	private int playerPing;
 
 	#region GetterAndSetter
 
@@ -47,7 +46,7 @@ public class PlayerModel : System.IComparable
 	{
 		if (!(other is PlayerModel)) return 0;
 
-		var playerModel = (PlayerModel)Boo.Lang.Runtime.RuntimeServices.Coerce(other, typeof(PlayerModel));
+		var playerModel = (PlayerModel)other;
 
 		if (playerWallet.GetCurrentOrb() == playerModel.GetPlayerWallet().GetCurrentOrb()) return playerName.CompareTo(playerModel.GetPlayerName());
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [Serializable]
 public class PowerUp : MonoBehaviour {
@@ -27,15 +25,15 @@ public class PowerUp : MonoBehaviour {
 	/// <summary>
 	/// Runs as a coroutine so the pickup sound finishes before the object is removed.
 	/// </summary>
-	public virtual System.Collections.IEnumerator OnTriggerEnter ( Collider other ) {
+	public virtual IEnumerator OnTriggerEnter ( Collider other ) {
 		// find player
 		if ( other.CompareTag ( "Player" ) && !isCollected ) {
 			isCollected		=	true;
 			// add the power up to player
-			UnityRuntimeServices.Invoke( other.gameObject.GetComponentInChildren ( typeof(Buff) ) , "AddBuff" , new object[]{ currentPowerUpType } , typeof(MonoBehaviour) );
+			other.gameObject.GetComponentInChildren<Buff>().AddBuff( currentPowerUpType );
 			
 			// send game msg
-			var powerUpText		=	null as string ;
+			string powerUpText		=	null;
 			switch ( currentPowerUpType ) {
 				case PowerUpType.InfiniteDash:		powerUpText		=	"Infinite Dash" ;	break;
 				case PowerUpType.DoubleJump:			powerUpText		=	"Double Jump" ;	break;

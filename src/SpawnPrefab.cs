@@ -1,12 +1,10 @@
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
 
 [System.Serializable]
-[RequireComponent(typeof(UnityEngine.NetworkView))]
+[RequireComponent(typeof(NetworkView))]
 public class SpawnPrefab : MonoBehaviour
 {
-	public UnityEngine.Transform playerPrefab;
+	public Transform playerPrefab;
 
 	public SpawnPrefab()
 	{
@@ -15,15 +13,15 @@ public class SpawnPrefab : MonoBehaviour
 	public virtual void Start()
 	{
 		// Seeds Unity's random generator from the last 8 digits of the current tick count.
-		var s = System.DateTime.Now.Ticks.ToString();
-		UnityEngine.Random.seed = ((int)UnityBuiltins.parseInt(s.Substring(Extensions.get_length(s) - 8, 8)));
+		var ticks = System.DateTime.Now.Ticks.ToString();
+		UnityEngine.Random.seed = int.Parse(ticks.Substring(ticks.Length - 8, 8));
 	}
 
 	public virtual void OnNetworkLoadedLevel()
 	{
 		// The local network player's string form is parsed as a number and used as the team id and
 		// spawn group.
-		var myID = UnityBuiltins.parseInt(Network.player.ToString());
+		var myID = int.Parse(Network.player.ToString());
 
 		if (Network.isServer)
 		{
@@ -36,8 +34,8 @@ public class SpawnPrefab : MonoBehaviour
 		}
 	}
 
-	[UnityEngine.RPC()]
-	public virtual void AskServerSpawnPlayer(System.Int32 team)
+	[RPC()]
+	public virtual void AskServerSpawnPlayer(int team)
 	{
 		var spawnPoint = GetPlayerSpawnPoint(0).transform.position;
 
@@ -46,10 +44,10 @@ public class SpawnPrefab : MonoBehaviour
 		networkView.RPC("SpawnPlayer", RPCMode.AllBuffered, team, spawnPoint);
 	}
 
-	[UnityEngine.RPC()]
-	public virtual void SpawnPlayer(System.Int32 team, UnityEngine.Vector3 spawnPosition)
+	[RPC()]
+	public virtual void SpawnPlayer(int team, Vector3 spawnPosition)
 	{
-		var myID = UnityBuiltins.parseInt(Network.player.ToString());
+		var myID = int.Parse(Network.player.ToString());
 
 		if (myID != team) return;
 
@@ -62,9 +60,9 @@ public class SpawnPrefab : MonoBehaviour
 	/// Returns a random non-power-up spawn point of the given team. Random.Range with an int upper
 	/// bound excludes Count, so an empty list makes the index lookup fail.
 	/// </summary>
-	public virtual GameObject GetPlayerSpawnPoint(System.Int32 team)
+	public virtual GameObject GetPlayerSpawnPoint(int team)
 	{
-		var spawnPoints = UnityEngine.GameObject.FindGameObjectsWithTag("SpawnPoint");
+		var spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
 
 		var goodSpawnPoints = new System.Collections.ArrayList();
 
@@ -81,29 +79,29 @@ public class SpawnPrefab : MonoBehaviour
 			goodSpawnPoints.Add(spawnPointObject);
 		}
 
-		var z = UnityEngine.Random.Range(0, goodSpawnPoints.Count);
+		var index = UnityEngine.Random.Range(0, goodSpawnPoints.Count);
 
-		return (UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(goodSpawnPoints[z], typeof(UnityEngine.GameObject)));
+		return (GameObject)goodSpawnPoints[index];
 	}
 
 	/// <summary>
 	/// Clears buffered RPCs in the player's group and group 0, then removes their network objects.
 	/// </summary>
-	public virtual void OnPlayerDisconnected(UnityEngine.NetworkPlayer player)
+	public virtual void OnPlayerDisconnected(NetworkPlayer player)
 	{
-		Network.RemoveRPCsInGroup(UnityBuiltins.parseInt(player.ToString()));
+		Network.RemoveRPCsInGroup(int.Parse(player.ToString()));
 
-		Network.RemoveRPCs(player, (int)UnityBuiltins.parseInt(player.ToString()));
+		Network.RemoveRPCs(player, int.Parse(player.ToString()));
 
 		Network.RemoveRPCs(player, 0);
 
 		Network.DestroyPlayerObjects(player);
 	}
 
-	public virtual void OnDisconnectedFromServer(UnityEngine.NetworkDisconnection info)
+	public virtual void OnDisconnectedFromServer(NetworkDisconnection info)
 	{
 		// This marker object survives the scene load so the menu can see it.
-		var go = new UnityEngine.GameObject();
+		var go = new GameObject();
 
 		go.name = "ShowConnectGui";
 
