@@ -10,15 +10,15 @@ public class ChatEntry
 
 	public string text;
 
-	public System.Boolean mine;
+	public bool mine;
 
-	public System.Boolean isAvailable;
+	public bool isAvailable;
 
-	public System.Single offsetY;
+	public float offsetY;
 
-	public System.Single alphaValue;
+	public float alphaValue;
 
-	public System.Single lifeSpan;
+	public float lifeSpan;
 
 	public ChatEntry()
 	{

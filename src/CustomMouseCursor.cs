@@ -17,7 +17,7 @@ public class CustomMouseCursor : MonoBehaviour {
 	public virtual void Start()
 	{
 		// This hides the system cursor for good. ShowCursor(false) only stops drawing this one.
-		UnityEngine.Screen.showCursor=false;
+		Screen.showCursor=false;
 	}
 	
 	public virtual void OnGUI()

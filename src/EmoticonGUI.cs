@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-[System.Serializable]
+[Serializable]
 public class EmoticonGUI : MonoBehaviour {
 	
 	public GameObject ownerObject;

@@ -13,7 +13,7 @@ public class FileSystem : MonoBehaviour
 	public static void WriteFile(string filepathIncludingFileName, ArrayList contentList)
 	{
 		// Creates or overwrites the file. Each item must be a string and becomes one line.
-		StreamWriter streamWriter = new System.IO.StreamWriter(filepathIncludingFileName);
+		StreamWriter streamWriter = new StreamWriter(filepathIncludingFileName);
 
         foreach (string flag in contentList)
         {

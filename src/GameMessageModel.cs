@@ -3,13 +3,13 @@ using UnityEngine;
 [System.Serializable]
 public class GameMessageModel
 {
-	public UnityEngine.GameObject messageSender;
+	public GameObject messageSender;
 
 	public GameMessageType messageType;
 
-	public System.String messageText;
+	public string messageText;
 
-	public GameMessageModel(UnityEngine.GameObject messageSender, GameMessageType messageType, System.String messageText)
+	public GameMessageModel(GameObject messageSender, GameMessageType messageType, string messageText)
 	{
 		// These defaults are overwritten straight away by the arguments.
 		this.messageType = GameMessageType.Normal;
