@@ -14,7 +14,7 @@ public class Bumper : MonoBehaviour
     
     public virtual void moveBody(ControllerColliderHit hit)
     {
-        Rigidbody body = hit.collider.attachedRigidbody as Rigidbody;
+        Rigidbody body = hit.collider.attachedRigidbody;
     
         if (body == null || body.isKinematic)
             return;

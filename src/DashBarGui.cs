@@ -14,7 +14,7 @@ public class DashBarGui : GuiBarGui {
 			{
 				// The Dash and its fuel capacity are read once. Later capacity changes are not
 				// picked up.
-				dashScript=(((Dash)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(Dash))) as Dash);
+				dashScript=(Dash)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(Dash));
 				maxNumber=dashScript.GetFuelCapacity();
 			}
 		}

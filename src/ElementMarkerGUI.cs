@@ -15,7 +15,7 @@ public class ElementMarkerGUI : MonoBehaviour {
 		{
 			if((elementMarker==null))
 			{
-				elementMarker=(((ElementMarker)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(ElementMarker))) as ElementMarker);
+				elementMarker=(ElementMarker)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(ElementMarker));
 			}
 		}
 		else

@@ -42,7 +42,7 @@ public class ElementWater : ElementBaseSpell {
 	/// </summary>
 	public virtual void  SpawnWaterBomb (bool isCurrentPlayer){
 		Transform waterBomb = Instantiate(elementPrefab,transform.position,transform.rotation) as Transform;
-		ElementBaseSpell elementBaseSpell = (ElementBaseSpell) waterBomb.GetComponentInChildren<ElementBaseSpell>();
+		ElementBaseSpell elementBaseSpell = waterBomb.GetComponentInChildren<ElementBaseSpell>();
 		elementBaseSpell.SetupObject(ownerObject.name,isCurrentPlayer, upgradeStatModel);
 	}
 	

@@ -34,7 +34,7 @@ public class ExpBarGui : MonoBehaviour
 		{
 			if((pocoExperience==null))
 			{
-				pocoExperience=(((PocoExperience)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(PocoExperience))) as PocoExperience);
+				pocoExperience=(PocoExperience)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(PocoExperience));
 			}
 		}
 		else

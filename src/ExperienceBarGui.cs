@@ -13,7 +13,7 @@ public class ExperienceBarGui : GuiBarGui {
 		{
 			if((pocoExperience==null))
 			{
-				pocoExperience=(((PocoExperience)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(PocoExperience))) as PocoExperience);
+				pocoExperience=(PocoExperience)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(PocoExperience));
 			}
 		}
 		else
