@@ -39,8 +39,7 @@ public class Camera_CameraRelative : MonoBehaviour
                              Mathf.SmoothDamp (t.localPosition.z, -1 * distance, ref zVelocity, damping));
 
             // The field of view eases toward targetField over about smoothTime seconds.
-            float tempCameraFov = Mathf.SmoothDamp(playerCamera.fieldOfView,targetField,ref viewVelocity,smoothTime);
-            playerCamera.fieldOfView = tempCameraFov;
+            playerCamera.fieldOfView = Mathf.SmoothDamp(playerCamera.fieldOfView,targetField,ref viewVelocity,smoothTime);
         } else if (currentCameraState == CameraState.Bungee) {
             // Vector3.zero means no frozen position yet, so the first Bungee frame captures the
             // current one; a camera exactly at the origin would be captured again.
