@@ -154,8 +154,8 @@ public class Chat : MonoBehaviour
 		
 		dash.SetInputEnabled(isEnabled);
 		dash.OffEngine();
-		foreach (GameObject ua in upgradeButtons){
-			ua.SendMessage("SetInputEnabled",isEnabled);
+		foreach (GameObject button in upgradeButtons){
+			button.SendMessage("SetInputEnabled",isEnabled);
 		}
 		
 	}
@@ -190,11 +190,11 @@ public class Chat : MonoBehaviour
 		// past maxChatLog starts fading. With 5 rows, adding a sixth live message retires the
 		// oldest one.
 		for(int i = entries.Count-1, effectiveEntryCnt = 0 ; i>=0 ; --i){//Control logs.
-			ChatEntry temp = (ChatEntry)entries[i];
-			if(temp.isAvailable)
+			ChatEntry entry = (ChatEntry)entries[i];
+			if(entry.isAvailable)
 				++effectiveEntryCnt;
 			if(effectiveEntryCnt > maxChatLog)
-				temp.isAvailable = false;
+				entry.isAvailable = false;
 		}
 	}
 }

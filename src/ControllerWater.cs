@@ -169,9 +169,9 @@ public class ControllerWater : Controller {
 
 		Quaternion waterTagRotation = rotation;
 		// Turns the tag a quarter turn about the vertical axis relative to the owner.
-		float zRotateValue = waterTagRotation.eulerAngles.y + 90;
+		float yRotateValue = waterTagRotation.eulerAngles.y + 90;
 		Vector3 rotateValue = waterTagRotation.eulerAngles;
-		rotateValue.y = zRotateValue;
+		rotateValue.y = yRotateValue;
 		waterTagRotation.eulerAngles = rotateValue;
 		Instantiate (waterTag, launchPosition, waterTagRotation);
 		launchPosition += new Vector3 (0, droppingHeight, 0);

@@ -132,9 +132,9 @@ public class ElementMarker : MonoBehaviour {
 		DeleteExistEffect(elementEffect[elementType].name);
 		
 		
-		Transform tempObject = (Transform) Instantiate (elementEffect[elementType], transform.position + new Vector3(offsetX,offsetY,offsetZ), transform.rotation);
-		tempObject.transform.parent = thisTransform;
-		ElementEffect elementEffectScript = (ElementEffect) tempObject.GetComponent(typeof(ElementEffect));
+		Transform effectObject = (Transform) Instantiate (elementEffect[elementType], transform.position + new Vector3(offsetX,offsetY,offsetZ), transform.rotation);
+		effectObject.transform.parent = thisTransform;
+		ElementEffect elementEffectScript = (ElementEffect) effectObject.GetComponent(typeof(ElementEffect));
 		
 		
 		GameObject attacker = GetAttacker (attackerName);
@@ -148,7 +148,7 @@ public class ElementMarker : MonoBehaviour {
 			Controller attackerScript = PocoGame.GetController ( (ElementTypes) elementType , attacker);  //get the script of the attacker
 
             
-			OrbFactory attackerOrbFactory = (OrbFactory) ownerObject.GetComponentInChildren (typeof(OrbFactory));
+			OrbFactory ownerOrbFactory = (OrbFactory) ownerObject.GetComponentInChildren (typeof(OrbFactory));
 			int orbAmmount = GetOrbAmmount ( (ElementTypes) elementType, attacker, attackerScript);
 			
 			camareShakeScript.SetShakeNow(true);
@@ -156,8 +156,8 @@ public class ElementMarker : MonoBehaviour {
 			if (orbAmmount > 0) {
 				// Spawns locally and then tells the other clients, so every peer creates the same
 				// number of orbs.
-				attackerOrbFactory.SpawnOrb (attackerName,orbAmmount);
-				attackerOrbFactory.networkView.RPC("SpawnOrb", RPCMode.Others, attackerName, orbAmmount);
+				ownerOrbFactory.SpawnOrb (attackerName,orbAmmount);
+				ownerOrbFactory.networkView.RPC("SpawnOrb", RPCMode.Others, attackerName, orbAmmount);
 			}
 			
 			
