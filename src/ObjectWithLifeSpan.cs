@@ -1,4 +1,3 @@
-using UnityScript.Lang;
 using UnityEngine;
 
 [System.Serializable]
