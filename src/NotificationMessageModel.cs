@@ -3,33 +3,33 @@ using UnityEngine;
 [System.Serializable]
 public class NotificationMessageModel
 {
-	public System.Int32 messageIndex;
+	public int messageIndex;
 
-	public System.String messageText;
+	public string messageText;
 
-	public System.Int32 textSize;
+	public int textSize;
 
-	public System.Single textAlpha;
+	public float textAlpha;
 
-	public System.Single textDisplayDuration;
+	public float textDisplayDuration;
 
-	public System.Single textFadingDuration;
+	public float textFadingDuration;
 
-	public System.Single textHeight;
+	public float textHeight;
 
-	private System.Single displayTimer;
+	private float displayTimer;
 
-	private System.Single fadingSpeed;
+	private float fadingSpeed;
 
-	private System.Single heightOffset;
+	private float heightOffset;
 
-	private System.Single movingSpeed;
+	private float movingSpeed;
 
-	private System.Boolean isFading;
+	private bool isFading;
 
-	private System.Boolean isMoving;
+	private bool isMoving;
 
-	private System.Single previousTime;
+	private float previousTime;
 
 	/// <summary>
 	/// Builds an on-screen message that shows for a set time, then fades out and can slide up to
@@ -76,7 +76,7 @@ public class NotificationMessageModel
 
 		this.isMoving = false;
 
-		this.previousTime = UnityEngine.Time.time;
+		this.previousTime = Time.time;
 	}
 
 	/// <summary>
@@ -85,7 +85,7 @@ public class NotificationMessageModel
 	/// </summary>
 	public virtual bool UpdateData()
 	{
-		var time = UnityEngine.Time.time;
+		var time = Time.time;
 
 		// Delta comes from Time.time between calls rather than Time.deltaTime, so it stays correct
 		// even if this is not called every frame.
@@ -116,7 +116,7 @@ public class NotificationMessageModel
 			}
 		}
 
-		previousTime = UnityEngine.Time.time;
+		previousTime = Time.time;
 
 		return true;
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class ObjectWithFixRotation : MonoBehaviour
 {
-	private UnityEngine.Transform thisTransform;
+	private Transform thisTransform;
 
 	public ObjectWithFixRotation()
 	{

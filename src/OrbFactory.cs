@@ -142,7 +142,7 @@ public class OrbFactory : MonoBehaviour {
 	
 	
 	// Remember the last hited object ( bumper ) for a while
-	public virtual System.Collections.IEnumerator RecordLastBumper ( GameObject attacker ) {
+	public virtual IEnumerator RecordLastBumper ( GameObject attacker ) {
 		// record the last player
 		lastBumper		=	attacker;
 		

@@ -23,7 +23,7 @@ public class OrbPowerUp : MonoBehaviour {
 	/// <summary>
 	/// The pickup removes itself over the network after lifeSpan seconds unless collected first.
 	/// </summary>
-	public virtual System.Collections.IEnumerator Start () {
+	public virtual IEnumerator Start () {
 		characterController		=	GetComponent <CharacterController>();
 		
 		// get gameMessage manager instance

@@ -7,7 +7,7 @@ public static class PocoGame
 	/// Returns null and logs if the object has no Player_CameraRelative in its children or the
 	/// lookup throws.
 	/// </summary>
-	public static System.String GetPlayerName(UnityEngine.GameObject playerObject)
+	public static string GetPlayerName(GameObject playerObject)
 	{
 		Player_CameraRelative playerCameraRel;
 
@@ -21,7 +21,7 @@ public static class PocoGame
 		}
 		catch (System.Exception)
 		{
-			UnityEngine.Debug.Log("Unable to return player name, are you sure this is player game object?");
+			Debug.Log("Unable to return player name, are you sure this is player game object?");
 
 			return null;
 		}
@@ -31,7 +31,7 @@ public static class PocoGame
 	/// Picks the controller component that matches the element. An element not listed, or a missing
 	/// component, logs and returns null.
 	/// </summary>
-	public static Controller GetController(ElementTypes elementControllerType, UnityEngine.GameObject playerObject)
+	public static Controller GetController(ElementTypes elementControllerType, GameObject playerObject)
 	{
 		Controller playerController = null;
 
@@ -53,7 +53,7 @@ public static class PocoGame
 		// Uses Unity's object truthiness, so a destroyed component also counts as missing.
 		if (playerController) return playerController;
 
-		UnityEngine.Debug.Log("Can't find the correct controller, please look through the code");
+		Debug.Log("Can't find the correct controller, please look through the code");
 
 		return null;
 	}

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 [System.Serializable]
-[RequireComponent(typeof(UnityEngine.AudioSource) )]
+[RequireComponent(typeof(AudioSource) )]
 [RequireComponent(typeof(SphereCollider) )]
 public class SpringCoil : MonoBehaviour
 {
 	private MovementController movementController;
-	public System.Single jumpHeight;
+	public float jumpHeight;
 
 	public SpringCoil() => jumpHeight = 1.5f;
 

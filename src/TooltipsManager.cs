@@ -15,7 +15,7 @@ public class TooltipsManager : MonoBehaviour
 	/// Looks the instance up in the scene rather than assuming this component; Main logs if none is
 	/// found.
 	/// </summary>
-	public virtual void Awake() => instance = UnityEngine.Object.FindObjectOfType(typeof(TooltipsManager)) as TooltipsManager;
+	public virtual void Awake() => instance = Object.FindObjectOfType(typeof(TooltipsManager)) as TooltipsManager;
 
 	/// <summary>
 	/// Clears the static reference so it does not outlive the play session.
@@ -24,15 +24,15 @@ public class TooltipsManager : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		if (UnityEngine.Input.GetButton("Tooltips"))
+		if (Input.GetButton("Tooltips"))
 		{
-			UnityEngine.GUI.depth = 1;
+			GUI.depth = 1;
 
 			// Drawn at a fixed 800x600 rect from the top-left, only while the Tooltips button is
 			// held.
-			UnityEngine.GUI.DrawTexture(new Rect(0, 0, 800, 600), tooltipsImage);
+			GUI.DrawTexture(new Rect(0, 0, 800, 600), tooltipsImage);
 
-			UnityEngine.GUI.depth = 0;
+			GUI.depth = 0;
 		}
 	}
 

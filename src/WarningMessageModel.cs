@@ -3,21 +3,21 @@ using UnityEngine;
 [System.Serializable]
 public class WarningMessageModel
 {
-	public System.String messageText;
+	public string messageText;
 
-	public System.Int32 textSize;
+	public int textSize;
 
-	public System.Single textAlpha;
+	public float textAlpha;
 
-	public System.Single textDisplayDuration;
+	public float textDisplayDuration;
 
-	public System.Single textFadingDuration;
+	public float textFadingDuration;
 
-	private System.Single displayTimer;
+	private float displayTimer;
 
-	private System.Single fadingSpeed;
+	private float fadingSpeed;
 
-	private System.Single previousTime;
+	private float previousTime;
 
 	/// <summary>
 	/// Like the notification message, but with no stacking or movement.
@@ -48,12 +48,12 @@ public class WarningMessageModel
 
 		this.fadingSpeed = textAlpha / textFadingDuration;
 
-		this.previousTime = UnityEngine.Time.time;
+		this.previousTime = Time.time;
 	}
 
 	public virtual bool UpdateData()
 	{
-		var time = UnityEngine.Time.time;
+		var time = Time.time;
 
 		var deltaTime = time - previousTime;
 
@@ -67,7 +67,7 @@ public class WarningMessageModel
 			else
 				return false;
 
-		previousTime = UnityEngine.Time.time;
+		previousTime = Time.time;
 
 		return true;
 	}
