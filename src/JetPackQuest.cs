@@ -95,7 +95,7 @@ public class JetPackQuest : Quest {
 	public virtual IEnumerator AchieveQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		Dash dash = (Dash) playerObj.GetComponentInChildren(typeof(Dash));
-		Medal currentMedal = (Medal) ((JetPackQuest)playerObj.GetComponentInChildren(typeof(JetPackQuest))).GetCurrentMedal();
+		Medal currentMedal = ((JetPackQuest)playerObj.GetComponentInChildren(typeof(JetPackQuest))).GetCurrentMedal();
 		
 		if (Network.isServer){
 			// Pushes the server's values to every peer before checking, so clients display the

@@ -9,6 +9,6 @@ public class Math
 	// Rounds to the given number of decimal places, e.g. (3.14159, 2) gives 3.14.
 	public static float GetDecimalPlace(float value, int places)
 	{
-		return (float)System.Math.Round((double)value, places, MidpointRounding.AwayFromZero);
+		return (float)System.Math.Round(value, places, MidpointRounding.AwayFromZero);
 	}
 }

@@ -126,7 +126,7 @@ public class MovementController : MonoBehaviour
 		playerController= (CharacterController)ownerObject.GetComponent(typeof(CharacterController));
 		playerDash= (Dash)ownerObject.GetComponentInChildren(typeof(Dash));
 		dust= (Dust)ownerObject.GetComponentInChildren(typeof(Dust));
-		buff= (Buff)ownerObject.GetComponentInChildren<Buff>();
+		buff= ownerObject.GetComponentInChildren<Buff>();
 		gameObject.layer= 8;
 		
 		NotificationCenter.DefaultCenter().AddObserver(this, "OnGameEnded");

@@ -12,7 +12,7 @@ public class OrbBarGui : GuiBarGui {
 		{
 			if((walletScript==null))
 			{
-				walletScript=(((Wallet)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(Wallet))) as Wallet);
+				walletScript=(Wallet)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(Wallet));
 				// The orb count needed to win is read once, when the wallet is first found, and
 				// used as the bar maximum.
 				maxNumber=GameManager.instance.GetOrbNumRequiredToWin();

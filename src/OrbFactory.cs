@@ -86,7 +86,7 @@ public class OrbFactory : MonoBehaviour {
 			if ( currentState != OrbFacState.CoolDowning ) {
 				// we cant damage ourself
 				if ( name != ownerObject.name ) {
-					var damagedObject	=	GameObject.Find( name ) as GameObject;
+					var damagedObject	=	GameObject.Find( name );
 					
 					// amount is capped to the wallet's orbs; with amount 4 orbs are 90 degrees
 					// apart on z, with amount 3 they are 120 apart.

@@ -38,7 +38,7 @@ public class OrbPowerUp : MonoBehaviour {
 		
 		// Size grows 0.1 per orb and is capped at 0.3, so a pickup of 3 or more orbs looks the
 		// same as one of exactly 3.
-		var scale	=	(float)quantity * 0.1f;
+		var scale	=	quantity * 0.1f;
 		
 		if ( scale > 0.3f ) {
 			scale	=	0.3f;

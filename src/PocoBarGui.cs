@@ -13,7 +13,7 @@ public class PocoBarGui : GuiBarGui {
 		{
 			if((pocoBarScript==null))
 			{
-				pocoBarScript=(((PocoBar)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(PocoBar))) as PocoBar);
+				pocoBarScript=(PocoBar)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(PocoBar));
 				// The total is read once, when PocoBar is first found, and used as the bar
 				// maximum.
 				maxNumber=pocoBarScript.GetTotalPoco();

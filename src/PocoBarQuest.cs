@@ -70,7 +70,7 @@ public class PocoBarQuest : Quest {
 	public virtual IEnumerator AchieveQuest(string ownerName){
 		GameObject playerObj = GameObject.Find(ownerName);
 		PocoBar pocoBar = (PocoBar) playerObj.GetComponentInChildren(typeof(PocoBar));
-		Medal currentMedal = (Medal) ((PocoBarQuest)playerObj.GetComponentInChildren(typeof(PocoBarQuest))).GetCurrentMedal();
+		Medal currentMedal = ((PocoBarQuest)playerObj.GetComponentInChildren(typeof(PocoBarQuest))).GetCurrentMedal();
 		
 		if (Network.isServer){
 			// Sends the server's count to all peers before the check so clients show the value the

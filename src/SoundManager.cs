@@ -180,7 +180,7 @@ public class SoundManager : MonoBehaviour
 		source2.audio.volume = 0;
 		currentSourceActive = 1;
 	   
-		AudioClip clip = soundTracks[songIndex] as AudioClip;
+		AudioClip clip = soundTracks[songIndex];
 	   
 		source1.audio.PlayOneShot(clip);
 		// A clip shorter than fadeLength gives a negative value, so Update acts on the next frame.
@@ -295,7 +295,7 @@ public class SoundManager : MonoBehaviour
 		nextSource.audio.PlayOneShot(soundTracks[currentTrack]);
 		StartCoroutine(FadeUpDown(nextSource.audio, currentSource.audio,
 				fadeLength));
-		timeToNextSong = (soundTracks[currentTrack] as AudioClip).length-fadeLength;
+		timeToNextSong = soundTracks[currentTrack].length-fadeLength;
 	}
 
 	/// <summary>

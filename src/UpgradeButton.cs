@@ -57,7 +57,7 @@ public class UpgradeButton : MonoBehaviour {
 			
 			if((movementController==null))
 			{
-				movementController=(((MovementController)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(MovementController))) as MovementController);
+				movementController=(MovementController)playerStatus.GetOwnerObject().GetComponentInChildren(typeof(MovementController));
 			}
 		}
 		else
