@@ -49,11 +49,9 @@ public class GuiBarGui : MonoBehaviour {
 			}
 		}
 		// SmoothDamp keeps its velocity in pVelocity, so that value must persist between frames.
-		float temp = Mathf.SmoothDamp(guiTexture.pixelInset.width,targetPixel, ref pVelocity, smoothTime);
-		Rect nullPixelInsetWidth;
-		nullPixelInsetWidth=guiTexture.pixelInset;
-		nullPixelInsetWidth.width=temp;
-		guiTexture.pixelInset=nullPixelInsetWidth;
+		Rect pixelInset=guiTexture.pixelInset;
+		pixelInset.width=Mathf.SmoothDamp(pixelInset.width,targetPixel, ref pVelocity, smoothTime);
+		guiTexture.pixelInset=pixelInset;
 	}
 	
 	public	virtual void SetMaxNumber(float maxNumber)

@@ -338,16 +338,14 @@ public class InGameHUD : MonoBehaviour {
 	}
 
 	private void UpdateMasterSoundVolume() {
-		MusicVolumeData data = musicVolumeDataList[masterSoundIndex];
 		// The master level sets AudioListener.volume, which scales all audio. The music level goes
 		// only through SoundManager.
-		AudioListener.volume = data.musicVolume;
+		AudioListener.volume = musicVolumeDataList[masterSoundIndex].musicVolume;
 		PlayerManager.instance.SetMasterVolumeSelectionIndex(masterSoundIndex);
 	}
 
 	private void UpdateMusicVolume() {
-		MusicVolumeData data = musicVolumeDataList[musicSoundIndex];
-		SoundManager.instance.SetSoundVolumeRate(data.musicVolume);
+		SoundManager.instance.SetSoundVolumeRate(musicVolumeDataList[musicSoundIndex].musicVolume);
 		PlayerManager.instance.SetMusicVolumeSelectionIndex(musicSoundIndex);
 	}
 

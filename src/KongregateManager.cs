@@ -34,7 +34,6 @@ public class KongregateManager : MonoBehaviour {
 		KongregateAPI api = KongregateAPI.getInstance();
 		string tempUserid = api.getKongregateUserID();
 		string tempName = api.getKongregateUserName();
-		string tempToken = api.getKongregateAuthToken();
 		// Guests keep id "0" and wait for a sign-in during play. Signed-in users only get their
 		// name set.
 		if((tempUserid=="0"))
@@ -53,7 +52,6 @@ public class KongregateManager : MonoBehaviour {
 		KongregateAPI api = KongregateAPI.getInstance();
 		string tempUserid = api.getKongregateUserID();
 		string tempName = api.getKongregateUserName();
-		string tempToken = api.getKongregateAuthToken();
 
         PlayerManager.instance.SetId(tempUserid);
         PlayerManager.instance.SetName(tempName);
@@ -66,8 +64,7 @@ public class KongregateManager : MonoBehaviour {
             GameObject tempPlayerObject = tempList[count];
             if (tempPlayerObject.networkView.isMine)
             {
-                Player_CameraRelative tempScript = (Player_CameraRelative)tempPlayerObject.GetComponentInChildren(typeof(Player_CameraRelative));
-                tempScript.SetupGamePlayerName();
+                ((Player_CameraRelative)tempPlayerObject.GetComponentInChildren(typeof(Player_CameraRelative))).SetupGamePlayerName();
                 break;
             }
         }

@@ -34,8 +34,7 @@ public class MedalSystemGUI : MonoBehaviour
             {
                 // Looks up the paths "<owner name>/MedalSystemComponent/QuestComponent1" through
                 // "QuestComponent3".
-                GameObject rescuePocoPoco = GameObject.Find((((ownerObject.name+"/MedalSystemComponent/QuestComponent")+i)));
-                sideQuestList.Push(rescuePocoPoco);
+                sideQuestList.Push(GameObject.Find(ownerObject.name+"/MedalSystemComponent/QuestComponent"+i));
             }
             isUpdating=false;
             isOnGui=true;
@@ -58,8 +57,7 @@ public class MedalSystemGUI : MonoBehaviour
         int count = sideQuestList.length;
         for(int counter = 0; (counter < count); ++counter)
         {
-            GameObject rescuePocoPoco = ((GameObject)sideQuestList[counter]);
-            GUILayout.Label(rescuePocoPoco.GetComponent<Quest>().GetStatusInString());
+            GUILayout.Label(((GameObject)sideQuestList[counter]).GetComponent<Quest>().GetStatusInString());
         }
         GUILayout.EndVertical();
     }

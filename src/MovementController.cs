@@ -305,7 +305,7 @@ public class MovementController : MonoBehaviour
 		
 		// Horizontal parts (walk, drag, dash) are speeds in units per second and verticalSpeed is
 		// added on y, so the whole sum is scaled by Time.deltaTime once here for a per-frame move.
-		CollisionFlags flag= playerController.Move ((deltaDir + dash + new Vector3 (0, verticalSpeed, 0)) * Time.deltaTime);
+		playerController.Move ((deltaDir + dash + new Vector3 (0, verticalSpeed, 0)) * Time.deltaTime);
 		
 		// Grounded is read from the collision flags of the Move just above, so it reflects this
 		// frame's motion; ApplyGravity and ApplyJumping earlier in Update still see the previous

@@ -85,11 +85,9 @@ public class NotificationMessageModel
 	/// </summary>
 	public virtual bool UpdateData()
 	{
-		var time = Time.time;
-
 		// Delta comes from Time.time between calls rather than Time.deltaTime, so it stays correct
 		// even if this is not called every frame.
-		var deltaTime = time - previousTime;
+		var deltaTime = Time.time - previousTime;
 
 		displayTimer += deltaTime;
 

@@ -90,13 +90,12 @@ public class OrbPowerUp : MonoBehaviour {
 	public virtual void OnTriggerEnter ( Collider other ) {
 		// if this gameobject's network is mine
 		if ( networkView.isMine ) {
-			var otherObject	=	other.gameObject;
 			
 			Wallet otherWallet=	null;
 			// CheckCollision
 			if ( other.CompareTag ( "Player" ) && !isCollected ) {
 				isCollected		=	true;
-				otherWallet		=	otherObject.GetComponentInChildren ( typeof(Wallet) ) as Wallet;
+				otherWallet		=	other.gameObject.GetComponentInChildren ( typeof(Wallet) ) as Wallet;
 				
 				// invoke rpc from the player script to add power
 				otherWallet.networkView.RPC ( "CollectOrb" , RPCMode.All , quantity );

@@ -15,9 +15,7 @@ public static class PocoGame
 		{
 			playerCameraRel = (Player_CameraRelative)playerObject.GetComponentInChildren(typeof(Player_CameraRelative));
 
-			var playerName = playerCameraRel.GetPlayerName();
-
-			return playerName;
+			return playerCameraRel.GetPlayerName();
 		}
 		catch (System.Exception)
 		{

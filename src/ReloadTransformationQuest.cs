@@ -25,7 +25,6 @@ public class ReloadTransformationQuest : Quest {
 	public override string GetStatusInString(){
 		Medal medal = GetCurrentMedal();
 		
-		int amount = medal.GetAmount();
 		string rightSide = string.Empty;
 		
 		// The right side stays empty, so no progress figure appears; "In A Row" is added only for
@@ -47,9 +46,6 @@ public class ReloadTransformationQuest : Quest {
 	
 	[RPC]
 	public virtual void AchieveQuest(string ownerName){
-		GameObject playerObj = GameObject.Find(ownerName);
-		Medal currentMedal = (Medal) ((ReloadTransformationQuest)playerObj.GetComponentInChildren(typeof(ReloadTransformationQuest))).GetCurrentMedal();
-		
 		if (Network.isServer){
 		}
 	}
@@ -65,7 +61,6 @@ public class ReloadTransformationQuest : Quest {
 	[RPC]
 	public virtual void SynchronizeValues(string ownerName, int activeReloadCount, int activeReloadCountInARow){
 		if (!Network.isServer){
-			GameObject playerObj = GameObject.Find(ownerName);
 		}
 	}
 

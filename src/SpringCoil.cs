@@ -16,9 +16,7 @@ public class SpringCoil : MonoBehaviour
 		// object's children.
 		if (other.tag != "Player") return;
 
-		var enemyGameObject = other.gameObject;
-
-		var movementController = enemyGameObject.GetComponentInChildren<MovementController>();
+		var movementController = other.gameObject.GetComponentInChildren<MovementController>();
 
 		// Launches the jump coroutine on the player's own controller, so it keeps running there
 		// independent of this coil.

@@ -117,9 +117,8 @@ public class UpgradeButton : MonoBehaviour {
 	{
 		// Restarting stops any running pulse and starts again from zero alpha.
 		StopCoroutine("ShowPingPongAnimation");
-		int tempAlpha = 0;
 		Color gtColor = guiTexture.color;
-		gtColor.a=tempAlpha;
+		gtColor.a=0;
 		guiTexture.color=gtColor;
 		CheckSkillPoint();
 		StartCoroutine("ShowPingPongAnimation");
@@ -139,9 +138,8 @@ public class UpgradeButton : MonoBehaviour {
 		{
 			if(!reverse)
 			{
-				float temp2 = guiTexture.color.a+(Time.deltaTime*( fadingSpeed));
 				Color gtColor = guiTexture.color;
-				gtColor.a=temp2;
+				gtColor.a+=Time.deltaTime*fadingSpeed;
 				guiTexture.color=gtColor;
 				if((guiTexture.color.a > 0.5f))
 				{
@@ -151,10 +149,9 @@ public class UpgradeButton : MonoBehaviour {
 			}
 			else
 			{
-				float temp3 = guiTexture.color.a-(Time.deltaTime*( fadingSpeed));
-				Color gtColor2 = guiTexture.color;
-				gtColor2.a=temp3;
-				guiTexture.color=gtColor2;
+				Color gtColor = guiTexture.color;
+				gtColor.a-=Time.deltaTime*fadingSpeed;
+				guiTexture.color=gtColor;
 				if((guiTexture.color.a < 0))
 				{
 					reverse=false;

@@ -53,9 +53,7 @@ public class WarningMessageModel
 
 	public virtual bool UpdateData()
 	{
-		var time = Time.time;
-
-		var deltaTime = time - previousTime;
+		var deltaTime = Time.time - previousTime;
 
 		displayTimer += deltaTime;
 

@@ -12,12 +12,10 @@ public class WaterSensor : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		var playerObjectTouchPoint = other.gameObject;
-
 		// The splash is sent to everyone, including the sender, on every trigger entry.
 		networkView.RPC("SpawnWaterSplash", RPCMode.All, transform.position);
 
-		playerObjectTouchPoint.BroadcastMessage("OnDropToWaterSensor", SendMessageOptions.DontRequireReceiver);
+		other.gameObject.BroadcastMessage("OnDropToWaterSensor", SendMessageOptions.DontRequireReceiver);
 	}
 
 	[RPC()]
