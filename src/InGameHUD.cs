@@ -296,12 +296,12 @@ public class InGameHUD : MonoBehaviour {
 		
 		// Row 0 shows the master setting and row 1 the music setting. Both use the text from the
 		// shared volume table.
-		string[] currentMasterVolume = new string[] {"", ""};
-		currentMasterVolume[0] = musicVolumeDataList[masterSoundIndex].displayText;
-		currentMasterVolume[1] = musicVolumeDataList[musicSoundIndex].displayText;
+		string[] volumeTexts = new string[] {"", ""};
+		volumeTexts[0] = musicVolumeDataList[masterSoundIndex].displayText;
+		volumeTexts[1] = musicVolumeDataList[musicSoundIndex].displayText;
 
 		GUI.BeginGroup(new Rect((Screen.width+soundOptionLabelButtonWidth)*0.5f, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowListOfLabels(optionBoxWidth, Screen.height, currentMasterVolume, soundOptionTextSize, soundOptionTextSpacing, optionBoxWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowListOfLabels(optionBoxWidth, Screen.height, volumeTexts, soundOptionTextSize, soundOptionTextSpacing, optionBoxWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		
 

@@ -40,47 +40,47 @@ public class MovementManager : MonoBehaviour
 		
 		// The difference of two yaw angles in [0, 360) decides the spin direction together with
 		// whether the attacker lies within 90 degrees on either side of the owner's yaw.
-		bool canBeBumped= (Mathf.Abs(ownerY - attackerY) < 180);
+		bool isYawDifferenceUnder180= (Mathf.Abs(ownerY - attackerY) < 180);
 		bool isAttackerYawGreater= ownerY < attackerY;
 		
-		float limited0= ownerY - 90;
-		float limited360= ownerY + 90;
+		float windowStart= ownerY - 90;
+		float windowEnd= ownerY + 90;
 		
 		// When the window falls below 0 it is shifted by 360, and the attacker's yaw is shifted
 		// along with it, so the window test is made on one continuous range.
-		if(limited0 < 0)
+		if(windowStart < 0)
 		{
-			limited0+= 360;
-			limited360+= 360;
+			windowStart+= 360;
+			windowEnd+= 360;
 			
-			if(attackerY < limited0)
+			if(attackerY < windowStart)
 				attackerY+= 360;
 		}
 		
-		bool isWest= attackerY > limited0;
-		if(attackerY > limited0)
+		bool isInWindow= attackerY > windowStart;
+		if(attackerY > windowStart)
 		{
-			isWest= attackerY < limited360;
+			isInWindow= attackerY < windowEnd;
 		}
 		// A window reaching past 360 also holds the yaws just past 0.
-		else if(limited360 > 360)
-			isWest= attackerY + 360 < limited360;
+		else if(windowEnd > 360)
+			isInWindow= attackerY + 360 < windowEnd;
 		
-		bool shouldRevert= !isWest;
+		bool shouldRevert= !isInWindow;
 		
 		if(shouldRevert)
 		{
 			if(isAttackerYawGreater)
-				rotationSpeed= canBeBumped ? 1 : -1;
+				rotationSpeed= isYawDifferenceUnder180 ? 1 : -1;
 			else
-				rotationSpeed= canBeBumped ? -1 : 1;
+				rotationSpeed= isYawDifferenceUnder180 ? -1 : 1;
 		}
 		else
 		{
 			if(isAttackerYawGreater)
-				rotationSpeed= canBeBumped ? -1 : 1;
+				rotationSpeed= isYawDifferenceUnder180 ? -1 : 1;
 			else
-				rotationSpeed= canBeBumped ? 1 : -1;
+				rotationSpeed= isYawDifferenceUnder180 ? 1 : -1;
 		}
 		
 		// Sign comes from the branches above; magnitude is bumpForce times spinPower degrees per

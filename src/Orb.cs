@@ -93,13 +93,13 @@ public class Orb : MonoBehaviour {
 				thisTransform.Translate ( moveDistance * transform.right , Space.World );
 				
 				// backup the original quaternion
-				var lossRotation	=	thisTransform.rotation;
+				var originalRotation	=	thisTransform.rotation;
 				// look at char ( maybe rotate around because of the coordinate change in the previous step )
 				thisTransform.LookAt ( receiverPos );
 				// move towards the target
 				thisTransform.Translate ( Time.deltaTime * transform.forward * curveSpeed , Space.World );
 				// change the rotation back
-				thisTransform.rotation		=	lossRotation;
+				thisTransform.rotation		=	originalRotation;
 				
 				
 				// increasing the speed for every frame
