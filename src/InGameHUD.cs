@@ -222,7 +222,7 @@ public class InGameHUD : MonoBehaviour {
 			escapeBtnPressed = false;
 		}
 		GUI.BeginGroup(new Rect(0, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[0], menuTextSize, 300, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[0], menuTextSize, labelButtonWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		GUI.EndGroup();
 		
@@ -231,7 +231,7 @@ public class InGameHUD : MonoBehaviour {
 		// The middle option has no button and is drawn in the disabled colour, so it cannot be
 		// clicked.
 		GUI.BeginGroup(new Rect(0, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[1], menuTextSize, 300, inGameMenuSkin.font, TextAnchor.MiddleCenter, disabledMenuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[1], menuTextSize, labelButtonWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, disabledMenuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		GUI.EndGroup();
 		
@@ -241,7 +241,7 @@ public class InGameHUD : MonoBehaviour {
 			quitGameMode = true;
 			
 		GUI.BeginGroup(new Rect(0, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[2], menuTextSize, 300, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[2], menuTextSize, labelButtonWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		GUI.EndGroup();
 
