@@ -222,7 +222,7 @@ public class InGameHUD : MonoBehaviour {
 			escapeBtnPressed = false;
 		}
 		GUI.BeginGroup(new Rect(0, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[0], menuTextSize, 300, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[0], menuTextSize, labelButtonWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		GUI.EndGroup();
 		
@@ -231,7 +231,7 @@ public class InGameHUD : MonoBehaviour {
 		// The middle option has no button and is drawn in the disabled colour, so it cannot be
 		// clicked.
 		GUI.BeginGroup(new Rect(0, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[1], menuTextSize, 300, inGameMenuSkin.font, TextAnchor.MiddleCenter, disabledMenuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[1], menuTextSize, labelButtonWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, disabledMenuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		GUI.EndGroup();
 		
@@ -241,7 +241,7 @@ public class InGameHUD : MonoBehaviour {
 			quitGameMode = true;
 			
 		GUI.BeginGroup(new Rect(0, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[2], menuTextSize, 300, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowLabel(Screen.width, Screen.height, inGameMenuOptions[2], menuTextSize, labelButtonWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		GUI.EndGroup();
 
@@ -296,12 +296,12 @@ public class InGameHUD : MonoBehaviour {
 		
 		// Row 0 shows the master setting and row 1 the music setting. Both use the text from the
 		// shared volume table.
-		string[] currentMasterVolume = new string[] {"", ""};
-		currentMasterVolume[0] = musicVolumeDataList[masterSoundIndex].displayText;
-		currentMasterVolume[1] = musicVolumeDataList[musicSoundIndex].displayText;
+		string[] volumeTexts = new string[] {"", ""};
+		volumeTexts[0] = musicVolumeDataList[masterSoundIndex].displayText;
+		volumeTexts[1] = musicVolumeDataList[musicSoundIndex].displayText;
 
 		GUI.BeginGroup(new Rect((Screen.width+soundOptionLabelButtonWidth)*0.5f, 0, Screen.width, Screen.height));
-		GUISystemJS.ShowListOfLabels(optionBoxWidth, Screen.height, currentMasterVolume, soundOptionTextSize, soundOptionTextSpacing, optionBoxWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
+		GUISystemJS.ShowListOfLabels(optionBoxWidth, Screen.height, volumeTexts, soundOptionTextSize, soundOptionTextSpacing, optionBoxWidth, inGameMenuSkin.font, TextAnchor.MiddleCenter, menuTextColor, menuShadowColor, menuShadowOffset);
 		GUI.EndGroup();
 		
 
@@ -338,16 +338,14 @@ public class InGameHUD : MonoBehaviour {
 	}
 
 	private void UpdateMasterSoundVolume() {
-		MusicVolumeData data = musicVolumeDataList[masterSoundIndex];
 		// The master level sets AudioListener.volume, which scales all audio. The music level goes
 		// only through SoundManager.
-		AudioListener.volume = data.musicVolume;
+		AudioListener.volume = musicVolumeDataList[masterSoundIndex].musicVolume;
 		PlayerManager.instance.SetMasterVolumeSelectionIndex(masterSoundIndex);
 	}
 
 	private void UpdateMusicVolume() {
-		MusicVolumeData data = musicVolumeDataList[musicSoundIndex];
-		SoundManager.instance.SetSoundVolumeRate(data.musicVolume);
+		SoundManager.instance.SetSoundVolumeRate(musicVolumeDataList[musicSoundIndex].musicVolume);
 		PlayerManager.instance.SetMusicVolumeSelectionIndex(musicSoundIndex);
 	}
 

@@ -126,7 +126,7 @@ public class MovementController : MonoBehaviour
 		playerController= (CharacterController)ownerObject.GetComponent(typeof(CharacterController));
 		playerDash= (Dash)ownerObject.GetComponentInChildren(typeof(Dash));
 		dust= (Dust)ownerObject.GetComponentInChildren(typeof(Dust));
-		buff= (Buff)ownerObject.GetComponentInChildren<Buff>();
+		buff= ownerObject.GetComponentInChildren<Buff>();
 		gameObject.layer= 8;
 		
 		NotificationCenter.DefaultCenter().AddObserver(this, "OnGameEnded");
@@ -305,7 +305,7 @@ public class MovementController : MonoBehaviour
 		
 		// Horizontal parts (walk, drag, dash) are speeds in units per second and verticalSpeed is
 		// added on y, so the whole sum is scaled by Time.deltaTime once here for a per-frame move.
-		CollisionFlags flag= playerController.Move ((deltaDir + dash + new Vector3 (0, verticalSpeed, 0)) * Time.deltaTime);
+		playerController.Move ((deltaDir + dash + new Vector3 (0, verticalSpeed, 0)) * Time.deltaTime);
 		
 		// Grounded is read from the collision flags of the Move just above, so it reflects this
 		// frame's motion; ApplyGravity and ApplyJumping earlier in Update still see the previous

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [Serializable]
 public class OrbFactory : MonoBehaviour {
@@ -88,7 +86,7 @@ public class OrbFactory : MonoBehaviour {
 			if ( currentState != OrbFacState.CoolDowning ) {
 				// we cant damage ourself
 				if ( name != ownerObject.name ) {
-					var damagedObject	=	GameObject.Find( name ) as GameObject;
+					var damagedObject	=	GameObject.Find( name );
 					
 					// amount is capped to the wallet's orbs; with amount 4 orbs are 90 degrees
 					// apart on z, with amount 3 they are 120 apart.
@@ -144,7 +142,7 @@ public class OrbFactory : MonoBehaviour {
 	
 	
 	// Remember the last hited object ( bumper ) for a while
-	public virtual System.Collections.IEnumerator RecordLastBumper ( GameObject attacker ) {
+	public virtual IEnumerator RecordLastBumper ( GameObject attacker ) {
 		// record the last player
 		lastBumper		=	attacker;
 		

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [Serializable]
 public class OrbPowerUp : MonoBehaviour {
@@ -25,7 +23,7 @@ public class OrbPowerUp : MonoBehaviour {
 	/// <summary>
 	/// The pickup removes itself over the network after lifeSpan seconds unless collected first.
 	/// </summary>
-	public virtual System.Collections.IEnumerator Start () {
+	public virtual IEnumerator Start () {
 		characterController		=	GetComponent <CharacterController>();
 		
 		// get gameMessage manager instance
@@ -40,7 +38,7 @@ public class OrbPowerUp : MonoBehaviour {
 		
 		// Size grows 0.1 per orb and is capped at 0.3, so a pickup of 3 or more orbs looks the
 		// same as one of exactly 3.
-		var scale	=	(float)quantity * 0.1f;
+		var scale	=	quantity * 0.1f;
 		
 		if ( scale > 0.3f ) {
 			scale	=	0.3f;
@@ -92,13 +90,12 @@ public class OrbPowerUp : MonoBehaviour {
 	public virtual void OnTriggerEnter ( Collider other ) {
 		// if this gameobject's network is mine
 		if ( networkView.isMine ) {
-			var otherObject	=	other.gameObject;
 			
 			Wallet otherWallet=	null;
 			// CheckCollision
 			if ( other.CompareTag ( "Player" ) && !isCollected ) {
 				isCollected		=	true;
-				otherWallet		=	otherObject.GetComponentInChildren ( typeof(Wallet) ) as Wallet;
+				otherWallet		=	other.gameObject.GetComponentInChildren ( typeof(Wallet) ) as Wallet;
 				
 				// invoke rpc from the player script to add power
 				otherWallet.networkView.RPC ( "CollectOrb" , RPCMode.All , quantity );

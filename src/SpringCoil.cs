@@ -1,13 +1,12 @@
-using UnityScript.Lang;
 using UnityEngine;
 
 [System.Serializable]
-[RequireComponent(typeof(UnityEngine.AudioSource) )]
+[RequireComponent(typeof(AudioSource) )]
 [RequireComponent(typeof(SphereCollider) )]
 public class SpringCoil : MonoBehaviour
 {
 	private MovementController movementController;
-	public System.Single jumpHeight;
+	public float jumpHeight;
 
 	public SpringCoil() => jumpHeight = 1.5f;
 
@@ -17,9 +16,7 @@ public class SpringCoil : MonoBehaviour
 		// object's children.
 		if (other.tag != "Player") return;
 
-		var enemyGameObject = other.gameObject;
-
-		var movementController = enemyGameObject.GetComponentInChildren<MovementController>();
+		var movementController = other.gameObject.GetComponentInChildren<MovementController>();
 
 		// Launches the jump coroutine on the player's own controller, so it keeps running there
 		// independent of this coil.
