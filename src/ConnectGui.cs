@@ -5,69 +5,69 @@ using System.Collections.Generic;
 public class ConnectGui : UnityEngine.MonoBehaviour
 {
     private float lastHostListRequest = -1000f;
-    private float hostListRefreshTimeout = (float)10;
-    private float hostListLoadingTime = (float)1;
+    private float hostListRefreshTimeout = 10f;
+    private float hostListLoadingTime = 1f;
     private bool filterNATHosts  = false;
     private bool ableToUseNAT  = true;
-    public int serverPort  = (int)22000;
+    public int serverPort  = 22000;
     private bool hasPlayerName  = false;
-    public ConnectGui.GUIState currentGUIState  = ConnectGui.GUIState.Lobby;
+    public GUIState currentGUIState  = GUIState.Lobby;
     public UnityEngine.GUISkin lobbySkin ;
-    public int lobbyTitleSize  = (int)60;
-    public int lobbyTextSize  = (int)18;
-    public UnityEngine.Color lobbyTextColor  = new UnityEngine.Color((float)0.4510f, (float)0.8431f, (float)0.7843f, (float)1);
-    public float lobbyShadowOffset  = (float)2;
-    public UnityEngine.Color lobbyShadowColor  = new UnityEngine.Color((float)0.1176f, (float)0.1176f, (float)0.1176f, (float)1);
-    public float lobbyTextSpacing  = (float)20;
-    public int lobbyInputTextSize  = (int)18;
-    public UnityEngine.Color lobbyInputTextColor  = new UnityEngine.Color((float)0.8627f, (float)1, (float)1, (float)1);
+    public int lobbyTitleSize  = 60;
+    public int lobbyTextSize  = 18;
+    public UnityEngine.Color lobbyTextColor  = new UnityEngine.Color(0.4510f, 0.8431f, 0.7843f, 1);
+    public float lobbyShadowOffset  = 2f;
+    public UnityEngine.Color lobbyShadowColor  = new UnityEngine.Color(0.1176f, 0.1176f, 0.1176f, 1);
+    public float lobbyTextSpacing  = 20f;
+    public int lobbyInputTextSize  = 18;
+    public UnityEngine.Color lobbyInputTextColor  = new UnityEngine.Color(0.8627f, 1, 1, 1);
     public UnityEngine.Texture2D lobbySelectionEffect ;
-    public int lobbyButtonTextSize  = (int)28;
-    public int lobbyButtonTextSize2  = (int)42;
-    public int lobbyControlButtonSize  = (int)36;
-    public UnityEngine.Color lobbyDynamicTextColor  = new UnityEngine.Color((float)0.8627f, (float)1, (float)1, (float)1);
-    public int lobbyDynamicTextSize  = (int)18;
-    public UnityEngine.Color lobbyTabTextColor  = new UnityEngine.Color((float)0.8627f, (float)1, (float)1, (float)1);
-    public int lobbyConnectTextSize  = (int)22;
-    public string[] lobbyTitleList  = new string[(int)3L];
-    public UnityEngine.Texture2D[] lobbyTitleBox  = new UnityEngine.Texture2D[(int)3L];
+    public int lobbyButtonTextSize  = 28;
+    public int lobbyButtonTextSize2  = 42;
+    public int lobbyControlButtonSize  = 36;
+    public UnityEngine.Color lobbyDynamicTextColor  = new UnityEngine.Color(0.8627f, 1, 1, 1);
+    public int lobbyDynamicTextSize  = 18;
+    public UnityEngine.Color lobbyTabTextColor  = new UnityEngine.Color(0.8627f, 1, 1, 1);
+    public int lobbyConnectTextSize  = 22;
+    public string[] lobbyTitleList  = new string[3];
+    public UnityEngine.Texture2D[] lobbyTitleBox  = new UnityEngine.Texture2D[3];
     public UnityEngine.Texture2D lobbyGameListBox ;
-    public int lobbyErrorMessageTextSize  = (int)32;
-    public UnityEngine.Color lobbyErrorMessageTextColor  = new UnityEngine.Color(1.0f, (float)0, (float)0, (float)1);
-    public float lobbyErrorMessageDuration  = (float)5;
-    public float lobbyErrorMessageFadeDuration  = (float)1;
+    public int lobbyErrorMessageTextSize  = 32;
+    public UnityEngine.Color lobbyErrorMessageTextColor  = new UnityEngine.Color(1.0f, 0, 0, 1);
+    public float lobbyErrorMessageDuration  = 5f;
+    public float lobbyErrorMessageFadeDuration  = 1f;
     public UnityEngine.GUISkin dynamicTextSkin ;
     public string petName  = "My Pet";
     public string gameTypeName  = "Poco Poco Cheeroco";
     public string gameName  = "Poco Poco Cheeroco";
     public string connectionIpAddress  = "192.168.1.1";
     public UnityEngine.Texture2D gameSelectionEffect ;
-    public ConnectGui.PetData[] petDataList  = new ConnectGui.PetData[(int)6L];
+    public PetData[] petDataList  = new PetData[6];
     public UnityEngine.Texture2D petSelectionListBox ;
     public UnityEngine.Texture2D petSelectionEffect ;
     public UnityEngine.Texture2D petDescriptionBox ;
-    public int petDisplayNameTextSize  = (int)28;
-    public int petDescriptionTextSize  = (int)16;
-    public float petDescriptionShadowOffset  = (float)1.5;
-    public string[] createGameOptionList  = new string[(int)3L];
-    public int createGameTextSize  = (int)36;
-    public UnityEngine.Texture2D[] gameModeIconList  = new UnityEngine.Texture2D[(int)2L];
+    public int petDisplayNameTextSize  = 28;
+    public int petDescriptionTextSize  = 16;
+    public float petDescriptionShadowOffset  = 1.5f;
+    public string[] createGameOptionList  = new string[3];
+    public int createGameTextSize  = 36;
+    public UnityEngine.Texture2D[] gameModeIconList  = new UnityEngine.Texture2D[2];
     public UnityEngine.Texture2D gameModeSelectionEffect ;
-    public float gameModeIconWidth  = (float)150;
-    public float gameModeIconHeight  = (float)90;
+    public float gameModeIconWidth  = 150f;
+    public float gameModeIconHeight  = 90f;
     public UnityEngine.Texture2D passwordInputBox ;
-    public int passwordTextSize  = (int)20;
-    public UnityEngine.Color passwordTextColor  = new UnityEngine.Color((float)0.8627f, (float)1, (float)1, (float)1);
-    public ConnectGui.MapData[] mapDataList  = new ConnectGui.MapData[(int)9L];
+    public int passwordTextSize  = 20;
+    public UnityEngine.Color passwordTextColor  = new UnityEngine.Color(0.8627f, 1, 1, 1);
+    public MapData[] mapDataList  = new MapData[9];
     public UnityEngine.Texture2D mapSelectionListBox ;
     public UnityEngine.Texture2D mapSelectionHoverEffect ;
     public UnityEngine.Texture2D mapSelectionEffect ;
     public UnityEngine.Texture2D mapDisplayImageBox ;
     public UnityEngine.Texture2D mapDescriptionBox ;
-    public int mapDisplayNameTextSize  = (int)24;
-    public int mapDisplayNameTextSpacing  = (int)42;
-    public int mapDescriptionTextSize  = (int)20;
-    public int displayGameNameLength  = (int)18;
+    public int mapDisplayNameTextSize  = 24;
+    public int mapDisplayNameTextSpacing  = 42;
+    public int mapDescriptionTextSize  = 20;
+    public int displayGameNameLength  = 18;
     private UnityEngine.GUIStyle inputTextStyle ;
     private UnityEngine.GUIStyle buttonStyle ;
     private UnityEngine.GUIStyle buttonStyle2 ;
@@ -148,7 +148,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         connectButtonStyle.hover.textColor = lobbyShadowColor;
         connectButtonStyle.hover.background = lobbySelectionEffect;
         petSelectionStyle = new UnityEngine.GUIStyle();
-        petSelectionStyle.margin = new UnityEngine.RectOffset((int)0, (int)50, (int)15, (int)0);
+        petSelectionStyle.margin = new UnityEngine.RectOffset(0, 50, 15, 0);
         gameModeSelectionStyle = new UnityEngine.GUIStyle();
         gameModeSelectionStyle.fixedWidth = gameModeIconWidth;
         gameModeSelectionStyle.fixedHeight = gameModeIconHeight;
@@ -172,8 +172,8 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         PlayerManager.instance.SetPetName(petDataList[PlayerManager.instance.GetPetType()].displayName);
         SpawnManager.instance.SetCharacterPrefabListLength(petDataList.Length);
         petFigureList = new UnityEngine.Texture2D[petDataList.Length];
-        int characterCounter = (int)0;
-        ConnectGui.PetData tempPetData = null;
+        int characterCounter = 0;
+        PetData tempPetData = null;
         // Index i of petFigureList and of SpawnManager's prefab list both belong to
         // petDataList[i]. The pet type is used as an index in all three, so their order must stay
         // the same.
@@ -184,19 +184,19 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             SpawnManager.instance.SetCharacterPrefabIntoList(characterCounter, tempPetData.prefabReference);
             characterCounter = characterCounter + 1;
         }
-        selectedGameIndex = (int)0;
-        petFigureWidth = (float)180;
-        petFigureHeight = (float)150;
+        selectedGameIndex = 0;
+        petFigureWidth = 180f;
+        petFigureHeight = 150f;
         petSelectionIndex = PlayerManager.instance.GetPetType();
-        gameModeIndex = (int)0;
+        gameModeIndex = 0;
         gameRoomPassword = string.Empty;
         pingToHostList = new float[0];
         mapSelectionListBoxWidth = 355.5f;
         mapSelectionListBoxHeight = 424.8f;
         mapDisplayImageWidth = 357.5f;
         mapDisplayImageHeight = 240.5f;
-        mapDescriptionBoxWidth = (float)385;
-        mapDescriptionBoxHeight = (float)200;
+        mapDescriptionBoxWidth = 385f;
+        mapDescriptionBoxHeight = 200f;
         confirmedMapSelectionIndex = PlayerManager.instance.GetLastCreatedMapId();
         mapSelectionIndex = confirmedMapSelectionIndex;
         // The first click timer starts here, so a click within 0.3 s of start can count as a
@@ -209,25 +209,25 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void OnGUI()
     {
-        if (currentGUIState == ConnectGui.GUIState.Lobby)
+        if (currentGUIState == GUIState.Lobby)
         {
             DrawLobbyGUI();
         }
         else
         {
-            if (currentGUIState == ConnectGui.GUIState.ChoosePet)
+            if (currentGUIState == GUIState.ChoosePet)
             {
                 DrawPetSelectionWindow();
             }
             else
             {
-                if (currentGUIState == ConnectGui.GUIState.CreateGame)
+                if (currentGUIState == GUIState.CreateGame)
                 {
                     DrawGameCreationGUI();
                 }
                 else
                 {
-                    if (currentGUIState == ConnectGui.GUIState.SelectMap)
+                    if (currentGUIState == GUIState.SelectMap)
                     {
                         DrawMapSelectionGUI();
                     }
@@ -238,7 +238,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     
     public virtual void SetEnabled(bool enabled)
     {
-        ((UnityEngine.Behaviour)this).enabled = enabled;
+        this.enabled = enabled;
     }
     
     /// <summary>
@@ -249,33 +249,33 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     {
         UnityEngine.GUI.skin.settings.cursorColor = UnityEngine.Color.white;
         UnityEngine.GUI.skin.settings.selectionColor = new UnityEngine.Color(0.3f, 0.3f, 0.3f, 0.5f);
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)25, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Lobby", (int)lobbyTitleSize, (int)200, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(25, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Lobby", lobbyTitleSize, 200, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)130, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)- 5, (float)0, (float)300, (float)(lobbyButtonTextSize2 * 2)), string.Empty, buttonStyle2))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 130, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(-5, 0, 300, lobbyButtonTextSize2 * 2), string.Empty, buttonStyle2))
         {
             audio.Play();
             SetPlayerInfo();
-            currentGUIState = ConnectGui.GUIState.CreateGame;
+            currentGUIState = GUIState.CreateGame;
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Create Game", (int)lobbyButtonTextSize2, (int)300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Create Game", lobbyButtonTextSize2, 300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)32, (float)260, (float)240, (float)220), string.Empty, buttonStyle))
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(32, 260, 240, 220), string.Empty, buttonStyle))
         {
             audio.Play();
-            currentGUIState = ConnectGui.GUIState.ChoosePet;
+            currentGUIState = GUIState.ChoosePet;
         }
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)60, (float)270, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)0, (float)0, (float)180, (float)150), petDataList[(int)petSelectionIndex].displayImage);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(60, 270, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, 180, 150), petDataList[petSelectionIndex].displayImage);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)430, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Choose Your Pet", (int)lobbyButtonTextSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 430, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Choose Your Pet", lobbyButtonTextSize, 300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
         // The Back button hands control to the object named "MainMenuGUI" through
         // SendMessage("SetEnabled"), so that object must exist and have such a method.
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)- 80, (float)(UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 5)), (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)50, (float)0, (float)200, (float)(lobbyControlButtonSize * 2)), "< Back", controlButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(-80, UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 5), UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(50, 0, 200, lobbyControlButtonSize * 2), "< Back", controlButtonStyle))
         {
             // The room selection is cleared so that coming back to the lobby starts with no room
             // selected.
@@ -284,10 +284,10 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             enabled = false;
             UnityEngine.GameObject.Find("MainMenuGUI").SendMessage("SetEnabled", true);
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "< Back", (int)lobbyControlButtonSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "< Back", lobbyControlButtonSize, 300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width * 0.38f), (float)20, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)0, (float)0, (float)455.76f, (float)480.24f), lobbyGameListBox);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width * 0.38f, 20, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, 455.76f, 480.24f), lobbyGameListBox);
         UnityEngine.GUI.EndGroup();
         DrawGameListWindow();
         // Once DrawLobbyGameMessage clears the message, this test stops calling it.
@@ -310,13 +310,13 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         // host count changes or a refresh is forced.
         pingToHostList = new float[hostDataList.Length];
         int pingCounter = hostDataList.Length;
-        int i = (int)0;
+        int i = 0;
         for (; i < pingCounter; i++)
         {
             UnityEngine.HostData currentHostData = hostDataList[i];
             // Only the first address in the host's ip list is pinged. A host with an empty ip
             // array would throw here.
-            UnityEngine.Ping pingResult = new UnityEngine.Ping(currentHostData.ip[(int)0]);
+            UnityEngine.Ping pingResult = new UnityEngine.Ping(currentHostData.ip[0]);
             while (!pingResult.isDone)
             {
                 // Polls the ping every 0.1 s instead of every frame. The result is read only once
@@ -338,9 +338,9 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void DrawGameListWindow()
     {
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width * 0.38f) + 25, (float)30, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width * 0.38f + 25, 30, UnityEngine.Screen.width, UnityEngine.Screen.height));
         bool forceUpdateHostList = false;
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)0, (float)0, (float)400, (float)(lobbyButtonTextSize * 2)), "Refresh Game List", buttonStyle))
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 400, lobbyButtonTextSize * 2), "Refresh Game List", buttonStyle))
         {
             audio.Play();
             UnityEngine.MasterServer.ClearHostList();
@@ -370,11 +370,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         }
         if (isLoadingHostList)
         {
-            UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)60, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-            GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Loading ...", (int)28, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+            UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 60, UnityEngine.Screen.width, UnityEngine.Screen.height));
+            GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Loading ...", 28, 400, dynamicTextSkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
             UnityEngine.GUI.EndGroup();
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Refresh Game List", (int)lobbyButtonTextSize, (int)400, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Refresh Game List", lobbyButtonTextSize, 400, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.HostData[] getHostDataList = UnityEngine.MasterServer.PollHostList();
         int hostDataIndex;
         // No hosts: show the "create one" hint, unless a manual refresh is still inside its
@@ -384,11 +384,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         {
             if (!isLoadingHostList)
             {
-                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)60, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-                GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "No room found, would you", (int)28, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 60, UnityEngine.Screen.width, UnityEngine.Screen.height));
+                GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "No room found, would you", 28, 400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
-                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)95, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-                GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "like to create one?", (int)28, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 95, UnityEngine.Screen.width, UnityEngine.Screen.height));
+                GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "like to create one?", 28, 400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
             }
             UnityEngine.GUI.EndGroup();
@@ -419,30 +419,30 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         {
             return;
         }
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width * 0.38f), (float)90, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)15, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Game Room Name", (int)lobbyDynamicTextSize, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTabTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width * 0.38f, 90, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(15, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Game Room Name", lobbyDynamicTextSize, 400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTabTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)250, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Players", (int)lobbyDynamicTextSize, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTabTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(250, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Players", lobbyDynamicTextSize, 400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTabTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)335, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Ping (ms)", (int)lobbyDynamicTextSize, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTabTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(335, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Ping (ms)", lobbyDynamicTextSize, 400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTabTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.EndGroup();
         // The scroll content is 30 px per host, which matches the row step used for posY. For
         // example, 15 hosts give 450 px of content in a 350 px view.
-        scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect((float)0, (float)30, (float)450, (float)350), scrollPosition, new UnityEngine.Rect((float)0, (float)0, (float)430, (float)(getHostDataList.Length * 30)));
+        scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(0, 30, 450, 350), scrollPosition, new UnityEngine.Rect(0, 0, 430, getHostDataList.Length * 30));
         // The highlight uses the index that the previous frame's loop left. The loop below resets
         // it to -1 and sets it again only if the remembered room is still listed.
         if (selectedGameIndex != -1)
         {
-            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(((float)- 50), (float)(selectedGameIndex * 30 + 5), (float)520, (float)(lobbyDynamicTextSize * 2)), gameSelectionEffect);
+            UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(-50, selectedGameIndex * 30 + 5, 520, lobbyDynamicTextSize * 2), gameSelectionEffect);
         }
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)15, (float)10, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(15, 10, UnityEngine.Screen.width, UnityEngine.Screen.height));
         int validHostDataListLength = getHostDataList.Length;
-        int counter = (int)0;
+        int counter = 0;
         int poiterY = -1;
         UnityEngine.HostData hostDataToShow = null;
         // The tooltip is cleared before the rows are drawn, so the hover test below sees only
@@ -462,14 +462,14 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // under the pointer.
                 bool tooltipIsEmpty = UnityEngine.GUI.tooltip != string.Empty;
                 float posY = counter * 30;
-                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, posY, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-                if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)0, (float)0, (float)415, (lobbyDynamicTextSize * 1.5f)), string.Empty, new UnityEngine.GUIStyle()))
+                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, posY, UnityEngine.Screen.width, UnityEngine.Screen.height));
+                if (UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 415, lobbyDynamicTextSize * 1.5f), string.Empty, new UnityEngine.GUIStyle()))
                 {
                     selectedGameIndex = hostDataIndex;
                     // A room is identified by its name plus an MD5 of its first IP, not by its
                     // list position. This keeps the selection on the same room after a refresh
                     // reorders the list.
-                    selectedGameId = currentHostData.gameName + " : " + Md5Functions.Md5Sum(currentHostData.ip[(int)0]);
+                    selectedGameId = currentHostData.gameName + " : " + Md5Functions.Md5Sum(currentHostData.ip[0]);
                     // A second click on the same row within 0.3 s counts as a double-click and
                     // joins at once. lastClickTime and lastClickIndex are shared with the map
                     // list's double-click.
@@ -483,7 +483,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // This invisible button has the same rect as the one above and exists only to
                 // carry a tooltip. The tooltip is the second comma field of the host comment,
                 // which is the map index that the host registered.
-                UnityEngine.GUI.Button(new UnityEngine.Rect((float)0, (float)0, (float)415, (lobbyDynamicTextSize * 1.5f)), new UnityEngine.GUIContent(string.Empty, GetCommentField(currentHostData.comment, 1)), new UnityEngine.GUIStyle());
+                UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 415, lobbyDynamicTextSize * 1.5f), new UnityEngine.GUIContent(string.Empty, GetCommentField(currentHostData.comment, 1)), new UnityEngine.GUIStyle());
                 if (!tooltipIsEmpty && UnityEngine.GUI.tooltip != string.Empty)
                 {
                     poiterY = hostDataIndex;
@@ -491,7 +491,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // The selection is restored on every frame by matching the id, and hostDataToShow
                 // becomes the host that the Join button uses. If the room is gone, hostDataToShow
                 // stays null and Join does nothing.
-                if (selectedGameId == currentHostData.gameName + " : " + Md5Functions.Md5Sum(currentHostData.ip[(int)0]))
+                if (selectedGameId == currentHostData.gameName + " : " + Md5Functions.Md5Sum(currentHostData.ip[0]))
                 {
                     selectedGameIndex = hostDataIndex;
                     hostDataToShow = currentHostData;
@@ -502,20 +502,20 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // characters plus " ...", and a 5-character name shows 5 plus " ...".
                 int displayGameNameLengthSize = currentHostData.gameName.Length;
                 {
-                    int iterator0 = (int)0;
+                    int iterator0 = 0;
                     for (; iterator0 < displayGameNameLengthSize && iterator0 < displayGameNameLength; iterator0++)
                     {
                         displayNameStr = displayNameStr + currentHostData.gameName[iterator0];
                     }
                 }
                 displayNameStr = displayNameStr + " ...";
-                GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, displayNameStr, (int)lobbyDynamicTextSize, (int)235, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+                GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, displayNameStr, lobbyDynamicTextSize, 235, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
-                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)233, posY, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-                GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, (int)currentHostData.connectedPlayers + " / " + (int)currentHostData.playerLimit, (int)lobbyDynamicTextSize, (int)100, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperCenter, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(233, posY, UnityEngine.Screen.width, UnityEngine.Screen.height));
+                GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, currentHostData.connectedPlayers + " / " + currentHostData.playerLimit, lobbyDynamicTextSize, 100, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperCenter, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
-                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)320, posY, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-                GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, pingToHostList[hostDataIndex].ToString(), (int)lobbyDynamicTextSize, (int)100, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperCenter, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(320, posY, UnityEngine.Screen.width, UnityEngine.Screen.height));
+                GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, pingToHostList[hostDataIndex].ToString(), lobbyDynamicTextSize, 100, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperCenter, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
                 counter = counter + 1;
             }
@@ -526,23 +526,23 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         // range shows nothing.
         if (poiterY != -1 && UnityEngine.GUI.tooltip != string.Empty)
         {
-            if (System.Int32.TryParse(UnityEngine.GUI.tooltip, out tooltipMapIndex) && tooltipMapIndex >= 0 && tooltipMapIndex < mapDataList.Length)
+            if (int.TryParse(UnityEngine.GUI.tooltip, out tooltipMapIndex) && tooltipMapIndex >= 0 && tooltipMapIndex < mapDataList.Length)
             {
                 // The preview is placed just below the hovered row. For example, with poiterY = 2
                 // it is drawn at y = 2 * 30 + 25 = 85.
-                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)50, (float)(poiterY * 30 + 25), (float)220, (float)148), mapDataList[tooltipMapIndex].displayImage);
+                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(50, poiterY * 30 + 25, 220, 148), mapDataList[tooltipMapIndex].displayImage);
             }
             UnityEngine.GUI.tooltip = string.Empty;
         }
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.EndScrollView();
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width - 375), (float)(UnityEngine.Screen.height - 100), (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)0, (float)0, (float)220, (float)(lobbyConnectTextSize * 2)), "Join Game", connectButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width - 375, UnityEngine.Screen.height - 100, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 220, lobbyConnectTextSize * 2), "Join Game", connectButtonStyle))
         {
             JoinSelectedGameRoom(hostDataToShow);
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Join Game", (int)lobbyConnectTextSize, (int)220, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Join Game", lobbyConnectTextSize, 220, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
     }
     
@@ -553,7 +553,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     public virtual void JoinSelectedGameRoom(UnityEngine.HostData selectedHostData)
     {
         audio.Play();
-        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(selectedHostData, null))
+        if (selectedHostData != null)
         {
             // The room counts as full when connectedPlayers reaches playerLimit. For example, 4 /
             // 4 is refused and 3 / 4 is allowed.
@@ -564,7 +564,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // The first comma field of the host comment is the music id that the host
                 // registered. If it does not parse, the music id set earlier in SoundManager is
                 // kept.
-                if (System.Int32.TryParse(GetCommentField(selectedHostData.comment, 0), out selectedMapMusicId))
+                if (int.TryParse(GetCommentField(selectedHostData.comment, 0), out selectedMapMusicId))
                 {
                     SoundManager.instance.SetSelectedMapMusicId(selectedMapMusicId);
                 }
@@ -573,11 +573,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 ableToUseNAT = true;
                 if (ableToUseNAT)
                 {
-                    UnityEngine.MonoBehaviour.print("Using Nat punchthrough to connect");
+                    print("Using Nat punchthrough to connect");
                 }
                 else
                 {
-                    UnityEngine.MonoBehaviour.print("Connecting directly to host");
+                    print("Connecting directly to host");
                 }
                 // The connection goes through the host's guid, not an IP and port. A failure comes
                 // back through OnFailedToConnect.
@@ -602,11 +602,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             {
                 // Alpha goes from 1 to 0 with the time since the fade started, however often
                 // OnGUI runs.
-                lobbyErrorMessageTextAlpha = (float)1 - (UnityEngine.Time.time - lobbyErrorMessageLastTime) * lobbyErrorMessageFadeSpeed;
+                lobbyErrorMessageTextAlpha = 1 - (UnityEngine.Time.time - lobbyErrorMessageLastTime) * lobbyErrorMessageFadeSpeed;
             }
             else
             {
-                lobbyErrorMessageTextAlpha = (float)0;
+                lobbyErrorMessageTextAlpha = 0f;
                 lobbyErrorMessage = string.Empty;
             }
 
@@ -616,15 +616,15 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             if (UnityEngine.Time.time - lobbyErrorMessageLastTime >= lobbyErrorMessageDuration)
             {
                 // The speed is 1 / fadeDuration a second: 1.0 with the default of 1 s.
-                lobbyErrorMessageFadeSpeed = (float)1 / lobbyErrorMessageFadeDuration;
+                lobbyErrorMessageFadeSpeed = 1f / lobbyErrorMessageFadeDuration;
                 lobbyErrorMessageLastTime = UnityEngine.Time.time;
                 isLobbyErrorMessageFading = true;
             }
         }
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)320, (float)470, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(320, 470, UnityEngine.Screen.width, UnityEngine.Screen.height));
         UnityEngine.Color color = lobbyErrorMessageTextColor;
         color.a = lobbyErrorMessageTextAlpha;
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, lobbyErrorMessage, (int)lobbyErrorMessageTextSize, (int)400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, color, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, lobbyErrorMessage, lobbyErrorMessageTextSize, 400, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, color, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
     }
     
@@ -635,7 +635,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     public virtual void SetLobbyErrorMessage(string errorMessage)
     {
         hasLobbyErrorMessage = true;
-        lobbyErrorMessageTextAlpha = (float)1;
+        lobbyErrorMessageTextAlpha = 1f;
         lobbyErrorMessage = errorMessage;
         isLobbyErrorMessageFading = false;
         lobbyErrorMessageLastTime = UnityEngine.Time.time;
@@ -643,54 +643,54 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     
     public virtual void DrawPetSelectionWindow()
     {
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)25, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Choose Your Pet", (int)lobbyTitleSize, (int)600, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(25, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Choose Your Pet", lobbyTitleSize, 600, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)20, (float)90, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)0, (float)0, (float)760, 289.3f), petSelectionListBox);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(20, 90, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, 760, 289.3f), petSelectionListBox);
         // Places the highlight over the selected cell of the 3-column pet grid. For index 4:
         // column 4 % 3 = 1 gives x = 1 * (180 + 32) + 68 = 280, and row 4 / 3 = 1 gives y = 1 *
         // (150 - 20) = 130.
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(petSelectionIndex % 3 * (petFigureWidth + 32) + 68, UnityEngine.Mathf.Floor((float)(petSelectionIndex / 3)) * (petFigureHeight - 20), (float)180, (float)180), petSelectionEffect);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(petSelectionIndex % 3 * (petFigureWidth + 32) + 68, UnityEngine.Mathf.Floor((float)(petSelectionIndex / 3)) * (petFigureHeight - 20), 180, 180), petSelectionEffect);
         // petFigureList is in the same order as petDataList, so the grid index can be used
         // directly as the pet type and as the index into petDataList.
-        petSelectionIndex = UnityEngine.GUI.SelectionGrid(new UnityEngine.Rect((float)85, (float)10, (float)600, (float)270), petSelectionIndex, petFigureList, 3, petSelectionStyle);
+        petSelectionIndex = UnityEngine.GUI.SelectionGrid(new UnityEngine.Rect(85, 10, 600, 270), petSelectionIndex, petFigureList, 3, petSelectionStyle);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)21, (float)90, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)0, (float)300, (float)760, 136.8f), petDescriptionBox);
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)35, (float)305, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, petDataList[(int)petSelectionIndex].displayName, (int)petDisplayNameTextSize, (int)600, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(21, 90, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 300, 760, 136.8f), petDescriptionBox);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(35, 305, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, petDataList[petSelectionIndex].displayName, petDisplayNameTextSize, 600, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)35, (float)348, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, petDataList[(int)petSelectionIndex].description, (int)petDescriptionTextSize, (int)685, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, petDescriptionShadowOffset, true);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(35, 348, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, petDataList[petSelectionIndex].description, petDescriptionTextSize, 685, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, petDescriptionShadowOffset, true);
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)((UnityEngine.Screen.width - 180) * 0.5f), (float)(UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 10)), (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)0, (float)0, (float)180, (float)(lobbyControlButtonSize * 2)), "Confirm", controlButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((UnityEngine.Screen.width - 180) * 0.5f, UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 10), UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 180, lobbyControlButtonSize * 2), "Confirm", controlButtonStyle))
         {
             audio.Play();
             // The pet type and name are written to PlayerManager only on Confirm. Leaving any
             // other way keeps the grid index but not the saved type.
             PlayerManager.instance.SetPetType(petSelectionIndex);
-            PlayerManager.instance.SetPetName(petDataList[(int)petSelectionIndex].displayName);
-            currentGUIState = ConnectGui.GUIState.Lobby;
+            PlayerManager.instance.SetPetName(petDataList[petSelectionIndex].displayName);
+            currentGUIState = GUIState.Lobby;
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Confirm", (int)lobbyControlButtonSize, (int)180, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Confirm", lobbyControlButtonSize, 180, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
     }
     
     public virtual void DrawGameCreationGUI()
     {
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)25, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Create Game", (int)lobbyTitleSize, (int)600, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(25, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Create Game", lobbyTitleSize, 600, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)100, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)20, (float)75, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, createGameOptionList[0], (int)createGameTextSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.UpperRight, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 100, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(20, 75, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, createGameOptionList[0], createGameTextSize, 300, lobbySkin.font, UnityEngine.TextAnchor.UpperRight, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width * 0.45f), (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width * 0.45f, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
         // The selection frame steps 160 px per mode, the same step as the icons below.
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(gameModeIndex * 160), (float)0, (float)200, (float)200), gameModeSelectionEffect);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(gameModeIndex * 160, 0, 200, 200), gameModeSelectionEffect);
         int gameModeIconListLength = gameModeIconList.Length;
         for (int i = 0; i < gameModeIconListLength; i++)
         {
@@ -700,45 +700,45 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // set to the other indices.
                 if (i != 1)
                 {
-                    if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(i * 160 + 25), (float)50, (float)150, (float)90), string.Empty, gameModeSelectionStyle))
+                    if (UnityEngine.GUI.Button(new UnityEngine.Rect(i * 160 + 25, 50, 150, 90), string.Empty, gameModeSelectionStyle))
                     {
                         gameModeIndex = i;
                     }
                 }
-                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(i * 160 + 25), (float)50, (float)150, (float)90), gameModeIconList[i]);
+                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(i * 160 + 25, 50, 150, 90), gameModeIconList[i]);
             }
         }
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)270, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)20, (float)90, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, createGameOptionList[1], (int)createGameTextSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.UpperRight, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 270, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(20, 90, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, createGameOptionList[1], createGameTextSize, 300, lobbySkin.font, UnityEngine.TextAnchor.UpperRight, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width * 0.45f), (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)25, (float)50, (float)200, (float)130), string.Empty, controlButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width * 0.45f, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(25, 50, 200, 130), string.Empty, controlButtonStyle))
         {
             audio.Play();
             // The map screen starts from the last confirmed map, so leaving it with Back throws
             // away a selection that was not confirmed.
             mapSelectionIndex = confirmedMapSelectionIndex;
-            currentGUIState = ConnectGui.GUIState.SelectMap;
+            currentGUIState = GUIState.SelectMap;
         }
         // confirmedMapSelectionIndex comes from PlayerManager in Start and must be a valid index
         // into mapDataList, or this line throws.
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)25, (float)50, (float)200, (float)130), mapDataList[(int)confirmedMapSelectionIndex].thumbnailImage);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(25, 50, 200, 130), mapDataList[confirmedMapSelectionIndex].thumbnailImage);
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)(UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 5)), (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)- 80, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)50, (float)0, (float)200, (float)(lobbyControlButtonSize * 2)), "< Back", controlButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 5), UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(-80, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(50, 0, 200, lobbyControlButtonSize * 2), "< Back", controlButtonStyle))
         {
             audio.Play();
-            currentGUIState = ConnectGui.GUIState.Lobby;
+            currentGUIState = GUIState.Lobby;
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "< Back", (int)lobbyControlButtonSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "< Back", lobbyControlButtonSize, 300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width - 250), (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)50, (float)0, (float)200, (float)(lobbyControlButtonSize * 2)), "Start >", controlButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width - 250, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(50, 0, 200, lobbyControlButtonSize * 2), "Start >", controlButtonStyle))
         {
             audio.Play();
             SetPlayerInfo();
@@ -749,7 +749,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 UnityEngine.Network.incomingPassword = gameRoomPassword;
             }
             PlayerManager.instance.SetLastCreatedMapId(confirmedMapSelectionIndex);
-            ConnectGui.MapData selectedMapData = mapDataList[confirmedMapSelectionIndex];
+            MapData selectedMapData = mapDataList[confirmedMapSelectionIndex];
             SoundManager.instance.SetSelectedMapMusicId(selectedMapData.musicId);
             // This needs a GameObject named "NetworkLevelLoad" that has a NetworkLevelLoad
             // component, or the cast or the call fails.
@@ -763,7 +763,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             // of the two fields must not change.
             UnityEngine.MasterServer.RegisterHost(gameTypeName, petName + " - " + selectedMapData.displayName, selectedMapData.musicId + "," + confirmedMapSelectionIndex);
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Start >", (int)lobbyControlButtonSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Start >", lobbyControlButtonSize, 300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.EndGroup();
     }
@@ -774,24 +774,24 @@ public class ConnectGui : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void DrawMapSelectionGUI()
     {
-        ConnectGui.MapData selectedMapData = mapDataList[(int)mapSelectionIndex];
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)25, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Choose Your Playground", (int)lobbyTitleSize, (int)750, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        MapData selectedMapData = mapDataList[mapSelectionIndex];
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(25, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Choose Your Playground", lobbyTitleSize, 750, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)90, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)20, (float)0, mapSelectionListBoxWidth, mapSelectionListBoxHeight), mapSelectionListBox);
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)380, (float)0, mapDisplayImageWidth, mapDisplayImageHeight), mapDisplayImageBox);
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)380, (float)3, mapDisplayImageWidth, mapDisplayImageHeight), selectedMapData.displayImage);
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)368, (float)245, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)0, (float)0, mapDescriptionBoxWidth, mapDescriptionBoxHeight), mapDescriptionBox);
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)30, (float)13, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Suggested Players:", (int)mapDescriptionTextSize, (int)250, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, 90, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(20, 0, mapSelectionListBoxWidth, mapSelectionListBoxHeight), mapSelectionListBox);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(380, 0, mapDisplayImageWidth, mapDisplayImageHeight), mapDisplayImageBox);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(380, 3, mapDisplayImageWidth, mapDisplayImageHeight), selectedMapData.displayImage);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(368, 245, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, mapDescriptionBoxWidth, mapDescriptionBoxHeight), mapDescriptionBox);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(30, 13, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Suggested Players:", mapDescriptionTextSize, 250, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)30, (float)43, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, selectedMapData.suggestedMinimumPlayers + " - " + selectedMapData.suggestedMaximumPlayers + " players", (int)mapDescriptionTextSize, (int)250, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(30, 43, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, selectedMapData.suggestedMinimumPlayers + " - " + selectedMapData.suggestedMaximumPlayers + " players", mapDescriptionTextSize, 250, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)30, (float)78, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Suggested Game Modes:", (int)mapDescriptionTextSize, (int)250, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(30, 78, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Suggested Game Modes:", mapDescriptionTextSize, 250, lobbySkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
         // One line per game mode that the map allows, placed 30 px apart from y = 108. If neither
         // flag is set, no lines are drawn.
@@ -809,8 +809,8 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             int i = 0;
             for (; i < gameModeNameCount; i++)
             {
-                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)30, (float)(108 + i * 30), (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-                GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, (string)Boo.Lang.Runtime.RuntimeServices.Coerce(suggestedGameModeList[i], typeof(string)), (int)mapDescriptionTextSize, (int)250, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
+                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(30, 108 + i * 30, UnityEngine.Screen.width, UnityEngine.Screen.height));
+                GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, (string)suggestedGameModeList[i], mapDescriptionTextSize, 250, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
             }
         }
@@ -818,15 +818,15 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         UnityEngine.GUI.EndGroup();
         // The content is one row of mapDisplayNameTextSpacing per map. For example, 9 maps * 42 =
         // 378 px, which fits the 380 px view without scrolling.
-        scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect((float)30, (float)112, (float)340, (float)380), scrollPosition, new UnityEngine.Rect((float)0, (float)0, (float)300, (float)((int)mapDataList.Length * mapDisplayNameTextSpacing)));
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)- 10, (float)(mapSelectionIndex * mapDisplayNameTextSpacing), (float)360, (float)mapDisplayNameTextSpacing), mapSelectionEffect);
+        scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(30, 112, 340, 380), scrollPosition, new UnityEngine.Rect(0, 0, 300, mapDataList.Length * mapDisplayNameTextSpacing));
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(-10, mapSelectionIndex * mapDisplayNameTextSpacing, 360, mapDisplayNameTextSpacing), mapSelectionEffect);
         int totalMapData = mapDataList.Length;
         {
             int i = 0;
             for (; i < totalMapData; i++)
             {
-                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)(i * mapDisplayNameTextSpacing), (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-                if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)- 10, (float)0, (float)360, (float)mapDisplayNameTextSpacing), string.Empty, mapSelectionStyle))
+                UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, i * mapDisplayNameTextSpacing, UnityEngine.Screen.width, UnityEngine.Screen.height));
+                if (UnityEngine.GUI.Button(new UnityEngine.Rect(-10, 0, 360, mapDisplayNameTextSpacing), string.Empty, mapSelectionStyle))
                 {
                     mapSelectionIndex = i;
                     // Double-click confirms straight away and goes back to game creation. This
@@ -835,33 +835,33 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                     {
                         audio.Play();
                         confirmedMapSelectionIndex = mapSelectionIndex;
-                        currentGUIState = ConnectGui.GUIState.CreateGame;
+                        currentGUIState = GUIState.CreateGame;
                     }
                     lastClickIndex = mapSelectionIndex;
                     lastClickTime = UnityEngine.Time.time;
                 }
-                GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, mapDataList[i].displayName, (int)mapDisplayNameTextSize, (int)310, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperRight, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+                GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, mapDataList[i].displayName, mapDisplayNameTextSize, 310, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperRight, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
             }
         }
         UnityEngine.GUI.EndScrollView();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)0, (float)(UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 5)), (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)- 80, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)50, (float)0, (float)200, (float)(lobbyControlButtonSize * 2)), "< Back", controlButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, UnityEngine.Screen.height - (lobbyControlButtonSize * 2 + 5), UnityEngine.Screen.width, UnityEngine.Screen.height));
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(-80, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(50, 0, 200, lobbyControlButtonSize * 2), "< Back", controlButtonStyle))
         {
             audio.Play();
-            currentGUIState = ConnectGui.GUIState.CreateGame;
+            currentGUIState = GUIState.CreateGame;
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "< Back", (int)lobbyControlButtonSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "< Back", lobbyControlButtonSize, 300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
-        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect((float)(UnityEngine.Screen.width - 250), (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height));
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)50, (float)0, (float)200, (float)(lobbyControlButtonSize * 2)), "Confirm >", controlButtonStyle))
+        UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width - 250, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(50, 0, 200, lobbyControlButtonSize * 2), "Confirm >", controlButtonStyle))
         {
             audio.Play();
             confirmedMapSelectionIndex = mapSelectionIndex;
-            currentGUIState = ConnectGui.GUIState.CreateGame;
+            currentGUIState = GUIState.CreateGame;
         }
-        GUISystemJS.ShowLabel((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, "Confirm >", (int)lobbyControlButtonSize, (int)300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
+        GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, "Confirm >", lobbyControlButtonSize, 300, lobbySkin.font, UnityEngine.TextAnchor.MiddleCenter, lobbyTextColor, lobbyShadowColor, lobbyShadowOffset);
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.EndGroup();
     }
