@@ -172,17 +172,14 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         PlayerManager.instance.SetPetName(petDataList[PlayerManager.instance.GetPetType()].displayName);
         SpawnManager.instance.SetCharacterPrefabListLength(petDataList.Length);
         petFigureList = new UnityEngine.Texture2D[petDataList.Length];
-        int characterCounter = 0;
-        PetData tempPetData = null;
         // Index i of petFigureList and of SpawnManager's prefab list both belong to
         // petDataList[i]. The pet type is used as an index in all three, so their order must stay
         // the same.
         for (int petIndex = 0; petIndex < petDataList.Length; petIndex++)
         {
-            tempPetData = petDataList[petIndex];
-            petFigureList[characterCounter] = tempPetData.displayImage;
-            SpawnManager.instance.SetCharacterPrefabIntoList(characterCounter, tempPetData.prefabReference);
-            characterCounter = characterCounter + 1;
+            PetData petData = petDataList[petIndex];
+            petFigureList[petIndex] = petData.displayImage;
+            SpawnManager.instance.SetCharacterPrefabIntoList(petIndex, petData.prefabReference);
         }
         selectedGameIndex = 0;
         petFigureWidth = 180f;
@@ -309,14 +306,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         // This new array replaces the old one, so earlier ping values are dropped whenever the
         // host count changes or a refresh is forced.
         pingToHostList = new float[hostDataList.Length];
-        int pingCounter = hostDataList.Length;
-        int i = 0;
-        for (; i < pingCounter; i++)
+        for (int i = 0; i < hostDataList.Length; i++)
         {
-            UnityEngine.HostData currentHostData = hostDataList[i];
             // Only the first address in the host's ip list is pinged. A host with an empty ip
             // array would throw here.
-            UnityEngine.Ping pingResult = new UnityEngine.Ping(currentHostData.ip[0]);
+            UnityEngine.Ping pingResult = new UnityEngine.Ping(hostDataList[i].ip[0]);
             while (!pingResult.isDone)
             {
                 // Polls the ping every 0.1 s instead of every frame. The result is read only once
@@ -328,7 +322,6 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         }
 
         isGettingPing = false;
-        yield break;
     }
     
     /// <summary>
@@ -347,10 +340,9 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             forceUpdateHostList = true;
             isLoadingHostList = true;
         }
-        float currentlyTime = UnityEngine.Time.realtimeSinceStartup;
         // lastHostListRequest starts at -1000, so the first frame always passes this test and asks
         // for the list at once. After that it refreshes every 10 s by default.
-        if (currentlyTime > lastHostListRequest + hostListRefreshTimeout)
+        if (UnityEngine.Time.realtimeSinceStartup > lastHostListRequest + hostListRefreshTimeout)
         {
             forceUpdateHostList = true;
             // An automatic refresh clears the loading flag, so "Loading ..." shows only after a
@@ -441,27 +433,26 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(-50, selectedGameIndex * 30 + 5, 520, lobbyDynamicTextSize * 2), gameSelectionEffect);
         }
         UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(15, 10, UnityEngine.Screen.width, UnityEngine.Screen.height));
-        int validHostDataListLength = getHostDataList.Length;
-        int counter = 0;
-        int poiterY = -1;
+        int drawnRowCount = 0;
+        int hoverRow = -1;
         UnityEngine.HostData hostDataToShow = null;
         // The tooltip is cleared before the rows are drawn, so the hover test below sees only
         // tooltips set by this frame's rows.
         UnityEngine.GUI.tooltip = string.Empty;
         selectedGameIndex = -1;
-        for (hostDataIndex = 0; hostDataIndex < validHostDataListLength; hostDataIndex++)
+        for (hostDataIndex = 0; hostDataIndex < getHostDataList.Length; hostDataIndex++)
         {
             UnityEngine.HostData currentHostData = getHostDataList[hostDataIndex];
-            // With filterNATHosts set, rows for NAT hosts are left out. counter then sets the
+            // With filterNATHosts set, rows for NAT hosts are left out. drawnRowCount then sets the
             // drawn row position, while hostDataIndex stays the index into the host and ping
             // arrays.
             if (!filterNATHosts || !currentHostData.useNat)
             {
-                // Records whether a tooltip was already set before this row. poiterY below is set
+                // Records whether a tooltip was already set before this row. hoverRow below is set
                 // only for the row where GUI.tooltip first becomes non-empty, which is the row
                 // under the pointer.
-                bool tooltipIsEmpty = UnityEngine.GUI.tooltip != string.Empty;
-                float posY = counter * 30;
+                bool tooltipWasSet = UnityEngine.GUI.tooltip != string.Empty;
+                float posY = drawnRowCount * 30;
                 UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, posY, UnityEngine.Screen.width, UnityEngine.Screen.height));
                 if (UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 415, lobbyDynamicTextSize * 1.5f), string.Empty, new UnityEngine.GUIStyle()))
                 {
@@ -484,9 +475,9 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // carry a tooltip. The tooltip is the second comma field of the host comment,
                 // which is the map index that the host registered.
                 UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 415, lobbyDynamicTextSize * 1.5f), new UnityEngine.GUIContent(string.Empty, GetCommentField(currentHostData.comment, 1)), new UnityEngine.GUIStyle());
-                if (!tooltipIsEmpty && UnityEngine.GUI.tooltip != string.Empty)
+                if (!tooltipWasSet && UnityEngine.GUI.tooltip != string.Empty)
                 {
-                    poiterY = hostDataIndex;
+                    hoverRow = hostDataIndex;
                 }
                 // The selection is restored on every frame by matching the id, and hostDataToShow
                 // becomes the host that the Join button uses. If the room is gone, hostDataToShow
@@ -500,12 +491,11 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 // The name is cut to the first displayGameNameLength characters, 18 by default,
                 // and " ..." is always appended. For example, a 25-character name shows 18
                 // characters plus " ...", and a 5-character name shows 5 plus " ...".
-                int displayGameNameLengthSize = currentHostData.gameName.Length;
                 {
-                    int iterator0 = 0;
-                    for (; iterator0 < displayGameNameLengthSize && iterator0 < displayGameNameLength; iterator0++)
+                    int charIndex = 0;
+                    for (; charIndex < currentHostData.gameName.Length && charIndex < displayGameNameLength; charIndex++)
                     {
-                        displayNameStr = displayNameStr + currentHostData.gameName[iterator0];
+                        displayNameStr = displayNameStr + currentHostData.gameName[charIndex];
                     }
                 }
                 displayNameStr = displayNameStr + " ...";
@@ -517,20 +507,20 @@ public class ConnectGui : UnityEngine.MonoBehaviour
                 UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(320, posY, UnityEngine.Screen.width, UnityEngine.Screen.height));
                 GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, pingToHostList[hostDataIndex].ToString(), lobbyDynamicTextSize, 100, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperCenter, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
                 UnityEngine.GUI.EndGroup();
-                counter = counter + 1;
+                drawnRowCount = drawnRowCount + 1;
             }
         }
         int tooltipMapIndex;
         // Shows a preview of the map under the hovered row. The tooltip text must parse to an int
         // inside mapDataList's range, so a comment from another client that is malformed or out of
         // range shows nothing.
-        if (poiterY != -1 && UnityEngine.GUI.tooltip != string.Empty)
+        if (hoverRow != -1 && UnityEngine.GUI.tooltip != string.Empty)
         {
             if (int.TryParse(UnityEngine.GUI.tooltip, out tooltipMapIndex) && tooltipMapIndex >= 0 && tooltipMapIndex < mapDataList.Length)
             {
-                // The preview is placed just below the hovered row. For example, with poiterY = 2
+                // The preview is placed just below the hovered row. For example, with hoverRow = 2
                 // it is drawn at y = 2 * 30 + 25 = 85.
-                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(50, poiterY * 30 + 25, 220, 148), mapDataList[tooltipMapIndex].displayImage);
+                UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(50, hoverRow * 30 + 25, 220, 148), mapDataList[tooltipMapIndex].displayImage);
             }
             UnityEngine.GUI.tooltip = string.Empty;
         }
@@ -691,8 +681,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(UnityEngine.Screen.width * 0.45f, 0, UnityEngine.Screen.width, UnityEngine.Screen.height));
         // The selection frame steps 160 px per mode, the same step as the icons below.
         UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(gameModeIndex * 160, 0, 200, 200), gameModeSelectionEffect);
-        int gameModeIconListLength = gameModeIconList.Length;
-        for (int i = 0; i < gameModeIconListLength; i++)
+        for (int i = 0; i < gameModeIconList.Length; i++)
         {
             if (gameModeIconList[i] != null)
             {
@@ -753,8 +742,7 @@ public class ConnectGui : UnityEngine.MonoBehaviour
             SoundManager.instance.SetSelectedMapMusicId(selectedMapData.musicId);
             // This needs a GameObject named "NetworkLevelLoad" that has a NetworkLevelLoad
             // component, or the cast or the call fails.
-            NetworkLevelLoad networkLevelLoad = (NetworkLevelLoad)UnityEngine.GameObject.Find("NetworkLevelLoad").GetComponent(typeof(NetworkLevelLoad));
-            networkLevelLoad.SetCurrentLoadLevel(selectedMapData.sceneName);
+            ((NetworkLevelLoad)UnityEngine.GameObject.Find("NetworkLevelLoad").GetComponent(typeof(NetworkLevelLoad))).SetCurrentLoadLevel(selectedMapData.sceneName);
             // The connection limit does not count the host. For example, a map suggesting at most
             // 4 players allows 3 incoming connections.
             UnityEngine.Network.InitializeServer(selectedMapData.suggestedMaximumPlayers - 1, serverPort, ableToUseNAT);
@@ -804,10 +792,9 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         {
             suggestedGameModeList.Push("Team Match");
         }
-        int gameModeNameCount = suggestedGameModeList.length;
         {
             int i = 0;
-            for (; i < gameModeNameCount; i++)
+            for (; i < suggestedGameModeList.length; i++)
             {
                 UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(30, 108 + i * 30, UnityEngine.Screen.width, UnityEngine.Screen.height));
                 GUISystemJS.ShowLabel(UnityEngine.Screen.width, UnityEngine.Screen.height, (string)suggestedGameModeList[i], mapDescriptionTextSize, 250, dynamicTextSkin.font, UnityEngine.TextAnchor.UpperLeft, lobbyDynamicTextColor, lobbyShadowColor, lobbyShadowOffset);
@@ -820,10 +807,9 @@ public class ConnectGui : UnityEngine.MonoBehaviour
         // 378 px, which fits the 380 px view without scrolling.
         scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect(30, 112, 340, 380), scrollPosition, new UnityEngine.Rect(0, 0, 300, mapDataList.Length * mapDisplayNameTextSpacing));
         UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(-10, mapSelectionIndex * mapDisplayNameTextSpacing, 360, mapDisplayNameTextSpacing), mapSelectionEffect);
-        int totalMapData = mapDataList.Length;
         {
             int i = 0;
-            for (; i < totalMapData; i++)
+            for (; i < mapDataList.Length; i++)
             {
                 UnityEngine.GUI.BeginGroup(new UnityEngine.Rect(0, i * mapDisplayNameTextSpacing, UnityEngine.Screen.width, UnityEngine.Screen.height));
                 if (UnityEngine.GUI.Button(new UnityEngine.Rect(-10, 0, 360, mapDisplayNameTextSpacing), string.Empty, mapSelectionStyle))
