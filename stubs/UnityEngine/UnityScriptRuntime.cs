@@ -1,7 +1,5 @@
-// Stand-in for the UnityScript runtime library (UnityScript.Lang): the dynamic Array, late-bound calls and built-in functions.
-using System;
+// Stand-in for the UnityScript runtime library (UnityScript.Lang): the dynamic Array.
 using System.Collections;
-using Boo.Lang.Runtime;
 
 namespace UnityScript.Lang
 {
@@ -22,30 +20,5 @@ namespace UnityScript.Lang
 
 		public object Pop() { object last = InnerList[Count - 1]; InnerList.RemoveAt(Count - 1); return last; }
 		public object Shift() { object first = InnerList[0]; InnerList.RemoveAt(0); return first; }
-	}
-
-	public static class UnityRuntimeServices
-	{
-		// A late-bound call from a script; a coroutine method called on a script (scriptBaseType) starts as a coroutine.
-		public static object Invoke(object target, string name, object[] args, Type scriptBaseType)
-		{
-			object result = RuntimeServices.Invoke(target, name, args);
-			if (result is IEnumerator routine && target is UnityEngine.MonoBehaviour script && scriptBaseType.IsInstanceOfType(target))
-				return script.StartCoroutine(routine);
-			return result;
-		}
-
-		// A field or property by name, public or not.
-		public static object GetProperty(object target, string name) { return RuntimeServices.GetProperty(target, name); }
-	}
-
-	public static class UnityBuiltins
-	{
-		public static int parseInt(string value) { return int.Parse(value); }
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(string value) { return value.Length; }
 	}
 }
