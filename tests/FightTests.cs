@@ -162,7 +162,7 @@ namespace Game.Tests
 			Assert.Equal("", s.Do("@1 world PowerUp") + s.Do("@1 world OrbPowerUp"));
 			Assert.NotNull(Item(s, "PowerUp", 16) ?? Item(s, "OrbPowerUp", 1));
 
-			float[] item = Item(s, "PowerUp");
+			float[] item = Item(s, "PowerUp", 120); // an orb pack may come first: a power-up comes at a later spawn
 			string kind = s.Do("@1 world PowerUp").Split("PowerUp(Clone)")[0];
 			// The client picks it up: his buff and message, and the host removes it from both worlds.
 			s.WalkTo(2, item[0], item[2], 0.3f);
